@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum BossStateType{
+	BOSS_NULL,
+	BOSS_ANIMATION,
+	BOSS_SIMPLE_FIGHT,
+	BOSS_UPGRADE_FIGHT,
+	BOSS_BOSS_DIE,
+}

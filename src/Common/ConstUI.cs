@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Common
+{
+    public class ConstUI
+    {
+    }
+}

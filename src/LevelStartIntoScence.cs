@@ -1,0 +1,373 @@
+using UnityEngine;
+using System.Collections.Generic;
+using LevelStat;
+using AppUtility;
+using GameEnitity;
+using Model;
+
+public class LevelStartIntoScence : LevelStatBase
+{
+	private static LevelStartIntoScence m_state = null;
+	private bool canUpdate = false;
+	private float time = 0;
+	
+	public static LevelStartIntoScence instance
+	{
+		get {
+			if (m_state == null)
+			{
+				m_state = new LevelStartIntoScence();
+			}
+			return m_state;
+		}
+		
+	}
+	/// <summary>
+	/// Sets the background scroll speed and spawns entities for the level type. LEVEL_EXIST and
+	/// LEVEL_RUN first spawn the boss from bossWaveEnemys[0], which LevelNormalLoad fills, and
+	/// raise the scroll speed to 10. Any other level type leaves canUpdate false, so Execute never
+	/// advances.
+	/// </summary>
+	public override void Enter()
+	{
+		canUpdate = false;
+		time = 0;
+		base.Enter();
+		Singleton<GlobolFun>.GetInstance().SetScencBgSpeed(3);
+		switch(Singleton<LevelMgr>.GetInstance().leveldata.levelType)
+		{
+		case LevelType.LEVEL_DEATH:
+			#region  死亡竞赛
+			canUpdate = true;
+			PlayerEnitityData playerEnitytydata = new PlayerEnitityData();
+			PlayerData cc = new PlayerData();
+			// If no entry matches curPlayerMoudleId, cc stays a fresh PlayerData and its default
+			// level is used for the lookup key.
+			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
+			{
+				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
+				{
+					cc = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+				}
+			}
+			
+			PlayerLVDto tt = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc.level);
+			
+			
+			playerEnitytydata.m_blood = tt.life;
+			playerEnitytydata.m_attack = tt.attack;
+			playerEnitytydata.mCrazyTime = 0;
+			
+			LevelDto  leveldata = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
+			
+			// The difference between the user's fight number and the level's scales both life and
+			// attack. Each full 100 above the level adds 0.2x; for example, +350 gives 1+3*0.2 =
+			// 1.6x. Each full 100 below divides by 1+0.5 per step; for example, -250 gives
+			// 1/(1+2*0.5) = 0.5x. A difference below 100 either way gives 1x. At -2000 or lower
+			// the multiplier is 0.3x.
+			int fightnu = Singleton<GameDataCenter>.GetInstance().gfinghtNum - leveldata.fightNum;		
+			if (fightnu > -2000 && fightnu < 2000)
+			{
+				if(fightnu>0)
+				{
+					int pp = fightnu / 100;
+					float bb = 1 + pp * 0.2f;
+					playerEnitytydata.m_blood *= bb;
+					playerEnitytydata.m_attack *= bb;
+				}
+				else
+				{
+					int pp = -fightnu / 100;
+					float bb = 1/(1 + pp * 0.5f);
+					playerEnitytydata.m_blood *= bb;
+					playerEnitytydata.m_attack *= bb;
+				}
+			}
+			else if(fightnu>0)
+			{
+				// At +2000 or more this level type keeps 1x, while the other types below use 3x.
+				playerEnitytydata.m_blood *= 1f;
+				playerEnitytydata.m_attack *= 1f;
+			}
+			else
+			{
+				playerEnitytydata.m_blood *= 0.3f;
+				playerEnitytydata.m_attack *= 0.3f;
+			}
+			
+			Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PLAYER, playerEnitytydata);
+			List<PetData> pets1 = Singleton<GameDataCenter>.GetInstance().gUserData.petList;
+			for (int i=0;i<pets1.Count;i++ )
+			{
+				if (pets1[i].isFight)
+				{
+					PetEnitityData data = new PetEnitityData();
+					data.m_MoudleId = pets1[i].moudleID;
+					data.level        = pets1[i].level;
+					data.posIndex     = pets1[i].pos;
+					Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PET,data);
+				}
+			}
+			break ;
+			#endregion
+		case LevelType.LEVEL_NORMAL:
+			#region 普通关卡
+			canUpdate = true;
+			PlayerEnitityData playerEnitytydata2 = new PlayerEnitityData();
+			PlayerData cc2 = new PlayerData();
+			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
+			{
+				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
+				{
+					cc2 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+				}
+			}
+			
+			PlayerLVDto tt2 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc2.level);
+			
+			
+			playerEnitytydata2.m_blood = tt2.life;
+			playerEnitytydata2.m_attack = tt2.attack;
+			playerEnitytydata2.mCrazyTime = 0;
+			
+			LevelDto  leveldata2 = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
+			
+			int fightnu2 = Singleton<GameDataCenter>.GetInstance().gfinghtNum - leveldata2.fightNum;		
+			if (fightnu2 > -2000 && fightnu2 < 2000)
+			{
+				if(fightnu2>0)
+				{
+					int pp = fightnu2 / 100;
+					float bb = 1 + pp * 0.2f;
+					playerEnitytydata2.m_blood *= bb;
+					playerEnitytydata2.m_attack *= bb;
+				}
+				else
+				{
+					int pp = -fightnu2 / 100;
+					float bb = 1/(1 + pp * 0.5f);
+					playerEnitytydata2.m_blood *= bb;
+					playerEnitytydata2.m_attack *= bb;
+				}
+			}
+			else if(fightnu2>0)
+			{
+				// At +2000 or more a normal level gives 3x.
+				playerEnitytydata2.m_blood *= 3f;
+				playerEnitytydata2.m_attack *= 3f;
+			}
+			else
+			{
+				playerEnitytydata2.m_blood *= 0.3f;
+				playerEnitytydata2.m_attack *= 0.3f;
+			}
+			
+			Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PLAYER, playerEnitytydata2);
+			List<PetData> pets2 = Singleton<GameDataCenter>.GetInstance().gUserData.petList;
+			for (int i=0;i<pets2.Count;i++ )
+			{
+				if (pets2[i].isFight)
+				{
+					PetEnitityData data = new PetEnitityData();
+					data.m_MoudleId = pets2[i].moudleID;
+					data.level        = pets2[i].level;
+					data.posIndex     = pets2[i].pos;
+					Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PET,data);
+				}
+			}
+			break ;
+			#endregion
+		case LevelType.LEVEL_EXIST:
+			#region 保护boss战
+			Singleton<GlobolFun>.GetInstance().SetScencBgSpeed(10);
+			
+			ResourceDto bossDto1;
+			EnemyDto dto01 = Singleton<FileMgr>.GetInstance().GetEnemyData(
+				Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId);
+			
+			bossDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(dto01.resId);
+			BossEnitityData hh = new BossEnitityData();
+			hh.m_MoudleId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId;
+			hh.m_position = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].pos;
+			hh.modelName = bossDto1.name;
+			hh.m_animId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].animId;
+			Singleton<EnitityMgr>.GetInstance().CreateEnitity(
+				EnitityType.ENITITY_BOSS, hh);
+			Singleton<LevelMgr>.GetInstance().isShowBoss = true;
+			canUpdate = true;
+			PlayerEnitityData playerEnitytydata1 = new PlayerEnitityData();
+			PlayerData cc1 = new PlayerData();
+			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
+			{
+				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
+				{
+					cc1 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+				}
+			}
+			
+			PlayerLVDto tt1 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc1.level);
+			
+			
+			playerEnitytydata1.m_blood = tt1.life;
+			playerEnitytydata1.m_attack = tt1.attack;
+			playerEnitytydata1.mCrazyTime = 0;
+			
+			LevelDto  leveldata1 = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
+			
+			int fightnu1 = Singleton<GameDataCenter>.GetInstance().gfinghtNum - leveldata1.fightNum;		
+			if (fightnu1 > -2000 && fightnu1 < 2000)
+			{
+				if(fightnu1>0)
+				{
+					int pp = fightnu1 / 100;
+					float bb = 1 + pp * 0.2f;
+					playerEnitytydata1.m_blood *= bb;
+					playerEnitytydata1.m_attack *= bb;
+				}
+				else
+				{
+					int pp = -fightnu1 / 100;
+					float bb = 1/(1 + pp * 0.5f);
+					playerEnitytydata1.m_blood *= bb;
+					playerEnitytydata1.m_attack *= bb;
+				}
+			}
+			else if(fightnu1>0)
+			{
+				playerEnitytydata1.m_blood *= 3f;
+				playerEnitytydata1.m_attack *= 3f;
+			}
+			else
+			{
+				playerEnitytydata1.m_blood *= 0.3f;
+				playerEnitytydata1.m_attack *= 0.3f;
+			}
+			
+			Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PLAYER, playerEnitytydata1);
+			List<PetData> pets = Singleton<GameDataCenter>.GetInstance().gUserData.petList;
+			for (int i=0;i<pets.Count;i++ )
+			{
+				if (pets[i].isFight)
+				{
+					PetEnitityData data = new PetEnitityData();
+					data.m_MoudleId = pets[i].moudleID;
+					data.level        = pets[i].level;
+					data.posIndex     = pets[i].pos;
+					Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PET,data);
+				}
+			}
+			break ;
+			#endregion
+		case LevelType.LEVEL_RUN:
+			#region BOSS战斗
+			Singleton<GlobolFun>.GetInstance().SetScencBgSpeed(10);
+			
+			ResourceDto bossDto;
+			EnemyDto dto0 = Singleton<FileMgr>.GetInstance().GetEnemyData(
+				Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId);
+			
+			bossDto = Singleton<FileMgr>.GetInstance().GetResourceData(dto0.resId);
+			BossEnitityData bossData = new BossEnitityData();
+			bossData.m_MoudleId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId;
+			bossData.m_position = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].pos;
+			bossData.modelName = bossDto.name;
+			bossData.m_animId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].animId;
+			Singleton<EnitityMgr>.GetInstance().CreateEnitity(
+				EnitityType.ENITITY_BOSS, bossData);
+			Singleton<LevelMgr>.GetInstance().isShowBoss = true;
+			canUpdate = true;
+			PlayerEnitityData playerEnitytydata0 = new PlayerEnitityData();
+			PlayerData cc0 = new PlayerData();
+			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
+			{
+				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
+				{
+					cc0 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+				}
+			}
+			
+			PlayerLVDto tt0 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc0.level);
+			
+			
+			playerEnitytydata0.m_blood = tt0.life;
+			playerEnitytydata0.m_attack = tt0.attack;
+			playerEnitytydata0.mCrazyTime = 0;
+			
+			LevelDto  leveldata0 = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
+			
+			int fightnu0 = Singleton<GameDataCenter>.GetInstance().gfinghtNum - leveldata0.fightNum;		
+			if (fightnu0 > -2000 && fightnu0 < 2000)
+			{
+				if(fightnu0>0)
+				{
+					int pp = fightnu0 / 100;
+					float bk = 1 + pp * 0.2f;
+					playerEnitytydata0.m_blood *= bk;
+					playerEnitytydata0.m_attack *= bk;
+				}
+				else
+				{
+					int pp = -fightnu0 / 100;
+					float bk = 1/(1 + pp * 0.5f);
+					playerEnitytydata0.m_blood *= bk;
+					playerEnitytydata0.m_attack *= bk;
+				}
+			}
+			else if(fightnu0>0)
+			{
+				playerEnitytydata0.m_blood *= 3f;
+				playerEnitytydata0.m_attack *= 3f;
+			}
+			else
+			{
+				playerEnitytydata0.m_blood *= 0.3f;
+				playerEnitytydata0.m_attack *= 0.3f;
+			}
+			
+			Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PLAYER, playerEnitytydata0);
+			List<PetData> pets0 = Singleton<GameDataCenter>.GetInstance().gUserData.petList;
+			for (int i=0;i<pets0.Count;i++ )
+			{
+				if (pets0[i].isFight)
+				{
+					PetEnitityData data = new PetEnitityData();
+					data.m_MoudleId = pets0[i].moudleID;
+					data.level        = pets0[i].level;
+					data.posIndex     = pets0[i].pos;
+					Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PET,data);
+				}
+			}
+			break ;
+			#endregion
+		}
+	}
+	
+	/// <summary>
+	/// Four seconds after entering, the pooled "Effect_ReadyGo" is placed at (480,320). Setting
+	/// time to -100 keeps it from firing again in this visit, since time would need more than 100
+	/// more seconds to pass 4. The state moves on only once an entity was spawned, the player
+	/// exists, and LevelMgr.loadStarAnim is set, which can happen before the effect appears.
+	/// </summary>
+	public override void Execute(float t)
+	{
+		if (time > 4)
+		{
+			time = - 100;
+			GameObject ob = Singleton<Pool>.GetInstance().GetPoolObject("Effect_ReadyGo");
+			ob.transform.position = new Vector3(480,320,0);
+		}
+		else
+		{
+			time += t;
+		}
+		if (canUpdate && Singleton<EnitityMgr>.GetInstance().GetPlayer()!= null && Singleton<LevelMgr>.GetInstance().loadStarAnim)
+		{
+			Singleton<LevelMgr>.GetInstance().mLevelMachine.ChangeState(LevelReadyAnimate.instance);
+		}
+	}
+	
+}

@@ -1,0 +1,46 @@
+namespace Model
+{
+    using System.Collections.Generic;
+    using AppUtility;
+    using UnityEngine;
+
+    /// <summary>
+    /// 引导数据结构
+    /// </summary>
+    public class GuideDto : BassStruct
+    {
+        public int id;
+        public int isShowGirl;
+        public int isBoard;
+        public int isClick;
+        public string describe;
+        public string path;
+        public string UIName;
+        public int UseWidgetPos;
+        public Vector4 Transforms;
+        public Vector4 arrow;
+
+        /// <summary>
+        /// Builds one tutorial step from a parsed row. The "Transforms" and "arrow" columns must
+        /// each hold at least four '#'-separated integers, for example "10#20#30#40".
+        /// </summary>
+        public GuideDto(Dictionary<string, object> dic)
+        {
+            if (dic != null)
+            {
+                parseData(dic);
+            }
+            //初始化指向箭头的位置
+            string str = dic["Transforms"] as string;
+            string[] str1 = str.Split(new string[]{"#"}, System.StringSplitOptions.RemoveEmptyEntries);
+            // A short list is only logged; the indexing below still throws for fewer than four
+            // parts.
+            if (str1.Length < 4) Debug.LogError("GuideCsv Transform Error");
+            Transforms = new Vector4(int.Parse(str1[0]), int.Parse(str1[1]), int.Parse(str1[2]), int.Parse(str1[3]));
+            str = dic["arrow"] as string;
+            string[] str2 = str.Split(new string[] { "#" }, System.StringSplitOptions.RemoveEmptyEntries);
+            if (str2.Length < 4) Debug.LogError("GuideCsv arrow Error");
+            arrow = new Vector4(int.Parse(str2[0]), int.Parse(str2[1]), int.Parse(str2[2]), int.Parse(str2[3]));
+        }
+    }
+}

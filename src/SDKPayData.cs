@@ -1,0 +1,7 @@
+public class SDKPayData
+{
+    public string subgjectName;
+    public string subjectDescribe;
+    public string productId;
+    public double amout;
+}
