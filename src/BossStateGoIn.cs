@@ -82,7 +82,7 @@ public class BossStateGoIn : AIStatBase
     {
         // The entrance ends on this message: the level fight resumes (the infinite fight for
         // infinite levels) and the boss moves to normal fighting on movement path "state1".
-        if (message.eventMessageModel == EventMessageModel.eEventMessageModel_Enitity &&message.eventMessageAction == (int)EnitityMessageAction.ENITITY_MESSAGE_ENEMY_READY_TO_GO_IN)
+        if (message.eventMessageModel == EventMessageModel.eEventMessageModel_Enitity &&message.eventMessageAction == (int)EnitityMessageAction.ENITITY_MESSAGE_GO_IN_END)
         {
             AppUtility.Singleton<LevelMgr>.GetInstance().canUpgrade = true;
             if (AppUtility.Singleton<LevelMgr>.GetInstance().curLevelType == LevelType.LEVEL_INFINITE)

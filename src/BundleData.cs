@@ -40,3 +40,13 @@ public class BunldeVersionItemData
 	public string MD5;
   public int Size;
 }
+
+/// <summary>
+/// A bundle the update check must fetch: its index in the server's list and in the local list
+/// (-1 when the bundle is new).
+/// </summary>
+public class VersionCompareMark
+{
+    public int serverVersionIndex;
+    public int localVersionIndex;
+}

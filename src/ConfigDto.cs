@@ -89,6 +89,7 @@ public class ConfigDto : BassStruct
     public string serverConfigIp;
     public string serverConfigPath;
 
+    public ConfigDto() { } // LitJson makes the object with this one (VersionManager)
     public ConfigDto(Dictionary<string,object> dic)
     {
         // Set before parseData, so it stays empty rather than null when dic has no resVersion.

@@ -6,20 +6,6 @@ using AppUtility;
 using TelsaRen;
 
 /// <summary>
-/// Cooldown state for one skill button; cdTime counts down in seconds and the cd sprite fill is
-/// cdTime divided by the total, so 1 is a full overlay and 0 is ready.
-/// </summary>
-public class SkillButton
-{
-    public Transform button;
-    public UISprite cdSprite;
-    public float cdTime;
-    public float totalCDTime;
-    public int id;
-    public int index;
-}
-
-/// <summary>
 /// Battle overlay. Nothing is built until the main prefab and more than three extra prefabs have
 /// arrived through LoadUICallBack, so every field is null before Init runs.
 /// </summary>

@@ -250,3 +250,38 @@ public enum MetaOp
 	Neg  = 0x20,
 	ALL  = Add | Sub | Mul | Div | Eq | Neg
 }
+
+public enum VersionManagerState
+{
+    VERSION_MANAGER_DOWNLOAD_GAME_CONFIG = 0,
+    VERSION_MANAGER_COMPAER_GAME_CONFIG,
+    VERSION_MANAGER_DOWNLOAD_RES_CONFIG,
+    VERSION_MANAGER_COMPAER_RES_CONFIG,
+    VERSION_MANAGER_FINISH,
+}
+
+/// <summary>
+/// Shop table pages; the page number is the shop row's page column.
+/// </summary>
+public enum UI_BUY_PAGE
+{
+    // The endless mode's shop: a page no other screen uses.
+    Inifinity = 13,
+}
+
+/// <summary>
+/// Item ids the code names.
+/// </summary>
+public enum ITEM_ID
+{
+    // Pet fragments, spent on pet upgrades.
+    ITEM_Piece = 5500010,
+    // While held, the energy bar shows "max".
+    ITEM_Energ = 5600060,
+}
+
+public enum MapType
+{
+    // LevelMgr.LoadScene takes -1 as endless mode.
+    MAP_Infinity = -1,
+}

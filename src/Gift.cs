@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameCmd;
 using TelsaRen;
-using Mw;
-using GFrameWork;
 using AppUtility;
 using Model;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using TelsaRen;
 using Model;
 using GameEnitity;
-using Module.Log;
 using Common;
 
 public class Guide : UIBass

@@ -1,6 +1,5 @@
 using GameEnitity;
 using GameDrop;
-using GameLevel;
 using UnityEngine;
 
 /// <summary>

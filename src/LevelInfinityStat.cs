@@ -109,7 +109,7 @@ public class InfinityStartIntoScence : LevelStat.LevelStatBase
         data.m_attack = cvs.attack;
         // Hero starts each run with no rampage time stored.
         data.mCrazyTime = 0;
-        AppUtility.Singleton<EnitityMgr>.GetInstance().CreateEnitity<PlayerEnitityData>(EnitityType.ENITITY_PLAYER, data);
+        AppUtility.Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PLAYER, data);
 
         List<PetData> petlist = AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.petList;
         for (int i = 0; i < petlist.Count; i++)
@@ -121,7 +121,7 @@ public class InfinityStartIntoScence : LevelStat.LevelStatBase
                 petdata.m_MoudleId = petlist[i].moudleID;
                 petdata.level = petlist[i].level;
                 petdata.posIndex = petlist[i].pos;
-                AppUtility.Singleton<EnitityMgr>.GetInstance().CreateEnitity<PetEnitityData>(EnitityType.ENITITY_PET, petdata);
+                AppUtility.Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PET, petdata);
             }
         }
     }

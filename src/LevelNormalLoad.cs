@@ -3,7 +3,6 @@ using System;
 using Model;
 using System.Collections.Generic;
 using GameEnitity;
-using Utils;
 using AppUtility;
 using LevelStat;
 using TelsaRen;

@@ -294,7 +294,7 @@ public class MainUI : UIBass
         {
             topUI.GoToMainUICallBack();
         }
-        if (loadingUI != null && (loadingUI.mState!=UIState.UI_STATE_DESTORY && loadingUI.mState!=UIState.UI_STATE_HIDE)
+        if (loadingUI != null && (loadingUI.mState!=UIState.UI_STATE_DESTORY && loadingUI.mState!=UIState.UI_STATE_NULL)
             && !Singleton<GameUIMgr>.GetInstance().mIsWaitForShow)
         {
             Singleton<GameUIMgr>.GetInstance().Destroy(UINameID.UI_NAME_LOADING);
@@ -304,9 +304,9 @@ public class MainUI : UIBass
             Singleton<GameUIMgr>.GetInstance().Destroy(Singleton<GameUIMgr>.GetInstance().lastUI);
         }
 
-        // A hidden TopUI is reloaded. Its back button is off on the main screen except after an
+        // A TopUI not loaded yet is loaded. Its back button is off on the main screen except after an
         // infinite level, where it stays as it was.
-        if (Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_TOPUI).mState == UIState.UI_STATE_HIDE)
+        if (Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_TOPUI).mState == UIState.UI_STATE_NULL)
         {
             Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_TOPUI, false, false);
             topUI.SetBackButtonActive(false);

@@ -635,7 +635,7 @@ public class PetShow : UIBass
 
     public override void Back()
     {
-        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_MAINUI);
+        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_MAINUI, false);
     }
 
     //发射出飞刀

@@ -89,7 +89,7 @@ public class PlayerShow : UIBass{
         LoadingUI loadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
         // If a loading screen is still live, that is what gets closed. Otherwise the screen that
         // opened this one is closed.
-        if (loadingUI != null && loadingUI.mState != UIState.UI_STATE_DESTORY && loadingUI.mState != UIState.UI_STATE_NONE)
+        if (loadingUI != null && loadingUI.mState != UIState.UI_STATE_DESTORY && loadingUI.mState != UIState.UI_STATE_NULL)
             GameUIMgr.GetInstance().Destroy(UINameID.UI_NAME_LOADING);
         else
             GameUIMgr.GetInstance().Destroy(GameUIMgr.GetInstance().lastUI);
@@ -1572,7 +1572,7 @@ public class PlayerShow : UIBass{
 
     public override void Back()
     {
-        GameUIMgr.GetInstance().LoadUI(UINameID.UI_NAME_MAINUI);
+        GameUIMgr.GetInstance().LoadUI(UINameID.UI_NAME_MAINUI, false);
     }
 
 

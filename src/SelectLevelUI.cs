@@ -3,7 +3,6 @@ using UnityEngine;
 using Model;
 using AppUtility;
 using System;
-using MGUtility;
 
 public class SelectLevelUI : UIBass
 {

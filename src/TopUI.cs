@@ -210,7 +210,7 @@ public class TopUI : UIBass
         }
         // On the main and player screens the bottom bar keeps its current state. Other screens
         // follow isSetBotHide.
-        if (AppUtility.Singleton<GameUIMgr>.GetInstance().curUI != Model.UINameID.UI_NAME_MAINUI && AppUtility.Singleton<GameUIMgr>.GetInstance().curUI != Model.UINameID.UI_NAME_PLAYER)
+        if (AppUtility.Singleton<GameUIMgr>.GetInstance().curUI != UINameID.UI_NAME_MAINUI && AppUtility.Singleton<GameUIMgr>.GetInstance().curUI != UINameID.UI_NAME_PLAYER)
         {
             this.SetBotItemActove(!isSetBotHide);
         }
@@ -344,7 +344,7 @@ public class TopUI : UIBass
     {
         AppUtility.Singleton<GameDataCenter>.GetInstance().shopPage = 3;
 
-        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(Model.UINameID.UI_NAME_SHOP, false, false);
+        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_SHOP, false, false);
 
 
         go.GetComponent<UIEventListener>().isLock = false;
@@ -352,13 +352,13 @@ public class TopUI : UIBass
     public void DiamondClick(GameObject go)
     {
         AppUtility.Singleton<GameDataCenter>.GetInstance().shopPage = 1;
-        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(Model.UINameID.UI_NAME_SHOP, false, false);
+        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_SHOP, false, false);
         go.GetComponent<UIEventListener>().isLock = false;
     }
     public void GoldClick(GameObject go)
     {
         AppUtility.Singleton<GameDataCenter>.GetInstance().shopPage = 2;
-        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(Model.UINameID.UI_NAME_SHOP, false, false);
+        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_SHOP, false, false);
         go.GetComponent<UIEventListener>().isLock = false;
     }
 

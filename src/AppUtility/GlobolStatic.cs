@@ -8,6 +8,7 @@ namespace AppUtility
 /// </summary>
 internal class GlobolStatic : Singleton<GlobolStatic>
 {
+	public const int UI_TYPE_MAX_COUNT = 16; // (int)UINameID.UI_NUM: the length of GameUICommon.UI_NAME_LIST
 	/// <summary>
 	/// 界面用文字
 	/// </summary>

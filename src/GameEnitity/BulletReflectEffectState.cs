@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using GameEnitity;
 using Model;
-using GameCommon;
 
 namespace GameEnitity
 {

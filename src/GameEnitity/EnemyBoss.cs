@@ -231,7 +231,7 @@ namespace GameEnitity
                     parentGameObject.transform.localRotation = quaternion;
                     mEnemyData.m_emitterIdArr.Add(i);
                     List<BaseEmitter> emitterList = new List<BaseEmitter>();
-                    EnitityCommon.SettingBullet(parentGameObject, (enemyData.bulletList[i] as BulletDto), ref emitterList, null, mEnemyData);
+                    EnitityCommon.SettingBullet(parentGameObject, enemyData.bulletList[i], ref emitterList, null, mEnemyData);
                     mEnemyData.m_emitterArr.Add(emitterList);
                 }
 

@@ -142,7 +142,7 @@ namespace GameEnitity
                     parentGameObject.transform.localRotation = quaternion;
                     mEnemyData.m_emitterIdArr.Add(i);
                     List<BaseEmitter> emitterList = new List<BaseEmitter>();
-                    EnitityCommon.SettingBullet(parentGameObject, (enemyData.bulletList[i] as BulletDto), ref emitterList, null, mEnemyData);
+                    EnitityCommon.SettingBullet(parentGameObject, enemyData.bulletList[i], ref emitterList, null, mEnemyData);
                     mEnemyData.m_emitterArr.Add(emitterList);
                 }
 
@@ -172,7 +172,7 @@ namespace GameEnitity
                 {
                     m_normalMachine.SetCurrentState(PotralGoInState.Instance, this);
                 }
-                else if (mEnemyData.m_enemyType == EnemyType.ENEMY_DEATH)
+                else if (mEnemyData.m_enemyType == EnemyType.ENEMY_BULLET)
                 {
                     m_normalMachine.SetCurrentState(BulletGoIn.Instance, this);
                 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using AppUtility;
 using Model;
 using GameEvent;
-using CoControll;
-using GameLevel;
 using GameEnitity;
 using GameDrop;
 using GameSkill;
@@ -708,7 +706,7 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
             {//its my self
                 continue;
             }
-            Vector3 tempPos = m_EnemyArr[i].GetData().m_GameObjectTran.FindChild(GameEnitity.EnitityCommon.CREATURE_CREATURE).transform.position;
+            Vector3 tempPos = m_EnemyArr[i].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_CREATURE).transform.position;
             if (tempPos.x <= 0 || tempPos.x >= 1140 || tempPos.y <= 0 || tempPos.y >= 720)
             {
                 continue;

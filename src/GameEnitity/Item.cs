@@ -2,7 +2,6 @@ using UnityEngine;
 using AppUtility;
 using Model;
 using GameSkill;
-using GameLevel;
 using GameDrop;
 
 namespace GameEnitity

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZyGames;
 using AppUtility;
 using Model;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common;
 using Model;
-using GameUI;
 using AppUtility;
 using GameEvent;
 
@@ -239,7 +238,7 @@ namespace GameEnitity
                         }
                         // Missile collisions report an extra task message in addition to the
                         // general hit-enemy one.
-                        if (delay.type == EnemeyColliderPlayerType.MISSILE)
+                        if (delay.type == EnemyType.ENEMY_BULLET)
                         {
                             TaskMessageBehitMissile taskMssage = new TaskMessageBehitMissile();
                             TaskMgr.GetInstance().OnMessage(taskMssage);

@@ -74,7 +74,7 @@ namespace GameEnitity
 
             player.PlayAnim(PlayerAnim.ANIM_RUN);
 
-            Transform temp = GameObject.Find("GameMain").GetComponent<Common.common>().mainCamera;
+            Transform temp = GameObject.Find("GameMain").GetComponent<Common.common>().mainCamera.transform;
             camera = temp.GetComponent<Camera>();
             // Zooms in to 200 first; Execute grows the size to 320 at 150 per second, about 0.8 s.
             camera.orthographicSize = 200;

@@ -72,9 +72,9 @@ namespace GameEnitity
 
         public override void OnMessage(EventMessageBase message, BaseEnitity enitity)
         {
-            // Only an entity animation-end message moves on to the attack phase; anything else is
-            // ignored.
-            if (message.eventMessageModel == EventMessageModel.eEventMessageModel_Enitity && message.eventMessageAction == (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_ANIM_END)
+            // Only the entity skill-attack message (the skill animation's event) moves on to the
+            // attack phase; anything else is ignored.
+            if (message.eventMessageModel == EventMessageModel.eEventMessageModel_Enitity && message.eventMessageAction == (int)EnitityMessageAction.ENITITY_MESSAGE_SKILL_ATTACK)
             {
                 Player player = enitity as Player;
                 player.mStateMachine.ChangeState(PlayerUseSkillAttackState.Instance, player);
@@ -125,7 +125,7 @@ namespace GameEnitity
 
         public override void OnMessage(EventMessageBase message, BaseEnitity enitity)
         {
-            if (message.eventMessageModel == EventMessageModel.eEventMessageModel_Enitity && message.eventMessageAction == (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_SKILL_END)
+            if (message.eventMessageModel == EventMessageModel.eEventMessageModel_Enitity && message.eventMessageAction == (int)EnitityMessageAction.ENITITY_MESSAGE_SKILL_END)
             {
                 Player player = enitity as Player;
                 player.mStateMachine.ChangeState(PlayerNormalState.Instance, player);

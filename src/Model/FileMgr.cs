@@ -581,8 +581,8 @@ namespace Model
                 LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
                 // Every loading-screen update in this class first checks that the loading UI is
-                // not in the UI_FREE state.
-                if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+                // not in the UI_STATE_NULL state (never loaded).
+                if (mLoadingUI.mState != UIState.UI_STATE_NULL)
                 {
                     mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
                 }
@@ -611,7 +611,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
             
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -630,7 +630,7 @@ namespace Model
             if (File.Exists(m_saveFilePath))
             {
                 LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
-                if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+                if (mLoadingUI.mState != UIState.UI_STATE_NULL)
                 {
                     mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
                 }
@@ -646,7 +646,7 @@ namespace Model
                 }
                 catch
                 {
-                    if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+                    if (mLoadingUI.mState != UIState.UI_STATE_NULL)
                     {
                         mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
                     }
@@ -709,7 +709,7 @@ namespace Model
             {
                 LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-                if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+                if (mLoadingUI.mState != UIState.UI_STATE_NULL)
                 {
                     mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
                 }
@@ -799,7 +799,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -822,7 +822,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -839,7 +839,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -858,7 +858,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -875,7 +875,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -894,7 +894,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -911,7 +911,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -930,7 +930,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -947,7 +947,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -967,7 +967,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -984,7 +984,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1004,7 +1004,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1021,7 +1021,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1040,7 +1040,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1057,7 +1057,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1076,7 +1076,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1093,7 +1093,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1112,7 +1112,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1130,7 +1130,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1149,7 +1149,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1165,7 +1165,7 @@ namespace Model
         {
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1184,7 +1184,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1201,7 +1201,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1220,7 +1220,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1237,7 +1237,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1255,7 +1255,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1272,7 +1272,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1292,7 +1292,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1310,7 +1310,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1329,7 +1329,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
             }
@@ -1346,7 +1346,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
             }
@@ -1369,7 +1369,7 @@ namespace Model
             //进度条处理.
             LoadingUI mLoadingUI = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
 
-            if (mLoadingUI.mState != BaseUI.UI_STATE.UI_FREE)
+            if (mLoadingUI.mState != UIState.UI_STATE_NULL)
             {
                 mLoadingUI.SetLoadingVaule(m_FileTotalProgress / m_FileTotalCount);
 

@@ -1,0 +1,150 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's part of the game: builds the scene objects the code finds by name (as Unity
+/// would load the scene), runs the frame loop and carries out typed commands.
+/// </summary>
+public static class Host
+{
+    public const float FRAME = 1f / 30f;
+
+    /// <summary>Sets the paths and builds the scene: GameMain, UI and its layers, the main camera, SpawnPool, the logo.</summary>
+    public static void BuildScene(string dataPath, string savePath)
+    {
+        Application.dataPath = Path.GetFullPath(dataPath);
+        Application.persistentDataPath = Path.GetFullPath(savePath);
+        Directory.CreateDirectory(Application.persistentDataPath);
+
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<AudioSource>();
+        camera.AddComponent<AudioListener>();
+
+        GameObject ui = new GameObject("UI");
+        foreach (string layer in new string[] { "Layer0", "Layer1000", "Layer2000", "Layer3000", "Layer4000", "Layer5000", "Layer6000" })
+        {
+            new GameObject(layer).transform.parent = ui.transform;
+        }
+
+        // The pool registers itself under its name when it wakes, as the scene's inspector value would have it.
+        GameObject pool = new GameObject("SpawnPool");
+        pool.SetActive(false);
+        pool.AddComponent<PathologicalGames.SpawnPool>().poolName = "Pool";
+        pool.SetActive(true);
+
+        GameObject logo = new GameObject("Logo");
+        logo.AddComponent<UITexture>();
+        logo.AddComponent<Logo>();
+
+        GameObject main = new GameObject("GameMain");
+        main.AddComponent<Common.common>().mainCamera = camera;
+        main.AddComponent<GameMain>();
+    }
+
+    /// <summary>Carries out one command; false when the game has quit or was told to.</summary>
+    public static bool Run(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return true;
+        }
+        switch (words[0])
+        {
+            case "quit":
+                return false;
+            case "wait":
+                int frames = (int)Math.Ceiling(float.Parse(words[1], CultureInfo.InvariantCulture) / FRAME);
+                for (int i = 0; i < frames && !Application.quitRequested; i++)
+                {
+                    FrameLoop.Step(FRAME);
+                }
+                break;
+            case "show":
+                Show(words.Length > 1 ? words[1] : "UI", output);
+                break;
+            case "key":
+                Input.SetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                FrameLoop.Step(FRAME);
+                break;
+            default:
+                UIEventListener listener = Listener(words.Length > 1 ? words[1] : "", output);
+                if (listener == null)
+                {
+                    break;
+                }
+                if (words[0] == "tap")
+                {
+                    listener.OnClick();
+                }
+                else if (words[0] == "press")
+                {
+                    listener.OnPress(true);
+                    FrameLoop.Step(FRAME);
+                    listener.OnPress(false);
+                }
+                else if (words[0] == "drag")
+                {
+                    listener.OnDrag(new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
+                }
+                else
+                {
+                    output.WriteLine("unknown command: " + words[0]);
+                    break;
+                }
+                FrameLoop.Step(FRAME);
+                break;
+        }
+        return !Application.quitRequested;
+    }
+
+    static UIEventListener Listener(string path, TextWriter output)
+    {
+        GameObject go = GameObject.Find(path);
+        UIEventListener listener = go == null ? null : go.GetComponent<UIEventListener>();
+        if (listener == null)
+        {
+            output.WriteLine("nothing to tap at " + path);
+        }
+        return listener;
+    }
+
+    /// <summary>Prints the active objects under the path (UI without one), with their label texts.</summary>
+    public static void Show(string path, TextWriter output)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            output.WriteLine("nothing at " + path);
+            return;
+        }
+        Show(go.transform, 0, output);
+    }
+
+    static void Show(Transform t, int depth, TextWriter output)
+    {
+        if (!t.gameObject.activeSelf)
+        {
+            return;
+        }
+        StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+        // GetComponents finds only what is there: a lookup would add a blank label to a placeholder.
+        foreach (UILabel label in t.GetComponents<UILabel>())
+        {
+            if (!string.IsNullOrEmpty(label.text))
+            {
+                line.Append(": ").Append(label.text.Replace("\n", " "));
+            }
+        }
+        output.WriteLine(line);
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Show(t.GetChild(i), depth + 1, output);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameEvent
+{
+    /// <summary>
+    /// A receiver of game messages.
+    /// </summary>
+    public interface IEvent
+    {
+        void OnMessage(EventMessageBase message);
+    }
+}

@@ -1,0 +1,195 @@
+// Stand-in for Unity: Transform (the parent/child tree, local and world position/rotation/scale);
+// leaves out skewed scales (world scale is the product of local scales), Space arguments and enumeration.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component
+    {
+        internal Transform m_parent;
+        internal List<Transform> children = new List<Transform>();
+        internal Vector3 m_localPosition = Vector3.zero;
+        internal Quaternion m_localRotation = Quaternion.identity;
+        internal Vector3 m_localScale = Vector3.one;
+
+        // ---- tree ----
+
+        /// Setting the parent keeps the world position, rotation and scale (as in Unity).
+        public Transform parent
+        {
+            get { return m_parent; }
+            set
+            {
+                Vector3 pos = position;
+                Quaternion rot = rotation;
+                Vector3 scale = lossyScale;
+                AttachLocal(value);
+                position = pos;
+                rotation = rot;
+                Vector3 ps = m_parent == null ? Vector3.one : m_parent.lossyScale;
+                m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+        }
+
+        static float Div(float a, float b)
+        {
+            return b == 0f ? a : a / b;
+        }
+
+        /// Changes the parent without touching the local values.
+        internal void AttachLocal(Transform newParent)
+        {
+            Detach();
+            m_parent = newParent;
+            if (newParent != null)
+            {
+                newParent.children.Add(this);
+                if (newParent.gameObject.isPrefab)
+                {
+                    MarkPrefab(gameObject);
+                }
+            }
+        }
+
+        static void MarkPrefab(GameObject go)
+        {
+            go.isPrefab = true;
+            GameObject.scene.Remove(go);
+            foreach (Transform c in go.transform.children)
+            {
+                MarkPrefab(c.gameObject);
+            }
+        }
+
+        internal void Detach()
+        {
+            if (m_parent != null)
+            {
+                m_parent.children.Remove(this);
+                m_parent = null;
+            }
+        }
+
+        public int childCount
+        {
+            get { return children.Count; }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return children[index];
+        }
+
+        /// Path of child names separated by '/'. On a placeholder, missing children are created.
+        public Transform FindChild(string name)
+        {
+            Transform t = this;
+            foreach (string part in name.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform c in t.children)
+                {
+                    if (c.gameObject.name == part && !c.destroyed)
+                    {
+                        next = c;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    if (!gameObject.placeholder)
+                    {
+                        return null;
+                    }
+                    GameObject go = new GameObject(part, t.gameObject.isPrefab);
+                    go.placeholder = true;
+                    go.transform.AttachLocal(t);
+                    go.AwakeTree();
+                    next = go.transform;
+                }
+                t = next;
+            }
+            return t;
+        }
+
+        // ---- local values ----
+
+        public Vector3 localPosition
+        {
+            get { return m_localPosition; }
+            set { m_localPosition = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return m_localRotation; }
+            set { m_localRotation = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return m_localScale; }
+            set { m_localScale = value; }
+        }
+
+        // ---- world values ----
+
+        internal Vector3 lossyScale
+        {
+            get
+            {
+                Vector3 s = m_parent == null ? Vector3.one : m_parent.lossyScale;
+                return Vector3.Scale(s, m_localScale);
+            }
+        }
+
+        public Vector3 position
+        {
+            get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
+            set { m_localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
+            set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+        }
+
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+        }
+
+        internal Vector3 TransformPoint(Vector3 p)
+        {
+            return position + rotation * Vector3.Scale(lossyScale, p);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 local = Quaternion.Inverse(rotation) * (p - position);
+            Vector3 s = lossyScale;
+            return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
+        }
+
+        // ---- moves ----
+
+        /// Moves along the object's own axes.
+        public void Translate(Vector3 translation)
+        {
+            position = position + rotation * translation;
+        }
+
+        /// Rotates by Euler angles (degrees) about the object's own axes.
+        public void Rotate(Vector3 eulerAngles)
+        {
+            m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles);
+        }
+
+        /// Unity 4's obsolete form: rotates about a local axis, the angle in radians.
+        public void RotateAroundLocal(Vector3 axis, float angle)
+        {
+            m_localRotation = m_localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
+        }
+    }
+}
