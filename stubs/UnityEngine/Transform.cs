@@ -11,6 +11,9 @@ namespace UnityEngine
         internal Vector3 m_localPosition = Vector3.zero;
         internal Quaternion m_localRotation = Quaternion.identity;
         internal Vector3 m_localScale = Vector3.one;
+        // Set once the game parents an object of its own here: a placeholder container the game
+        // fills itself (a list of clones) then creates no more children on lookup.
+        internal bool filled;
 
         // ---- tree ----
 
@@ -20,6 +23,10 @@ namespace UnityEngine
             get { return m_parent; }
             set
             {
+                if (value != null)
+                {
+                    value.filled = true;
+                }
                 Vector3 pos = position;
                 Quaternion rot = rotation;
                 Vector3 scale = lossyScale;
@@ -80,7 +87,8 @@ namespace UnityEngine
             return children[index];
         }
 
-        /// Path of child names separated by '/'. On a placeholder, missing children are created.
+        /// Path of child names separated by '/'. On a placeholder, missing children are created,
+        /// but not under a container that the game fills itself.
         public Transform FindChild(string name)
         {
             Transform t = this;
@@ -97,7 +105,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    if (!gameObject.placeholder)
+                    if (!gameObject.placeholder || t.filled)
                     {
                         return null;
                     }
