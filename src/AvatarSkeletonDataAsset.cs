@@ -153,8 +153,8 @@ public class AvatarSkeletonDataAsset : ScriptableObject {
                                 {
                                     m_atlas.mRegions[r] = partAtlasAsset[i].mAtlas.mRegions[j];
                                     Rect partRect = GetPartTexRect((AvatarPart)i);
-                                    newx = (m_atlas.mRegions[r].x + (int)partRect.x * (int)AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x);
-                                    newy = (m_atlas.mRegions[r].y + (int)partRect.y * (int)AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y);
+                                    newx = (m_atlas.mRegions[r].x + (int)partRect.x);
+                                    newy = (m_atlas.mRegions[r].y + (int)partRect.y);
                                     m_atlas.mRegions[r].u = newx / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x;
                                     m_atlas.mRegions[r].v = newy / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y;
                                     // A rotated region lies sideways on the page, so height runs
@@ -179,8 +179,8 @@ public class AvatarSkeletonDataAsset : ScriptableObject {
                             if (index == -1)
                             {
                                 Rect partRect = GetPartTexRect((AvatarPart)i);
-                                newx = (partAtlasAsset[i].mAtlas.mRegions[j].x + (int)partRect.x * (int)AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x);
-                                newy = (partAtlasAsset[i].mAtlas.mRegions[j].y + (int)partRect.y * (int)AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y);
+                                newx = (partAtlasAsset[i].mAtlas.mRegions[j].x + (int)partRect.x);
+                                newy = (partAtlasAsset[i].mAtlas.mRegions[j].y + (int)partRect.y);
                                 partAtlasAsset[i].mAtlas.mRegions[j].u = newx / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x;
                                 partAtlasAsset[i].mAtlas.mRegions[j].v = newy / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y;
                                 if (partAtlasAsset[i].mAtlas.mRegions[j].rotate)

@@ -114,38 +114,21 @@ public class ConfigDto : BassStruct
             // copies.
             HeadPath = "file://" + Application.persistentDataPath + "/csv/";
             dictionaryCsv = "file://" + Application.persistentDataPath + "/csv/" + dictionaryCsv;
-            monsterCsv = "file://" + Application.persistentDataPath + "/csv/" + monsterCsv;
-            resouce = "file://" + Application.persistentDataPath + "/csv/" + resouce;
-            bulletCsv = "file://" + Application.persistentDataPath + "/csv/" + bulletCsv;
-            guideCsv = "file://" + Application.persistentDataPath + "/csv/" + guideCsv;
-            skillCsv = "file://" + Application.persistentDataPath + "/csv/" + skillCsv;
             NameCsv = "file://" + Application.persistentDataPath + "/csv/" + NameCsv;
             buffCsv = "file://" + Application.persistentDataPath + "/csv/" + buffCsv;
-            playerCsv = "file://" + Application.persistentDataPath + "/csv/" + playerCsv;
-            playerLvCsv = "file://" + Application.persistentDataPath + "/csv/" + playerLvCsv;
-            itemCsv = "file://" + Application.persistentDataPath + "/csv/" + itemCsv;
-            dropCsv = "file://" + Application.persistentDataPath + "/csv/" + dropCsv;
             talkCsv = "file://" + Application.persistentDataPath + "/csv/" + talkCsv;
-            petCsv = "file://" + Application.persistentDataPath + "/csv/" + petCsv;
-            petLevelCsv = "file://" + Application.persistentDataPath + "/csv/" + petLevelCsv;
             skillLvCsv = "file://" + Application.persistentDataPath + "/csv/" + skillLvCsv;
             achieveCsv = "file://" + Application.persistentDataPath + "/csv/" + achieveCsv;
             minLevelCsv = "file://" + Application.persistentDataPath + "/csv/" + minLevelCsv;
             searchingCsv = "file://" + Application.persistentDataPath + "/csv/" + searchingCsv;
-            taskCsv = "file://" + Application.persistentDataPath + "/csv/" + taskCsv;
             expUpCsv = "file://" + Application.persistentDataPath + "/csv/" + expUpCsv;
             titleCSv = "file://" + Application.persistentDataPath + "/csv/" + titleCSv;
-            LevelCsv = "file://" + Application.persistentDataPath + "/csv/" + LevelCsv;
-            LevelWavePath = "file://" + Application.persistentDataPath + "/csv/" + LevelWavePath;
             VIPCsv = "file://" + Application.persistentDataPath + "/csv/" + VIPCsv;
-            lotteryCsv = "file://" + Application.persistentDataPath + "/csv/" + lotteryCsv;
-            InfinityBossCsv = "file://" + Application.persistentDataPath + "/csv/" + InfinityBossCsv;
-            InfinityLevelCsv = "file://" + Application.persistentDataPath + "/csv/" + InfinityLevelCsv;
         }
 
-        // Each table listed here gets HeadPath put in front of its current value. shopCsv is
-        // prefixed only here. When the tables come from the package, those left off this list,
-        // such as dictionaryCsv, NameCsv, buffCsv and talkCsv, keep their bare names.
+        // Each table listed here gets HeadPath put in front of its name, in both branches. When
+        // the tables come from the package, those left off this list, such as dictionaryCsv,
+        // NameCsv, buffCsv and talkCsv, keep their bare names.
         SetCsvHeadPath(ref skillCsv);
         SetCsvHeadPath(ref taskCsv);
         SetCsvHeadPath(ref resouce);

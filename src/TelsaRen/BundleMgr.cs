@@ -98,13 +98,13 @@ namespace TelsaRen
             m_needDisposs = false;
             m_isExecQueue = true;
 
-            CHARACTER_FILE_PATH = "file://" + Application.persistentDataPath + "AssetBundle";
-            PLAYER_FILE_PATH = "file://" + Application.persistentDataPath + "AssetBundle";
-            BULLET_FILE_PATH = "file://" + Application.persistentDataPath + "AssetBundle";
-            SKILL_EFFECT_PATH = "file://" + Application.persistentDataPath + "AssetBundle";
-            CITY_PATH = "file://" + Application.persistentDataPath + "AssetBundle";
-            UI_PATH = "file://" + Application.persistentDataPath + "AssetBundle";
-            STATIC_OBJECT_PATH = "file://" + Application.persistentDataPath + "AssetBundle";
+            CHARACTER_FILE_PATH = "file://" + Application.persistentDataPath + "/AssetBundle";
+            PLAYER_FILE_PATH = "file://" + Application.persistentDataPath + "/AssetBundle";
+            BULLET_FILE_PATH = "file://" + Application.persistentDataPath + "/AssetBundle";
+            SKILL_EFFECT_PATH = "file://" + Application.persistentDataPath + "/AssetBundle";
+            CITY_PATH = "file://" + Application.persistentDataPath + "/AssetBundle";
+            UI_PATH = "file://" + Application.persistentDataPath + "/AssetBundle";
+            STATIC_OBJECT_PATH = "file://" + Application.persistentDataPath + "/AssetBundle";
 
             if (!Directory.Exists(Application.persistentDataPath + "/monster"))
             {
