@@ -218,7 +218,7 @@ public class LotteryUI : UIBass
                 }
             }
         }
-        int newitemid = Random.Range(0, 10001);
+        int newitemid = Random.Range(0, rats[11]);
         for (int i = 0; i < 12; i++)
         {
             if (newitemid < rats[i])
