@@ -107,6 +107,8 @@ public class Setting : UIBass
             
 
         }
+        // The toggles are saved at once, like every other change to the user data.
+        AppUtility.Singleton<Model.FileMgr>.GetInstance().SaveDataFile();
 
         go.GetComponent<UIEventListener>().isLock = false;
     }

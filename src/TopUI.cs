@@ -556,9 +556,11 @@ public class TopUI : UIBass
 
         #region 体力恢复
         // At 5 or more energy the refill and countdown are skipped, and nothing below this return
-        // runs that frame.
+        // runs that frame. The refill clock is held at now, so the first point spent after sitting
+        // full is not refunded at once.
         if (AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.energy > 4)
         {
+            AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.lastAddEnergyTime = System.DateTime.Now.ToString();
             return;
         }
 

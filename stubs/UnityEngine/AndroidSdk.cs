@@ -1,7 +1,7 @@
 // Stand-in for Unity: the Android bridge (AndroidJavaClass/AndroidJavaObject) and, as AndroidSdk (not a
 // Unity type), the Java side of the game's SDK that it reaches. Calls are recorded; billing answers unpaid
-// on a later frame unless a test sets answerPaid. Leaves out JNI, every real SDK service and the
-// exit/more-games/analytics behaviour beyond recording the call.
+// on a later frame unless a test sets answerPaid; an exit request is answered with the Exist reply.
+// Leaves out JNI, every real SDK service and the more-games/analytics behaviour beyond recording the call.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -77,7 +77,8 @@ namespace UnityEngine
         public static string receiverObject = "GameMain";
         public static string payMethod = "Pay";
 
-        static readonly List<string> s_replies = new List<string>();
+        // Each queued reply: the receiver's method and the message.
+        static readonly List<string[]> s_replies = new List<string[]>();
 
         internal static void Record(string methodName, object[] args)
         {
@@ -85,18 +86,22 @@ namespace UnityEngine
             callArgs.Add(args ?? new object[0]);
             if (methodName == "GoPay")
             {
-                s_replies.Add(answerPaid ? "{\"result\":\"0\"}" : "{\"result\":\"1\"}");
+                s_replies.Add(new string[] { payMethod, answerPaid ? "{\"result\":\"0\"}" : "{\"result\":\"1\"}" });
+            }
+            if (methodName == "Exist")
+            {
+                s_replies.Add(new string[] { "Exist", "" });
             }
         }
 
-        /// Sends the queued pay replies (called at the start of the next frame).
+        /// Sends the queued replies (called at the start of the next frame).
         internal static void Deliver()
         {
-            string[] now = s_replies.ToArray();
+            string[][] now = s_replies.ToArray();
             s_replies.Clear();
-            foreach (string msg in now)
+            foreach (string[] reply in now)
             {
-                UnitySendMessage(receiverObject, payMethod, msg);
+                UnitySendMessage(receiverObject, reply[0], reply[1]);
             }
         }
 

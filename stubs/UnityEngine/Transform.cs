@@ -82,8 +82,16 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
+        /// On a placeholder (not one the game fills), missing children up to the index are created, named by index.
         public Transform GetChild(int index)
         {
+            while (gameObject.placeholder && !filled && children.Count <= index)
+            {
+                GameObject go = new GameObject(children.Count.ToString(), gameObject.isPrefab);
+                go.placeholder = true;
+                go.transform.AttachLocal(this);
+                go.AwakeTree();
+            }
             return children[index];
         }
 
