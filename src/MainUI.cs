@@ -599,7 +599,7 @@ public class MainUI : UIBass
             {
                 foreach (PetData item in Singleton<GameDataCenter>.GetInstance().gUserData.petList)
                 {
-                    if (item.pos == petPos)
+                    if (item.isFight && item.pos == petPos)
                     {
                         item.isFight = false;
                         item.pos = -1;

@@ -147,11 +147,11 @@ public class PetShow : UIBass
                     resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(item.bulletList[i].emitterId);
                     LoadUIData data3 = new LoadUIData();
                     data3.packName = resource.packName;
-                    // Emitter prefabs are stored under the resource name plus '_' so they cannot
-                    // collide with a bullet or pet asset of the same name in m_objList;
-                    // LoadPetCallBack looks them up with the same suffix.
-                    data3.name = resource.name + '_';
-                    data3.LoadUICallBack = LoadUICallBack;
+                    // Emitter prefabs are loaded by the resource name and stored under it plus '_'
+                    // so they cannot collide with a bullet or pet asset of the same name in
+                    // m_objList; LoadPetCallBack looks them up with the same suffix.
+                    data3.name = resource.name;
+                    data3.LoadUICallBack = d => { d.name += '_'; LoadUICallBack(d); };
                     TelsaRen.BundleMgr.Instance.LoadUI(data3);
                     m_loadObjectCount++;
 
@@ -496,8 +496,8 @@ public class PetShow : UIBass
             resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(pet.bulletList[i].emitterId);
             LoadUIData data3 = new LoadUIData();
             data3.packName = resource.packName;
-            data3.name = resource.name + '_';
-            data3.LoadUICallBack = LoadPetCallBack;
+            data3.name = resource.name;
+            data3.LoadUICallBack = d => { d.name += '_'; LoadPetCallBack(d); };
             TelsaRen.BundleMgr.Instance.LoadUI(data3);
             m_loadObjectCount++;
 

@@ -5,11 +5,13 @@ using UnityEngine;
 public static class NGUITools
 {
     /// A copy of the prefab under the parent, at the parent's origin with scale 1, on the parent's layer.
+    /// The parent is a slot with children of its own (MainUI's Pet0..2), not a container the game
+    /// fills, so its missing children are still created on lookup.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = (GameObject)Object.Instantiate(prefab);
         Transform t = go.transform;
-        t.parent = parent.transform;
+        t.AttachLocal(parent.transform);
         t.localPosition = Vector3.zero;
         t.localRotation = Quaternion.identity;
         t.localScale = Vector3.one;

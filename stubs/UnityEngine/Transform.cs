@@ -82,8 +82,17 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
+        /// On a placeholder that the game does not fill, missing children up to the index are created
+        /// (named by their index), as path lookups create theirs (MainUI's UI_Effect_Heart/0..2).
         public Transform GetChild(int index)
         {
+            while (index >= children.Count && gameObject.placeholder && !filled)
+            {
+                GameObject go = new GameObject(children.Count.ToString(), gameObject.isPrefab);
+                go.placeholder = true;
+                go.transform.AttachLocal(this);
+                go.AwakeTree();
+            }
             return children[index];
         }
 

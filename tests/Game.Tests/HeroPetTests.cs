@@ -1,0 +1,258 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The hero screen, the pet screen and putting pets into the fight from the main menu's slots.</summary>
+public class HeroPetTests
+{
+    const string HERO = "UI/Layer1000/ShowPlayer/Player/";
+    const string PET = "UI/Layer1000/UIShowPet/Player/";
+    const string MAIN = "UI/Layer1000/MainUI/Player/";
+    const string LIST = "UI/Layer1000/MainUI/SelectPet/Camera/PetList/Parent/";
+    const string GOLD = "UI/Layer3000/TopUI/TopLeftAnchor/Parent/Gold/Label";
+    const string GIFT = "UI/Layer5000/GiftUI/small/itemlist/1/Label";
+    const string BOARD = "UI/Layer3000/PlayerUpdate";
+    const string HERO_TAB = "tap UI/Layer3000/TopUI/Bot/MainButtons/Point/1";
+    const string PET_TAB = "tap UI/Layer3000/TopUI/Bot/MainButtons/Point/3";
+
+    [Fact]
+    public void HeroUpgradesWithGoldAndTooDearHeroOpensGift()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            Play.Do(HERO_TAB, "wait 2");
+            Assert.Equal("100", Play.Label(HERO + "PlayerDetail/upLevel/Label"));
+            Play.Do("tap " + HERO + "PlayerDetail/upgrade", "wait 1");
+            Assert.Equal("2", Play.Label(HERO + "PlayerDetail/Level"));
+            Assert.Equal("110", Play.Label(HERO + "PlayerDetail/Attack"));
+            Assert.Equal("3", Play.Label(HERO + "PlayerDetail/Level2"));
+            Assert.Equal("400", Play.Label(GOLD));
+            Assert.Equal(2, (int)Play.ReadSave(save)["playerList"][0]["level"]);
+
+            // Hero 1020 costs 1000 gold: the gift popup opens on page 12 and nothing is bought.
+            Play.Do("tap " + HERO + "PlayerShow/RightArrow", "wait 1");
+            Assert.Equal("1000", Play.Label(HERO + "PlayerDetail/buyGold/Label"));
+            Play.Do("tap " + HERO + "PlayerDetail/buyGold", "wait 1");
+            Assert.Equal("钻石x60", Play.Label(GIFT));
+            Assert.Equal("400", Play.Label(GOLD));
+            Assert.Equal(400, (int)Play.ReadSave(save)["glod"]);
+            Assert.Equal(1, Play.ReadSave(save)["playerList"].Count);
+            Assert.Empty(FrameLoop.exceptions);
+        });
+    }
+
+    [Fact]
+    public void PetUpgradesWithFragments()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            Play.Do(PET_TAB, "wait 2");
+            // The pet's emitter is the bundle's asset under its own name.
+            Assert.Equal("Emitter_140020(Clone)", GameObject.Find(PET + "PlayerDetail/PlayerList/Pet_2010(Clone)/root/pao0").transform.GetChild(0).name);
+            Assert.Equal("5/5", Play.Label(PET + "PlayerDetail/Progress/Label"));
+            Play.Do("tap " + PET + "PlayerDetail/upgrade", "wait 1");
+            Assert.Equal("80", Play.Label(PET + "PlayerDetail/Attack"));
+            Assert.Equal("0/10", Play.Label(PET + "PlayerDetail/Progress/Label"));
+            Assert.Equal("s1", GameObject.Find(PET + "PlayerShow/level/2").GetComponent<UISprite>().spriteName);
+            LitJson.JsonData user = Play.ReadSave(save);
+            Assert.Equal(2, (int)user["petList"][0]["level"]);
+            Assert.Equal(0, (int)user["itemList"][1]["count"]);
+            Assert.Empty(FrameLoop.exceptions);
+        });
+    }
+
+    [Fact]
+    public void PetGoesIntoSlotAndFightPowerFollows()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            Play.Do("tap " + MAIN + "Pet0", "wait 1", "tap " + LIST + "2010/Button/LFight", "wait 1");
+            // Hero 100 + 1000/10, pet 2010 at level 1 attack 50.
+            Assert.Equal("250", Play.Label(MAIN + "finghtnum"));
+            Assert.NotNull(GameObject.Find(MAIN + "Pet0/Pet_2010(Clone)"));
+            Assert.NotNull(GameObject.Find(MAIN + "Pet0/Sprite/Level/1"));
+            LitJson.JsonData pet = Play.ReadSave(save)["petList"][0];
+            Assert.True((bool)pet["isFight"]);
+            Assert.Equal(0, (int)pet["pos"]);
+            Assert.Empty(FrameLoop.exceptions);
+        });
+    }
+
+    [Fact]
+    public void HeroesBrowseByArrowsAndDragging()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerShow/RightArrow", "wait 1");
+            Assert.Equal("冰霜", Play.Label(HERO + "PlayerShow/Descripe/Name"));
+            Assert.Null(GameObject.Find(HERO + "PlayerShow/RightArrow"));
+            Assert.Null(GameObject.Find(HERO + "PlayerShow/fight"));
+            Play.Do("tap " + HERO + "PlayerShow/LeftArrow", "wait 1");
+            Assert.Equal("赤焰", Play.Label(HERO + "PlayerShow/Descripe/Name"));
+            Play.Do("drag " + HERO + "PlayerShow/Point/0 -40 0", "wait 1");
+            Assert.Equal("冰霜", Play.Label(HERO + "PlayerShow/Descripe/Name"));
+            Play.Do("drag " + HERO + "PlayerShow/Point/1 40 0", "wait 1");
+            Assert.Equal("赤焰", Play.Label(HERO + "PlayerShow/Descripe/Name"));
+            // Each hero was built once: coming back shows the clones already there.
+            Assert.Equal(2, GameObject.Find(HERO + "PlayerShow/Point").transform.childCount);
+            Assert.Empty(FrameLoop.exceptions);
+        });
+    }
+
+    [Fact]
+    public void BoughtHeroBecomesTheFightingOne()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.EditSave(save, user => user["glod"] = 1500);
+            Play.Start(save, Play.MENU);
+            Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerShow/RightArrow", "wait 1");
+            Play.Do("tap " + HERO + "PlayerDetail/buyGold", "wait 1");
+            Assert.Equal("500", Play.Label(GOLD));
+            Assert.Equal(1020, (int)Play.ReadSave(save)["playerList"][1]["moudleID"]);
+            Play.Do("tap " + HERO + "PlayerShow/fight", "wait 1");
+            Assert.Null(GameObject.Find(HERO + "PlayerShow/fight"));
+            Assert.Equal(1020, (int)Play.ReadSave(save)["curPlayerMoudleId"]);
+            Play.Do("tap UI/Layer3000/TopUI/Bot/MainButtons/Point/2", "wait 2");
+            // Hero 1020 at level 1: attack 120 + life 900/10.
+            Assert.Equal("210", Play.Label(MAIN + "finghtnum"));
+        });
+    }
+
+    [Fact]
+    public void UpgradeWithoutEnoughGoldOpensGiftAndChangesNothing()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.EditSave(save, user => user["glod"] = 99);
+            Play.Start(save, Play.MENU);
+            Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerDetail/upgrade", "wait 1");
+            Assert.Equal("钻石x60", Play.Label(GIFT));
+            Assert.Equal("1", Play.Label(HERO + "PlayerDetail/Level"));
+            Assert.Equal(99, (int)Play.ReadSave(save)["glod"]);
+            Assert.Equal(1, (int)Play.ReadSave(save)["playerList"][0]["level"]);
+        });
+    }
+
+    [Fact]
+    public void UpgradeBoardOpensOnlyOnReachingATierLevel()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.EditSave(save, user => { user["glod"] = 100000; user["playerList"][0]["level"] = 18; });
+            Play.Start(save, Play.MENU);
+            Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerDetail/upgrade", "wait 3");
+            Assert.Null(GameObject.Find(BOARD));
+            Play.Do("tap " + HERO + "PlayerDetail/upgrade", "wait 3");
+            // From 19 to 20: the board shows the level left and the level reached.
+            Assert.Equal("19", Play.Label(BOARD + "/Board/Level"));
+            Assert.Equal("20", Play.Label(BOARD + "/Board/Level2"));
+            Assert.Null(GameObject.Find(HERO + "PlayerShow"));
+            Play.Do("tap " + BOARD + "/Board/upgrade", "wait 1");
+            Assert.Null(GameObject.Find(BOARD));
+            Assert.Equal("20", Play.Label(HERO + "PlayerDetail/Level"));
+            Assert.Equal("40", Play.Label(HERO + "PlayerShow/UpgradeLv"));
+        });
+    }
+
+    [Fact]
+    public void HeroStopsAtLevel60()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.EditSave(save, user => { user["glod"] = 100000; user["playerList"][0]["level"] = 59; });
+            Play.Start(save, Play.MENU);
+            Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerDetail/upgrade", "wait 3");
+            Assert.Equal(60, (int)Play.ReadSave(save)["playerList"][0]["level"]);
+            Assert.Equal("60", Play.Label(BOARD + "/Board/Level2"));
+            Play.Do("tap " + BOARD + "/Board/upgrade", "wait 1");
+            Assert.Equal("60", Play.Label(HERO + "PlayerDetail/Level"));
+            Assert.Equal("--", Play.Label(HERO + "PlayerDetail/Level2"));
+            Assert.Null(GameObject.Find(HERO + "PlayerDetail/upgrade"));
+            Assert.Null(GameObject.Find(HERO + "PlayerDetail/upLevel"));
+        });
+    }
+
+    [Fact]
+    public void PetUpgradeWithTooFewFragmentsOpensGiftAndChangesNothing()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.EditSave(save, user => user["itemList"][1]["count"] = 4);
+            Play.Start(save, Play.MENU);
+            Play.Do(PET_TAB, "wait 2", "tap " + PET + "PlayerDetail/upgrade", "wait 1");
+            Assert.Equal("宠物碎片x20", Play.Label(GIFT));
+            Assert.Equal("4/5", Play.Label(PET + "PlayerDetail/Progress/Label"));
+            LitJson.JsonData user = Play.ReadSave(save);
+            Assert.Equal(1, (int)user["petList"][0]["level"]);
+            Assert.Equal(4, (int)user["itemList"][1]["count"]);
+        });
+    }
+
+    [Fact]
+    public void PetsBrowseByArrowsAndDragging()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            Play.Do(PET_TAB, "wait 2", "tap " + PET + "PlayerShow/RightArrow", "wait 1");
+            Assert.Equal("雪鸮", Play.Label(PET + "PlayerShow/name"));
+            Assert.Equal("300", Play.Label(PET + "PlayerDetail/buyGold/Label"));
+            Play.Do("drag " + PET + "PlayerShow/Point/Pet_2020(Clone) 40 0", "wait 1");
+            Assert.Equal("火狐", Play.Label(PET + "PlayerShow/name"));
+            Play.Do("drag " + PET + "PlayerShow/Point/Pet_2010(Clone) -40 0", "wait 1");
+            Assert.Equal("雪鸮", Play.Label(PET + "PlayerShow/name"));
+            Assert.Equal(2, GameObject.Find(PET + "PlayerShow/Point").transform.childCount);
+            Assert.Empty(FrameLoop.exceptions);
+        });
+    }
+
+    [Fact]
+    public void SlotTakesIdlePetWithoutTakingItsAttackOff()
+    {
+        // 2010 fights in slot 1; 2020, bought on the pet screen, is idle with the default pos 0.
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.EditSave(save, user =>
+            {
+                user["petList"][0]["isFight"] = true;
+                user["petList"][0]["pos"] = 1;
+                LitJson.JsonData pet = new LitJson.JsonData();
+                pet["moudleID"] = 2020;
+                pet["level"] = 1;
+                pet["pos"] = 0;
+                pet["isFight"] = false;
+                user["petList"].Add(pet);
+            });
+            Play.Start(save, Play.MENU);
+            Assert.Equal("250", Play.Label(MAIN + "finghtnum"));
+            Play.Do("tap " + MAIN + "Pet0", "wait 1", "tap " + LIST + "2020/Button/LFight", "wait 1");
+            // 200 + 50 (2010) + 60 (2020).
+            Assert.Equal("310", Play.Label(MAIN + "finghtnum"));
+        });
+    }
+
+    [Fact]
+    public void MainMenuBuysPetWithGoldButNotWithoutDiamonds()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            Play.Do("tap " + MAIN + "Pet2", "wait 1", "tap " + LIST + "2020/Button/LDiamond", "wait 1");
+            Assert.Equal("钻石x60", Play.Label(GIFT));
+            Assert.Equal(1, Play.ReadSave(save)["petList"].Count);
+            Play.Do("tap UI/Layer5000/GiftUI/small/back", "wait 1", "tap " + LIST + "2020/Button/LGold", "wait 1");
+            Assert.Equal("200", Play.Label(GOLD));
+            Assert.NotNull(GameObject.Find(LIST + "2020/Button/LFight"));
+            LitJson.JsonData pet = Play.ReadSave(save)["petList"][1];
+            Assert.Equal(2020, (int)pet["moudleID"]);
+            Assert.Equal(-1, (int)pet["pos"]);
+            Assert.False((bool)pet["isFight"]);
+            Play.Do("tap " + LIST + "2020/Button/LFight", "wait 1");
+            Assert.Equal("260", Play.Label(MAIN + "finghtnum"));
+        });
+    }
+}
