@@ -30,6 +30,12 @@ public static class Host
         {
             new GameObject(layer).transform.parent = ui.transform;
         }
+        // The timed levels' countdown label (GlobolFun.SetTime), a scene object under Layer4000.
+        GameObject time = new GameObject("Time");
+        time.transform.parent = ui.transform.FindChild("Layer4000");
+        GameObject timeLabel = new GameObject("Lable");
+        timeLabel.AddComponent<UILabel>();
+        timeLabel.transform.parent = time.transform;
 
         // The pool registers itself under its name when it wakes, as the scene's inspector value would have it.
         GameObject pool = new GameObject("SpawnPool");

@@ -62,7 +62,6 @@ namespace GameEnitity
                 // valid index into EnemyPointArr.
                 Singleton<EnitityMgr>.GetInstance().GetPlayer().mCrystal += EnitityCommon.EnemyPointArr[(int)mEnemyData.m_enemyType];
 
-                // Death fires at zero or below here, while EnemyNormal needs strictly below zero.
                 // The death-state check keeps hits that arrive after death from firing a second
                 // death.
                 if (mBlood <= 0 && 

@@ -44,9 +44,8 @@ namespace GameEnitity
         }
 
         /// <summary>
-        /// Side effects run only once health drops strictly below zero, so landing exactly on 0
-        /// leaves the enemy alive. Any further hit that keeps it below zero runs the death again,
-        /// unless DestroyEnitity detaches it first.
+        /// Side effects run once health drops to zero or below. Any further hit that keeps it
+        /// there runs the death again, unless DestroyEnitity detaches it first.
         /// </summary>
         public virtual float mBlood
         {
@@ -57,7 +56,7 @@ namespace GameEnitity
             set
             {
                 m_EnemyData.m_blood = value;
-                if (mEnemyData.m_blood < 0)
+                if (mEnemyData.m_blood <= 0)
                 {
                     GlobolFun.GetInstance().SetSound("BOMB2");
                     EnemyDto enemyData = FileMgr.GetInstance().GetEnemyData(mEnemyData.m_MoudleId);

@@ -193,11 +193,8 @@ namespace GameEnitity
 
 
                     mPlayerData.emitter.Add(list);
-
-                    // Called once per emitter inside the loop, so the manager is notified several
-                    // times, and not at all if set 0 is empty.
-                    AppUtility.Singleton<EnitityMgr>.GetInstance().LoadPlayerFinish(this);
                 }
+                AppUtility.Singleton<EnitityMgr>.GetInstance().LoadPlayerFinish(this);
 
 
                 m_stateMachine = new StateMachine();

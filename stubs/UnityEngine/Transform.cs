@@ -82,8 +82,16 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
+        /// On a placeholder, missing children up to the index are created (as by FindChild), unless the game fills it.
         public Transform GetChild(int index)
         {
+            while (index >= children.Count && gameObject.placeholder && !filled)
+            {
+                GameObject go = new GameObject(children.Count.ToString(), gameObject.isPrefab);
+                go.placeholder = true;
+                go.transform.AttachLocal(this);
+                go.AwakeTree();
+            }
             return children[index];
         }
 
