@@ -35,7 +35,7 @@ namespace GameEnitity
 
         /// <summary>
         /// Every write runs the side effects below, including subtracting zero, not only on death.
-        /// Each hit sends a kill-task message, refreshes the wave bar and awards crystals.
+        /// Each hit sends a hit-boss task message, refreshes the wave bar and awards crystals.
         /// </summary>
         public override float mBlood
         {
@@ -46,9 +46,7 @@ namespace GameEnitity
             set
             {
                 m_EnemyData.m_blood = value;
-                // This is sent on every health change, not just on the kill, unlike in
-                // EnemyNormal.
-                TaskMessageKillEnemy taskMessageType = new TaskMessageKillEnemy();
+                TaskMessageHitBoss taskMessageType = new TaskMessageHitBoss();
                 Singleton<TaskMgr>.GetInstance().OnMessage(taskMessageType);
                 // GetUI is cast with "as" and dereferenced without a null check here, while the
                 // box-count branch below does check it.
