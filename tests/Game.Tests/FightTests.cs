@@ -42,6 +42,7 @@ public class FightTests
 
             Play.Do("tap " + MAP + "ShowPoint/Fight", "wait 8");
             Assert.False(Shown("UI/Layer4000/UILoading"));
+            Assert.Equal(taskType.TASK_KILL_NORMALENEMY, LevelMgr.GetInstance().leveldata.taskType);
             Assert.True(Shown(FIGHT + "TopLeft/PlayerBlood"));
             Player player = EnitityMgr.GetInstance().GetPlayer();
             Assert.Equal(AIStateType.AI_STATE_MOVE, player.mStateMachine.GetState());
