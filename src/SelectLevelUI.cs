@@ -431,12 +431,12 @@ public class SelectLevelUI : UIBass
         }
         m_ShowBoxTrans.FindChild("starNum").GetComponent<UILabel>().text = curLevelStarNum.ToString() + "/9";
         // The claim button shows only when the chest's own level is cleared and all 9 stars are
-        // earned. A claimed chest turns grey, and its collider stays on.
+        // earned. A claimed chest turns grey, and its collider is off.
         if (num - 1 < GameDataCenter.GetInstance().gUserData.levelList.Count)
         {
             m_ShowBoxTrans.FindChild("tick").gameObject.SetActive(curLevelStarNum == 9 ? GameDataCenter.GetInstance().gUserData.levelList[num - 1].isGetBoxReward : false);
             m_ShowBoxTrans.FindChild("GetBtn").gameObject.SetActive(curLevelStarNum == 9);
-            m_ShowBoxTrans.FindChild("GetBtn").GetComponent<BoxCollider2D>().enabled = curLevelStarNum == 9;
+            m_ShowBoxTrans.FindChild("GetBtn").GetComponent<BoxCollider2D>().enabled = curLevelStarNum == 9 && !GameDataCenter.GetInstance().gUserData.levelList[num - 1].isGetBoxReward;
             m_ShowBoxTrans.FindChild("GetBtn").GetComponent<UISprite>().spriteName = GameDataCenter.GetInstance().gUserData.levelList[num - 1].isGetBoxReward ? "ui_guanqiajiemian_lqhuise" : "ui_guanqiajiemian_lq";
             m_ShowBoxTrans.FindChild("GetBtn/Sprite").GetComponent<UISprite>().spriteName = GameDataCenter.GetInstance().gUserData.levelList[num - 1].isGetBoxReward ? "ui_guanqiajiemian_button2" : "ui_guanqiajiemian_button1";
             m_ShowBoxTrans.FindChild("CloseBtn").gameObject.SetActive(curLevelStarNum < 9);
@@ -846,6 +846,7 @@ public class SelectLevelUI : UIBass
             m_LevelListTrans.FindChild("Level" + clickLevel + "/point/sign").gameObject.SetActive(false);
         }
         FileMgr.GetInstance().SaveDataFile();
+        go.GetComponent<UIEventListener>().isLock = false;
     }
 
     /// <summary>
@@ -912,6 +913,7 @@ public class SelectLevelUI : UIBass
 
         }
         FileMgr.GetInstance().SaveDataFile();
+        go.GetComponent<UIEventListener>().isLock = false;
     }
 
     public bool mIsControling

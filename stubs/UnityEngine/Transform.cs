@@ -11,8 +11,9 @@ namespace UnityEngine
         internal Vector3 m_localPosition = Vector3.zero;
         internal Quaternion m_localRotation = Quaternion.identity;
         internal Vector3 m_localScale = Vector3.one;
-        // Set once the game parents an object of its own here: a placeholder container the game
-        // fills itself (a list of clones) then creates no more children on lookup.
+        // Set once the game parents an object of its own here while it holds children: a placeholder
+        // container the game fills itself (a list of clones) then creates no more children on lookup.
+        // An empty slot the game puts one icon into still grows its own children (its Label).
         internal bool filled;
 
         // ---- tree ----
@@ -23,7 +24,7 @@ namespace UnityEngine
             get { return m_parent; }
             set
             {
-                if (value != null)
+                if (value != null && value.children.Count > 0)
                 {
                     value.filled = true;
                 }
