@@ -309,11 +309,13 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
 
     /// <summary>
     /// Replays the current level type from its load state. The result UI is destroyed first so it
-    /// does not stay over the new run.
+    /// does not stay over the new run. The countdown that ClearScence zeroed, the task counters
+    /// and the wave flag start new, as at a first start.
     /// </summary>
     public void ReloadScene()
     {
         curWaveNum = 0;
+        thisWaveAllEnitity = false;
        
        
         FightUI ui = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_FIGHT) as FightUI;
@@ -334,6 +336,8 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
         }
         else
         {
+            leveldata.mCountdown = AppUtility.Singleton<FileMgr>.GetInstance().GetLevelDtoData(leveldata.id).countdown;
+            AppUtility.Singleton<TaskMgr>.GetInstance().SetTaskType(leveldata.taskType);
             mLevelMachine.ChangeState(LevelNormalLoad.instance);
         }
        
@@ -364,6 +368,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                 infinityLoopcount++;
                 AppUtility.Singleton<LevelMgr>.GetInstance().SetWaveList();
                 AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.Clear();
+                AppUtility.Singleton<LevelMgr>.GetInstance().bossWaveEnemys.Clear();
                 InfinityData data = AppUtility.Singleton<LevelMgr>.GetInstance().infinitydata;
                 for(int i = 0; i < data.waveList.Count; i++)
                 {
@@ -751,6 +756,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
             waveList.Add(waveData);
         }
         AppUtility.Singleton<LevelMgr>.GetInstance().infinitydata.waveList = waveList;
+        AppUtility.Singleton<LevelMgr>.GetInstance().maxWaveCount = waveList.Count;
     }
 
     

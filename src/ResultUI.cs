@@ -28,8 +28,8 @@ public class ResultUI : UIBass
 
     /// <summary>
     /// point/curPoint/deltaPoint drive the count-up in Update: the label shows curPoint, which
-    /// grows by deltaPoint every 0.05 s until it reaches point. money/curMoney/deltaMoney follow
-    /// the same pattern.
+    /// grows by deltaPoint (at least 1) every 0.05 s until it reaches point. money/curMoney/
+    /// deltaMoney follow the same pattern.
     /// </summary>
     int point = 0;
     int curPoint = 0;
@@ -911,7 +911,7 @@ public class ResultUI : UIBass
             if(updateTime > 0.05f)
             {
                 updateTime = 0;
-                curPoint += deltaPoint;
+                curPoint += deltaPoint > 0 ? deltaPoint : 1;
                 curMoney += deltaMoney;
                 if(curPoint >= point)
                 {

@@ -762,6 +762,7 @@ public class TopUI : UIBass
         giditem.itemId = int.Parse(go.name);
         giditem.count = 1;
         AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.AddItemData(giditem);
+        AppUtility.Singleton<FileMgr>.GetInstance().SaveDataFile();
 
         // The count label goes up by one locally instead of being read again from user data.
         count++;//购买数量增加

@@ -88,7 +88,8 @@ namespace UnityEngine
         }
 
         /// Path of child names separated by '/'. On a placeholder, missing children are created,
-        /// but not under a container that the game fills itself.
+        /// but not by a lookup on a container that the game fills itself (a path through it from
+        /// above names the prefab's own children, e.g. a slot's label beside the game's clone).
         public Transform FindChild(string name)
         {
             Transform t = this;
@@ -105,7 +106,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    if (!gameObject.placeholder || t.filled)
+                    if (!gameObject.placeholder || (t.filled && t == this))
                     {
                         return null;
                     }
