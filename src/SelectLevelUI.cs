@@ -403,6 +403,7 @@ public class SelectLevelUI : UIBass
     /// </summary>
     public void OnButtonPlay2(GameObject go)
     {
+        (GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide).SetUIShow(go);
         Animator m_Anim = go.GetComponent<Animator>();
         m_Anim.Play("LevelButtonClickAnim");
         if (GameDataCenter.GetInstance().gUserData.settingSound)

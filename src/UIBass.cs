@@ -98,6 +98,7 @@ public class UIBass : MonoBehaviour
 	#region button 动画
 
 	public virtual void OnButtonPlay(GameObject go){
+        (AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide).SetUIShow(go);
 
         if (Time.timeScale == 0)
         {

@@ -329,7 +329,7 @@ namespace UnityEngine
                 {
                     return go;
                 }
-                Transform t = go.transform.FindChild(name.Substring(slash + 1));
+                Transform t = go.transform.FindChild(name.Substring(slash + 1), go.placeholder);
                 if (t != null && t.gameObject.activeInHierarchy)
                 {
                     return t.gameObject;

@@ -11,8 +11,9 @@ namespace UnityEngine
         internal Vector3 m_localPosition = Vector3.zero;
         internal Quaternion m_localRotation = Quaternion.identity;
         internal Vector3 m_localScale = Vector3.one;
-        // Set once the game parents an object of its own here: a placeholder container the game
-        // fills itself (a list of clones) then creates no more children on lookup.
+        // Set once the game parents a new object of its own here (not one moved from elsewhere): a
+        // placeholder container the game fills itself (a list of clones) then creates no more
+        // children on lookup.
         internal bool filled;
 
         // ---- tree ----
@@ -23,7 +24,7 @@ namespace UnityEngine
             get { return m_parent; }
             set
             {
-                if (value != null)
+                if (value != null && m_parent == null)
                 {
                     value.filled = true;
                 }
@@ -87,9 +88,15 @@ namespace UnityEngine
             return children[index];
         }
 
-        /// Path of child names separated by '/'. On a placeholder, missing children are created,
-        /// but not under a container that the game fills itself.
+        /// Path of child names separated by '/'. Missing children of a placeholder on the path are
+        /// created (as its prefab would have them), but not under a container that the game fills itself.
         public Transform FindChild(string name)
+        {
+            return FindChild(name, true);
+        }
+
+        /// GameObject.Find creates nothing under a root that is not a placeholder.
+        internal Transform FindChild(string name, bool create)
         {
             Transform t = this;
             foreach (string part in name.Split('/'))
@@ -105,7 +112,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    if (!gameObject.placeholder || t.filled)
+                    if (!create || !t.gameObject.placeholder || t.filled)
                     {
                         return null;
                     }
