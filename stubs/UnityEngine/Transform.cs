@@ -11,9 +11,10 @@ namespace UnityEngine
         internal Vector3 m_localPosition = Vector3.zero;
         internal Quaternion m_localRotation = Quaternion.identity;
         internal Vector3 m_localScale = Vector3.one;
-        // Set once the game parents an object of its own here while it holds children: a placeholder
-        // container the game fills itself (a list of clones) then creates no more children on lookup.
-        // An empty slot the game puts one icon into still grows its own children (its Label).
+        // Set once the game parents a new object of its own here (a clone, not one moved from
+        // elsewhere): a placeholder container the game fills itself. It then creates no numbered
+        // children on lookup, since those are the game's own clones (a list named by index or id);
+        // its named children (a slot's Label beside the icon put in it) still grow.
         internal bool filled;
 
         // ---- tree ----
@@ -24,7 +25,7 @@ namespace UnityEngine
             get { return m_parent; }
             set
             {
-                if (value != null && value.children.Count > 0)
+                if (value != null && m_parent == null)
                 {
                     value.filled = true;
                 }
@@ -97,10 +98,22 @@ namespace UnityEngine
             return children[index];
         }
 
-        /// Path of child names separated by '/'. On a placeholder, missing children are created,
-        /// but not by a lookup on a container that the game fills itself (a path through it from
-        /// above names the prefab's own children, e.g. a slot's label beside the game's clone).
+        /// Path of child names separated by '/'. Missing children of a placeholder on the path are
+        /// created (as its prefab would have them), but no numbered ones under a container that the
+        /// game fills itself.
         public Transform FindChild(string name)
+        {
+            return FindChild(name, true);
+        }
+
+        static bool IsNumber(string name)
+        {
+            int n;
+            return int.TryParse(name, out n);
+        }
+
+        /// GameObject.Find creates nothing under a root that is not a placeholder.
+        internal Transform FindChild(string name, bool create)
         {
             Transform t = this;
             foreach (string part in name.Split('/'))
@@ -116,7 +129,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    if (!gameObject.placeholder || (t.filled && t == this))
+                    if (!create || !t.gameObject.placeholder || (t.filled && IsNumber(part)))
                     {
                         return null;
                     }
