@@ -4,6 +4,9 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 
+// Each test builds a whole game: run them one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Runs a test body in an AssemblyLoadContext of its own, so that the game's statics (its
 /// singletons, the engine stand-in's scene and frame loop) start new for each test, as at a
