@@ -10,9 +10,9 @@ using AppUtility;
 /// </summary>
 public class EncryptionMgr : Singleton<EncryptionMgr>
 {
-    private static readonly byte[] KEY = Encoding.ASCII.GetBytes("FightHeroSaveKey");
-    private static readonly byte[] IV = Encoding.ASCII.GetBytes("FightHeroSave_IV");
-    private static readonly byte[] MAC_KEY = Encoding.ASCII.GetBytes("FightHeroSaveMac");
+    private static readonly byte[] KEY = Encoding.ASCII.GetBytes("GameSaveFile_Key");
+    private static readonly byte[] IV = Encoding.ASCII.GetBytes("GameSaveFile_IV_");
+    private static readonly byte[] MAC_KEY = Encoding.ASCII.GetBytes("GameSaveFile_Mac");
     // HMAC-SHA256 length in bytes.
     private const int MAC_SIZE = 32;
 
