@@ -168,6 +168,7 @@ namespace UnityEngine
             dt.m_localPosition = st.m_localPosition;
             dt.m_localRotation = st.m_localRotation;
             dt.m_localScale = st.m_localScale;
+            dt.grown = st.grown;
             foreach (Component c in src.components)
             {
                 if (c is Transform || c.destroyed)

@@ -16,6 +16,8 @@ namespace UnityEngine
         // children on lookup, since those are the game's own clones (a list named by index or id);
         // its named children (a slot's Label beside the icon put in it) still grow.
         internal bool filled;
+        // Made by a lookup on a placeholder, not put here by the game.
+        internal bool grown;
 
         // ---- tree ----
 
@@ -90,12 +92,27 @@ namespace UnityEngine
         {
             while (index >= children.Count && gameObject.placeholder && !filled)
             {
-                GameObject go = new GameObject(children.Count.ToString(), gameObject.isPrefab);
-                go.placeholder = true;
-                go.transform.AttachLocal(this);
-                go.AwakeTree();
+                Grow(children.Count.ToString());
             }
             return children[index];
+        }
+
+        /// A missing child of a placeholder, as its prefab would have it: before the objects the
+        /// game put here itself (MainUI's pet slot keeps its own children ahead of the model).
+        Transform Grow(string name)
+        {
+            GameObject go = new GameObject(name, gameObject.isPrefab);
+            go.placeholder = true;
+            go.transform.grown = true;
+            go.transform.AttachLocal(this);
+            int at = children.FindIndex(c => !c.grown);
+            if (at >= 0)
+            {
+                children.Remove(go.transform);
+                children.Insert(at, go.transform);
+            }
+            go.AwakeTree();
+            return go.transform;
         }
 
         /// Path of child names separated by '/'. Missing children of a placeholder on the path are
@@ -133,11 +150,7 @@ namespace UnityEngine
                     {
                         return null;
                     }
-                    GameObject go = new GameObject(part, t.gameObject.isPrefab);
-                    go.placeholder = true;
-                    go.transform.AttachLocal(t);
-                    go.AwakeTree();
-                    next = go.transform;
+                    next = t.Grow(part);
                 }
                 t = next;
             }

@@ -236,6 +236,31 @@ public class HeroPetTests
     }
 
     [Fact]
+    public void PetReplacedInASlotLeavesOnlyTheNewModel()
+    {
+        // 2010 fights in slot 0; 2020 takes its place.
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            Play.EditSave(save, user =>
+            {
+                user["petList"][0]["isFight"] = true;
+                LitJson.JsonData pet = new LitJson.JsonData();
+                pet["moudleID"] = 2020;
+                pet["level"] = 1;
+                pet["pos"] = -1;
+                pet["isFight"] = false;
+                user["petList"].Add(pet);
+            });
+            Play.Start(save, Play.MENU);
+            Play.Do("tap " + MAIN + "Pet0", "wait 1", "tap " + LIST + "2020/Button/LFight", "wait 1");
+            Assert.Equal("260", Play.Label(MAIN + "finghtnum"));
+            string slot = Play.Do("show " + MAIN + "Pet0");
+            Assert.Contains("Pet_2020(Clone)", slot);
+            Assert.DoesNotContain("Pet_2010(Clone)", slot);
+        });
+    }
+
+    [Fact]
     public void MainMenuBuysPetWithGoldButNotWithoutDiamonds()
     {
         Fresh.Run(Play.StarterSave(), save =>
