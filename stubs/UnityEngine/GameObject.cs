@@ -144,7 +144,8 @@ namespace UnityEngine
                     return found;
                 }
             }
-            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            // The assemblies loaded beside the engine's (one game in a process, as in the player).
+            foreach (System.Reflection.Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(GameObject).Assembly).Assemblies)
             {
                 Type[] types;
                 try
