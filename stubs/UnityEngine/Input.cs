@@ -1,5 +1,6 @@
-// Stand-in for Unity: Input, Touch, TouchPhase and KeyCode as src reads them; the host sets the state
-// for one frame (cleared after FrameLoop.Step). Leaves out axes, held keys, accelerometer and the rest.
+// Stand-in for Unity: Input, Touch, TouchPhase and KeyCode as src reads them; the host sets keys for
+// one frame (cleared after FrameLoop.Step). Its taps reach NGUI listeners, not the mouse or touches,
+// so no button or touch is ever down. Leaves out axes, held keys, accelerometer and the rest.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,21 +8,18 @@ namespace UnityEngine
     public static class Input
     {
         static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static HashSet<int> buttonsDown = new HashSet<int>();
-        static HashSet<int> buttonsUp = new HashSet<int>();
-        static List<Touch> touches = new List<Touch>();
 
         /// Screen pixels; set by the host, kept between frames.
         public static Vector3 mousePosition { get; set; }
 
         public static int touchCount
         {
-            get { return touches.Count; }
+            get { return 0; }
         }
 
         public static Touch GetTouch(int index)
         {
-            return touches[index];
+            throw new System.ArgumentOutOfRangeException("index");
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -31,12 +29,12 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button)
         {
-            return buttonsDown.Contains(button);
+            return false;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return buttonsUp.Contains(button);
+            return false;
         }
 
         // ---- host side (not Unity API): state for the next frame ----
@@ -46,27 +44,9 @@ namespace UnityEngine
             keysDown.Add(key);
         }
 
-        public static void SetMouseButtonDown(int button)
-        {
-            buttonsDown.Add(button);
-        }
-
-        public static void SetMouseButtonUp(int button)
-        {
-            buttonsUp.Add(button);
-        }
-
-        public static void AddTouch(TouchPhase phase)
-        {
-            touches.Add(new Touch { phase = phase });
-        }
-
         internal static void EndFrame()
         {
             keysDown.Clear();
-            buttonsDown.Clear();
-            buttonsUp.Clear();
-            touches.Clear();
         }
 
         internal static void Reset()
@@ -78,7 +58,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public TouchPhase phase { get; internal set; }
+        public TouchPhase phase { get; }
     }
 
     public enum TouchPhase
