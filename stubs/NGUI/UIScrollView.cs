@@ -1,5 +1,5 @@
-// Stand-in for NGUI: UIScrollView, only its drag-finished notification (nothing here drags it, so the
-// host or a test calls onDragFinished); leaves out scrolling, momentum and bounds.
+// Stand-in for NGUI: UIScrollView, only its drag-finished notification, which the game sets and nothing
+// here fires (nothing drags it); leaves out scrolling, momentum and bounds.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour

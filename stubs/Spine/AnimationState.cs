@@ -108,13 +108,6 @@ namespace Spine
         {
             mixes[fromName + "\n" + toName] = duration;
         }
-
-        /// For tests: the recorded mix, else DefaultMix (2.x takes Animation objects here).
-        public float GetMix(string fromName, string toName)
-        {
-            float duration;
-            return mixes.TryGetValue(fromName + "\n" + toName, out duration) ? duration : DefaultMix;
-        }
     }
 
     /// A key event; ToString gives its name as in 2.x (built from a name here, not from EventData).

@@ -20,7 +20,6 @@ namespace Spine
     /// A region of a page in pixels (x, y, width, height; rotate = stored sideways) and its UVs.
     public class AtlasRegion
     {
-        public AtlasPage page;
         public string name;
         public int x;
         public int y;

@@ -33,7 +33,7 @@ namespace Spine
     public class Animation
     {
         public string name;
-        public float Duration { get; set; }
+        public float Duration { get; }
     }
 
     /// Reads no skeleton: every read gives a blank SkeletonData (no animations, no bones).

@@ -67,9 +67,6 @@ namespace UnityEngine
         /// Names of the instance calls, in order ("InitSDK", "GoPay", "MoreGame", "Exist", "UmengEvent", ...).
         public static readonly List<string> calls = new List<string>();
 
-        /// The arguments of each call in `calls` (same index).
-        public static readonly List<object[]> callArgs = new List<object[]>();
-
         /// Only a test sets this: GoPay then answers paid ({"result":"0"}).
         public static bool answerPaid;
 
@@ -83,7 +80,6 @@ namespace UnityEngine
         internal static void Record(string methodName, object[] args)
         {
             calls.Add(methodName);
-            callArgs.Add(args ?? new object[0]);
             if (methodName == "GoPay")
             {
                 s_replies.Add(new string[] { payMethod, answerPaid ? "{\"result\":\"0\"}" : "{\"result\":\"1\"}" });
@@ -134,17 +130,6 @@ namespace UnityEngine
                     }
                 }
             }
-        }
-
-        internal static void Reset()
-        {
-            sdkType = 0;
-            calls.Clear();
-            callArgs.Clear();
-            answerPaid = false;
-            receiverObject = "GameMain";
-            payMethod = "Pay";
-            s_replies.Clear();
         }
     }
 }

@@ -182,7 +182,6 @@ namespace UnityEngine
         public AnimationClipPair[] clips
         {
             get { return new AnimationClipPair[0]; }
-            set { }
         }
     }
 

@@ -117,7 +117,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
     }
 
     public class Collider2D : Behaviour
@@ -146,7 +146,6 @@ namespace UnityEngine
                 }
                 return m_material;
             }
-            set { m_material = value; }
         }
 
         public int sortingOrder { get; set; }

@@ -21,12 +21,9 @@ namespace UnityEngine
         internal static List<Invocation> invokes = new List<Invocation>();
         internal static List<Object> pendingDestroy = new List<Object>();
 
-        /// Exceptions thrown by game code during frames (Unity logs them and goes on; so does this loop).
-        public static readonly List<Exception> exceptions = new List<Exception>();
-
+        /// An exception thrown by game code during a frame: Unity logs it and goes on; so does this loop.
         internal static void Report(Exception e)
         {
-            exceptions.Add(e);
             Debug.LogError(e.ToString());
         }
 
@@ -130,26 +127,6 @@ namespace UnityEngine
                 invokes.RemoveAll(i => i.target.destroyed);
             }
         }
-
-        /// Forgets every object, coroutine, timer, download, input and the clock (for tests and hosts).
-        public static void Reset()
-        {
-            foreach (GameObject go in GameObject.scene.ToArray())
-            {
-                go.DestroyTree();
-            }
-            GameObject.scene.Clear();
-            behaviours.Clear();
-            coroutines.Clear();
-            invokes.Clear();
-            pendingDestroy.Clear();
-            exceptions.Clear();
-            WWW.pending.Clear();
-            Time.Reset();
-            Input.Reset();
-            Application.quitRequested = false;
-            AndroidSdk.Reset();
-        }
     }
 
     public static class Time
@@ -167,14 +144,6 @@ namespace UnityEngine
         {
             get { return s_timeScale; }
             set { s_timeScale = value; }
-        }
-
-        internal static void Reset()
-        {
-            deltaTime = 0f;
-            time = 0f;
-            frameCount = 0;
-            s_timeScale = 1f;
         }
     }
 }

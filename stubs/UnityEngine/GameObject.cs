@@ -137,12 +137,9 @@ namespace UnityEngine
         internal static Type FindType(string className)
         {
             Type found;
-            lock (typesByName)
+            if (typesByName.TryGetValue(className, out found))
             {
-                if (typesByName.TryGetValue(className, out found))
-                {
-                    return found;
-                }
+                return found;
             }
             // The assemblies loaded beside the engine's (one game in a process, as in the player).
             foreach (System.Reflection.Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(GameObject).Assembly).Assemblies)
@@ -171,10 +168,7 @@ namespace UnityEngine
             }
             if (found != null)
             {
-                lock (typesByName)
-                {
-                    typesByName[className] = found;
-                }
+                typesByName[className] = found;
             }
             return found;
         }

@@ -48,12 +48,6 @@ namespace UnityEngine
         {
             keysDown.Clear();
         }
-
-        internal static void Reset()
-        {
-            EndFrame();
-            mousePosition = Vector3.zero;
-        }
     }
 
     public struct Touch

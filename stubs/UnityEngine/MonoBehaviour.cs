@@ -95,29 +95,26 @@ namespace UnityEngine
         internal static MethodInfo Find(Type type, string name)
         {
             Dictionary<string, MethodInfo> methods;
-            lock (cache)
+            if (!cache.TryGetValue(type, out methods))
             {
-                if (!cache.TryGetValue(type, out methods))
-                {
-                    methods = new Dictionary<string, MethodInfo>();
-                    cache[type] = methods;
-                }
-                MethodInfo m;
-                if (methods.TryGetValue(name, out m))
-                {
-                    return m;
-                }
-                for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                    if (m != null)
-                    {
-                        break;
-                    }
-                }
-                methods[name] = m;
+                methods = new Dictionary<string, MethodInfo>();
+                cache[type] = methods;
+            }
+            MethodInfo m;
+            if (methods.TryGetValue(name, out m))
+            {
                 return m;
             }
+            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (m != null)
+                {
+                    break;
+                }
+            }
+            methods[name] = m;
+            return m;
         }
 
         /// Calls the message if the class has it; an exception is reported, as Unity logs it and goes on.

@@ -78,7 +78,7 @@ public class EndlessResultTests
             Assert.Equal(LevelType.LEVEL_INFINITE, Level().curLevelType);
             Assert.NotNull(GameObject.Find("UI/Layer3000/FightUI"));
             Assert.NotNull(EnitityMgr.GetInstance().GetPlayer());
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -160,7 +160,7 @@ public class EndlessResultTests
             Assert.Equal(600, (int)user["glod"]);
             Assert.Equal(5000, (int)user["infinityTopScores"]);
             Assert.Equal(3, Item(user, 5600010));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 

@@ -38,7 +38,7 @@ public class FightTests
             // A gun set of two: the player must still be registered once (one entry to remove at the end).
             List<EmitterBulletDto> guns = GameDataCenter.GetInstance().gUserData.GetCurPlayerEmitterIds()[0];
             guns.Add(guns[0]);
-            FrameLoop.exceptions.Clear();
+            Play.Log.GetStringBuilder().Clear();
 
             Play.Do("tap " + MAP + "ShowPoint/Fight", "wait 8");
             Assert.False(Shown("UI/Layer4000/UILoading"));
@@ -61,7 +61,7 @@ public class FightTests
             Play.Do("tap " + FIGHT + "TopRight/Button", "wait 1", "tap " + FIGHT + "Center/FightUIStop/OutButton", "wait 1");
             Assert.True(Shown(MAP + "LevelPointList"));
             Assert.Null(EnitityMgr.GetInstance().GetPlayer());
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -90,7 +90,7 @@ public class FightTests
             Until(() => !Items().Contains(5300001));
             Assert.Equal(500f, player.mCrystal);
             Assert.Equal("500", Play.Label(FIGHT + "TopCenter/Point/Label"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -147,7 +147,7 @@ public class FightTests
             Assert.Equal(LevelStateType.LEVEL_KILL_BOSS, LevelMgr.GetInstance().mLevelMachine.GetState());
             // The boss hits are no small-enemy kills: the task (kill five) is not done.
             Assert.False(TaskMgr.GetInstance().GetTaskWin());
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
             Until(() => LevelMgr.GetInstance().mLevelMachine.GetState() == LevelStateType.LEVEL_RESULT);
         });
     }
@@ -169,7 +169,7 @@ public class FightTests
             Assert.Equal(AIStateType.AI_STATE_DEATH, player.mStateMachine.GetState());
             Assert.False(LevelMgr.GetInstance().isWin);
             Assert.Equal(LevelStateType.LEVEL_KILL_BOSS, LevelMgr.GetInstance().mLevelMachine.GetState());
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
             Until(() => LevelMgr.GetInstance().mLevelMachine.GetState() == LevelStateType.LEVEL_RESULT);
         });
     }
@@ -189,7 +189,7 @@ public class FightTests
             Until(() => LevelMgr.GetInstance().mLevelMachine.GetState() == LevelStateType.LEVEL_KILL_BOSS);
             Assert.False(LevelMgr.GetInstance().isWin);
             Assert.True(LevelMgr.GetInstance().leveldata.mCountdown < 0);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
         // No shipped level is an EXIST level: level 3 read as one starts with its boss, and its end wins.
         Fresh.Run(FightSave(), save =>
@@ -201,7 +201,7 @@ public class FightTests
             LevelMgr.GetInstance().leveldata.mCountdown = 2f;
             Until(() => LevelMgr.GetInstance().mLevelMachine.GetState() == LevelStateType.LEVEL_KILL_BOSS);
             Assert.True(LevelMgr.GetInstance().isWin);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -241,7 +241,7 @@ public class FightTests
             Assert.True(LevelMgr.GetInstance().canUpgrade);
             Assert.Equal(1f, EnitityMgr.GetInstance().mEffectData.enemyMoveSpeedPer);
             Assert.Empty(Enemies());
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 

@@ -105,7 +105,7 @@ public class GuideTests
             Play.Do(LEVEL_MAP, "wait 2");
             Assert.NotNull(GameObject.Find("UI/Layer1000/UISelectLevel"));
             Assert.DoesNotContain("UIGuide", Play.Do(SHOW));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
             Assert.Equal(18, (int)Play.ReadSave(save)["guideStep"]);
         });
     }

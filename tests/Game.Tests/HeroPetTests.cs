@@ -37,7 +37,7 @@ public class HeroPetTests
             Assert.Equal("400", Play.Label(GOLD));
             Assert.Equal(400, (int)Play.ReadSave(save)["glod"]);
             Assert.Equal(1, Play.ReadSave(save)["playerList"].Count);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -58,7 +58,7 @@ public class HeroPetTests
             LitJson.JsonData user = Play.ReadSave(save);
             Assert.Equal(2, (int)user["petList"][0]["level"]);
             Assert.Equal(0, (int)user["itemList"][1]["count"]);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -76,7 +76,7 @@ public class HeroPetTests
             LitJson.JsonData pet = Play.ReadSave(save)["petList"][0];
             Assert.True((bool)pet["isFight"]);
             Assert.Equal(0, (int)pet["pos"]);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -98,7 +98,7 @@ public class HeroPetTests
             Assert.Equal("赤焰", Play.Label(HERO + "PlayerShow/Descripe/Name"));
             // Each hero was built once: coming back shows the clones already there.
             Assert.Equal(2, GameObject.Find(HERO + "PlayerShow/Point").transform.childCount);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -206,7 +206,7 @@ public class HeroPetTests
             Play.Do("drag " + PET + "PlayerShow/Point/Pet_2010(Clone) -40 0", "wait 1");
             Assert.Equal("雪鸮", Play.Label(PET + "PlayerShow/name"));
             Assert.Equal(2, GameObject.Find(PET + "PlayerShow/Point").transform.childCount);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 

@@ -84,7 +84,7 @@ public class LevelMapTests
             Assert.Contains("nothing to tap", Play.Do("tap " + LEVELS + "Level3"));
             Assert.Equal("bx", At(LEVELS + "Level3/Box/Sprite").GetComponent<UISprite>().spriteName);
             Assert.False(Active(LEVELS + "Level3/Box/anim"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -108,7 +108,7 @@ public class LevelMapTests
             Assert.False(Active(SHOW + "LevelDetail/Tick"));
             Assert.True(Active(SHOW + "Task/GetButton"));
             Assert.False(Active(SHOW + "Task/Finish"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -142,7 +142,7 @@ public class LevelMapTests
             Assert.True((bool)SavedLevel(save, 1)["isGetTaskReward"]);
             Assert.True((bool)SavedLevel(save, 2)["isGetFirstReward"]);
             Assert.True((bool)SavedLevel(save, 2)["isGetTaskReward"]);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -204,7 +204,7 @@ public class LevelMapTests
             Assert.False(Active(BOX + "GetBtn"));
             Assert.False(At(BOX + "GetBtn").GetComponent<BoxCollider2D>().enabled);
             Assert.True(Active(BOX + "CloseBtn"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -229,7 +229,7 @@ public class LevelMapTests
             Play.Do("tap " + OBTAINED + "Button", "wait 1", "tap " + BOX + "close", "wait 1", "tap " + LEVELS + "Level3/Box", "wait 1");
             Assert.True(Active(BOX + "tick"));
             Assert.False(At(BOX + "GetBtn").GetComponent<BoxCollider2D>().enabled);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 }

@@ -54,7 +54,7 @@ public class MainMenuTests
             Assert.True(Shown(MAIN + "Shop/ShopList/Item04"));
             Assert.False(Shown(MAIN + "Topringht/root/Lottery/tip"));
             Assert.True(Shown(MAIN + "Topringht/root/Gift"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -124,7 +124,7 @@ public class MainMenuTests
                 Assert.True(Shown("UI/Layer1000/UIShop/List/Page" + page));
                 Play.Do("tap UI/Layer1000/UIShop/Buttons/Back", "wait 2");
             }
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 

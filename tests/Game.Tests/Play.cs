@@ -9,6 +9,9 @@ public static class Play
     /// <summary>From the start to the main menu: the logo and loading, then a tap on the loading screen's click word.</summary>
     public static readonly string[] MENU = { "wait 4", "tap UI/Layer4000/UILoading/clickWord", "wait 1" };
 
+    /// <summary>What the game logged since the start (the engine stand-in's Debug writes to standard error).</summary>
+    public static StringWriter Log;
+
     public static string DataPath
     {
         get
@@ -41,6 +44,7 @@ public static class Play
     /// <summary>Builds the scene with the given save folder and runs the commands; returns what they printed.</summary>
     public static string Start(string save, params string[] commands)
     {
+        Console.SetError(Log = new StringWriter());
         Host.BuildScene(DataPath, save);
         return Do(commands);
     }

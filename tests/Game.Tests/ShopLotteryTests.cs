@@ -48,7 +48,7 @@ public class ShopLotteryTests
             Assert.Equal("zylb", GameObject.Find(GIFT + "small/name").GetComponent<UISprite>().spriteName);
             Assert.Equal(90, User.money);
             Assert.False(Locked(SHOP + "List/Page3/Item04/button"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -68,7 +68,7 @@ public class ShopLotteryTests
             Assert.DoesNotContain("UmengEvent", AndroidSdk.calls);
             Play.Do("tap " + SHOP + "List/Page1/Item01/button", "wait 1");
             Assert.Equal(2, AndroidSdk.calls.FindAll(c => c == "GoPay").Count);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -90,7 +90,7 @@ public class ShopLotteryTests
             Assert.True(Shown(MAIN + "Shop/ShopList/Item04"));
             Assert.True(Shown(GIFT + "GetUI"));
             Assert.Contains("UmengEvent", AndroidSdk.calls);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -109,7 +109,7 @@ public class ShopLotteryTests
             Play.Do("tap " + GIFT + "small/back", "wait 1");
             Assert.False(Shown("UI/Layer5000/GiftUI"));
             Assert.True(Shown(MAIN + "SelectPet"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -158,7 +158,7 @@ public class ShopLotteryTests
             Assert.NotNull(User.GetPlayerDataByMoudleId(1020));
             Assert.Single(User.petList.FindAll(p => p.moudleID == 2020));
             Assert.Equal(5 + 40, User.GetItemByItemId(5500010).count);
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -203,7 +203,7 @@ public class ShopLotteryTests
             Assert.Equal(150, User.glod);
             Assert.Equal(4, User.lotteryCount);
             Assert.False(Locked(LOTTERY + "LotteryClick/mid"));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -258,7 +258,7 @@ public class ShopLotteryTests
             Assert.Equal(1, User.GetItemByItemId(5600020).count);
             Assert.NotNull(User.GetPlayerDataByMoudleId(1020));
             Assert.NotNull(User.GetPetInData(2020));
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 }

@@ -25,7 +25,7 @@ public class StartTests
             {
                 Assert.True(GameObject.Find(TOP + "Energy/Sprite/" + i).activeSelf);
             }
-            Assert.Empty(FrameLoop.exceptions);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
             Assert.Equal(500, (int)Play.ReadSave(save)["glod"]);
             Assert.Equal(1010, (int)Play.ReadSave(save)["curPlayerMoudleId"]);
         });
