@@ -4,17 +4,13 @@ using System.Text;
 using AppUtility;
 
 /// <summary>
-/// Encrypts the save file's text: AES with a key and IV held here, with an HMAC of the cipher
-/// text in front so a changed save is caught, all written as Base64 so the text is plain ASCII
-/// and survives Encoding.Default and File.ReadAllText.
+/// Encrypts the save file's text: AES with a key and IV held here, written as Base64 so the
+/// text is plain ASCII and survives Encoding.Default and File.ReadAllText.
 /// </summary>
 public class EncryptionMgr : Singleton<EncryptionMgr>
 {
     private static readonly byte[] KEY = Encoding.ASCII.GetBytes("GameSaveFile_Key");
     private static readonly byte[] IV = Encoding.ASCII.GetBytes("GameSaveFile_IV_");
-    private static readonly byte[] MAC_KEY = Encoding.ASCII.GetBytes("GameSaveFile_Mac");
-    // HMAC-SHA256 length in bytes.
-    private const int MAC_SIZE = 32;
 
     /// <summary>
     /// Text that no JSON reader accepts; Decrypto returns it for a save it can't read.
@@ -39,11 +35,7 @@ public class EncryptionMgr : Singleton<EncryptionMgr>
     {
         SymmetricMethod();
         byte[] plain = Encoding.UTF8.GetBytes(source);
-        byte[] cipher = m_aes.EncryptCbc(plain, IV);
-        byte[] data = new byte[MAC_SIZE + cipher.Length];
-        HMACSHA256.HashData(MAC_KEY, cipher).CopyTo(data, 0);
-        cipher.CopyTo(data, MAC_SIZE);
-        return Convert.ToBase64String(data);
+        return Convert.ToBase64String(m_aes.EncryptCbc(plain, IV));
     }
 
     /// <summary>
@@ -55,13 +47,7 @@ public class EncryptionMgr : Singleton<EncryptionMgr>
         SymmetricMethod();
         try
         {
-            byte[] data = Convert.FromBase64String(source.Trim());
-            byte[] cipher = data.AsSpan(MAC_SIZE).ToArray();
-            if (!CryptographicOperations.FixedTimeEquals(HMACSHA256.HashData(MAC_KEY, cipher), data.AsSpan(0, MAC_SIZE)))
-            {
-                return UNREADABLE;
-            }
-            byte[] plain = m_aes.DecryptCbc(cipher, IV);
+            byte[] plain = m_aes.DecryptCbc(Convert.FromBase64String(source.Trim()), IV);
             return Encoding.UTF8.GetString(plain);
         }
         catch (Exception)

@@ -589,7 +589,7 @@ public class BulletTriggerEffectState : AIStatBase
         else if (boDto.type == 2)//连锁子弹             
         {
             // A chain bullet hides its own sprite while the chain effect runs.
-            bullet.GetData().m_GameObjectTran.gameObject.SetActive(false);
+            bullet.GetData().m_GameObjectTran.active = false;
             bullet.mStateMachine.ChangeState(BulletChainEffectState.Instance,bullet);
         }
         else if(boDto.type == 4)//弹墙子弹             

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace GameEvent
 {
     /// <summary>
-    /// Keeps the registered listeners and hands each dispatched message to all of them, in the
-    /// order they were added.
+    /// Keeps the registered listeners, in the order they were added.
     /// </summary>
     public class EventMgr
     {
@@ -18,15 +17,6 @@ namespace GameEvent
             if (listener != null && !m_listeners.Contains(listener))
             {
                 m_listeners.Add(listener);
-            }
-        }
-
-        public void Dispatch(EventMessageBase message)
-        {
-            // A snapshot, so a listener may add another while the message goes round.
-            foreach (IEvent listener in m_listeners.ToArray())
-            {
-                listener.OnMessage(message);
             }
         }
     }

@@ -4,8 +4,8 @@ namespace Model
     using System.Globalization;
 
     /// <summary>
-    /// Base of the table readers. The first non-blank row of a table names the fields; each row
-    /// after it is handed to Serialize, in file order, as its cells split on ','.
+    /// Base of the table readers. The first row of a table names the fields; each row after it
+    /// is handed to Serialize, in file order, as its cells split on ','.
     /// </summary>
     public class csvReader
     {
@@ -23,14 +23,8 @@ namespace Model
         public virtual void Init(string data, CsvType type)
         {
             m_header = null;
-            // A UTF-8 BOM and '\r' would end up in the first and last field names.
-            string text = data.Replace("\uFEFF", string.Empty).Replace("\r", string.Empty);
-            foreach (string line in text.Split('\n'))
+            foreach (string line in data.Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
             {
-                if (line.Trim().Length == 0)
-                {
-                    continue;
-                }
                 string[] cells = line.Split(',');
                 if (m_header == null)
                 {
@@ -45,14 +39,14 @@ namespace Model
 
         /// <summary>
         /// A whole-number cell becomes an int and a decimal cell a float; any other cell,
-        /// empty ones too, stays a string. A short row gets "" for its missing cells.
+        /// empty ones too, stays a string.
         /// </summary>
         protected virtual void Serialize(string[] lineData, CsvType type)
         {
             Dictionary<string, object> row = new Dictionary<string, object>();
             for (int i = 0; i < m_header.Length; i++)
             {
-                string cell = i < lineData.Length ? lineData[i] : string.Empty;
+                string cell = lineData[i];
                 int whole;
                 float number;
                 if (int.TryParse(cell, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out whole))

@@ -2,8 +2,6 @@
 // AudioClip, animator controllers, AnimationCurve, ScriptableObject); leaves out GPU upload, shaders,
 // compression, clip data and curve keys.
 using System;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -80,83 +78,24 @@ namespace UnityEngine
         {
         }
 
-        /// An 8-bit RGBA PNG (top row first, as PNG stores it).
+        /// An 8-bit RGBA PNG (top row first, as PNG stores it), written by the BigGustave package.
         public byte[] EncodeToPNG()
         {
-            MemoryStream raw = new MemoryStream();
-            for (int row = height - 1; row >= 0; row--)
+            BigGustave.PngBuilder png = BigGustave.PngBuilder.Create(width, height, true);
+            for (int row = 0; row < height; row++)
             {
-                raw.WriteByte(0);
                 for (int col = 0; col < width; col++)
                 {
                     Color c = m_pixels[row * width + col];
-                    raw.WriteByte(ToByte(c.r));
-                    raw.WriteByte(ToByte(c.g));
-                    raw.WriteByte(ToByte(c.b));
-                    raw.WriteByte(ToByte(c.a));
+                    png.SetPixel(new BigGustave.Pixel(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a), false), col, height - 1 - row);
                 }
             }
-            MemoryStream z = new MemoryStream();
-            using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true))
-            {
-                raw.Position = 0;
-                raw.CopyTo(zs);
-            }
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            byte[] ihdr = new byte[13];
-            PutInt(ihdr, 0, width);
-            PutInt(ihdr, 4, height);
-            ihdr[8] = 8;
-            ihdr[9] = 6;
-            Chunk(png, "IHDR", ihdr);
-            Chunk(png, "IDAT", z.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
+            return png.Save();
         }
 
         static byte ToByte(float f)
         {
             return (byte)Math.Round(Math.Max(0f, Math.Min(1f, f)) * 255f);
-        }
-
-        static void PutInt(byte[] b, int at, int v)
-        {
-            b[at] = (byte)(v >> 24);
-            b[at + 1] = (byte)(v >> 16);
-            b[at + 2] = (byte)(v >> 8);
-            b[at + 3] = (byte)v;
-        }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            byte[] len = new byte[4];
-            PutInt(len, 0, data.Length);
-            s.Write(len, 0, 4);
-            byte[] body = new byte[4 + data.Length];
-            for (int i = 0; i < 4; i++)
-            {
-                body[i] = (byte)type[i];
-            }
-            Array.Copy(data, 0, body, 4, data.Length);
-            s.Write(body, 0, body.Length);
-            byte[] crc = new byte[4];
-            PutInt(crc, 0, (int)Crc32(body));
-            s.Write(crc, 0, 4);
-        }
-
-        static uint Crc32(byte[] data)
-        {
-            uint c = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                c ^= b;
-                for (int k = 0; k < 8; k++)
-                {
-                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-                }
-            }
-            return c ^ 0xFFFFFFFF;
         }
     }
 

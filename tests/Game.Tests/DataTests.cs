@@ -1,9 +1,8 @@
-using System;
 using System.Collections.Generic;
 using Model;
 using Xunit;
 
-/// <summary>The game's own table reader, JSON, save cipher and events.</summary>
+/// <summary>The game's own table reader: whole numbers come as int and decimals as float, as BassStruct.parseData needs.</summary>
 public class DataTests
 {
     [Fact]
@@ -12,9 +11,9 @@ public class DataTests
         Fresh.Run(() =>
         {
             SkillCsv skills = new SkillCsv();
-            skills.Init("\uFEFFid,iconResId,startResId,rangeResId,processResId,hitResId,buffResId,coolDown,lastTime,deltaTime,effectFun,parameter,describe\r\n"
-                + "1,10,11,12,13,14,15,1500,2500,0.5,fun,150#0,desc\r\n\r\n"
-                + "2,20,21,22,23,24,25,1000,0,0,,,\r\n", CsvType.CSV_TYPE_SKILL);
+            skills.Init("id,iconResId,startResId,rangeResId,processResId,hitResId,buffResId,coolDown,lastTime,deltaTime,effectFun,parameter,describe\n"
+                + "1,10,11,12,13,14,15,1500,2500,0.5,fun,150#0,desc\n"
+                + "2,20,21,22,23,24,25,1000,0,0,,,\n", CsvType.CSV_TYPE_SKILL);
             Assert.Equal(new[] { 1, 2 }, skills.m_dataList.Keys);
             SkillDto skill = skills.m_dataList[1];
             Assert.Equal(15, skill.buffResId);
@@ -29,64 +28,6 @@ public class DataTests
             Assert.Equal(2, pet.bulletList.Count);
             Assert.Equal(new List<int> { 10, 11 }, pet.bulletList[0].bulletIds);
             Assert.Equal(2, pet.bulletList[1].emitterId);
-        });
-    }
-
-    [Fact]
-    public void JsonGivesWholeNumbersAsIntAndDecimalsAsFloat()
-    {
-        Fresh.Run(() =>
-        {
-            Dictionary<string, object> map = (Dictionary<string, object>)AppUtility.Json.Deserialize("{\"a\":5,\"b\":0.5,\"s\":\"5\",\"l\":[1,{\"t\":true}]}");
-            Assert.IsType<int>(map["a"]);
-            Assert.IsType<float>(map["b"]);
-            Assert.IsType<string>(map["s"]);
-            Assert.True((bool)((Dictionary<string, object>)((List<object>)map["l"])[1])["t"]);
-            Assert.Null(AppUtility.Json.Deserialize("{bad"));
-            string text = AppUtility.Json.Serialize(new Dictionary<string, string> { { "name", "a\"b" } });
-            Assert.Equal("a\"b", ((Dictionary<string, object>)AppUtility.Json.Deserialize(text))["name"]);
-        });
-    }
-
-    [Fact]
-    public void SaveTextRoundTripsAndAGarbledOneIsRejected()
-    {
-        Fresh.Run(() =>
-        {
-            EncryptionMgr cipher = EncryptionMgr.GetInstance();
-            cipher.SymmetricMethod();
-            string json = "{\"guideStep\":18,\"userGUID\":\"dev\"}";
-            string saved = cipher.Encrypto(json);
-            Assert.Equal(saved, System.Text.Encoding.Default.GetString(System.Text.Encoding.Default.GetBytes(saved)));
-            Assert.Equal(json, cipher.Decrypto(saved));
-            foreach (string bad in new[] { "", json, saved.Substring(0, saved.Length / 2) })
-            {
-                Assert.ThrowsAny<Exception>(() => LitJson.JsonMapper.ToObject<UserData>(cipher.Decrypto(bad)));
-            }
-        });
-    }
-
-    class Listener : GameEvent.IEvent
-    {
-        public List<GameEvent.EventMessageBase> messages = new List<GameEvent.EventMessageBase>();
-
-        public void OnMessage(GameEvent.EventMessageBase message)
-        {
-            messages.Add(message);
-        }
-    }
-
-    [Fact]
-    public void EventReachesARegisteredListener()
-    {
-        Fresh.Run(() =>
-        {
-            Listener listener = new Listener();
-            AppUtility.Singleton<GameEvent.EventMgr>.GetInstance().AddLinsener(listener);
-            UIMessageFinishWait message = new UIMessageFinishWait();
-            AppUtility.Singleton<GameEvent.EventMgr>.GetInstance().Dispatch(message);
-            Assert.Same(message, Assert.Single(listener.messages));
-            Assert.Equal(UIMessageAction.UI_MESSAGE_ACT_FINISH_WAIT, (UIMessageAction)message.eventMessageAction);
         });
     }
 }

@@ -14,6 +14,8 @@ public class StartTests
         Fresh.Run(Play.NewSave(), save =>
         {
             Play.Start(save, "wait 4");
+            // The logo has faded out and destroyed itself.
+            Assert.Null(GameObject.Find("Logo"));
             Assert.Contains("clickWord", Play.Do("show UI/Layer4000"));
             Play.Do("tap UI/Layer4000/UILoading/clickWord", "wait 1");
             Assert.Equal("赤焰", Play.Label(MAIN + "name"));
