@@ -12,6 +12,9 @@ public static class Host
 {
     public const float FRAME = 1f / 30f;
 
+    /// <summary>The frames a swipe takes to move from its first point to its second.</summary>
+    const int SWIPE_FRAMES = 10;
+
     /// <summary>Sets the paths and builds the scene: GameMain, UI and its layers, the main camera, SpawnPool, the logo.</summary>
     public static void BuildScene(string dataPath, string savePath)
     {
@@ -21,7 +24,10 @@ public static class Host
 
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        // Orthographic, as the fight's zoom (PlayerState) takes it, at the size that zoom settles on.
+        Camera view = camera.AddComponent<Camera>();
+        view.orthographic = true;
+        view.orthographicSize = 320f;
         camera.AddComponent<AudioSource>();
         camera.AddComponent<AudioListener>();
 
@@ -78,30 +84,49 @@ public static class Host
                 Input.SetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                 FrameLoop.Step(FRAME);
                 break;
+            case "swipe":
+                // The mouse goes down at the first screen point, moves to the second and is released there.
+                Vector3 from = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
+                Vector3 to = new Vector3(float.Parse(words[3], CultureInfo.InvariantCulture), float.Parse(words[4], CultureInfo.InvariantCulture), 0f);
+                for (int i = 0; i <= SWIPE_FRAMES + 1; i++)
+                {
+                    Input.mousePosition = from + (to - from) * ((float)Math.Min(i, SWIPE_FRAMES) / SWIPE_FRAMES);
+                    Input.SetMouseButton(i == 0, i > SWIPE_FRAMES);
+                    FrameLoop.Step(FRAME);
+                }
+                break;
             default:
                 UIEventListener listener = Listener(words.Length > 1 ? words[1] : "", output);
                 if (listener == null)
                 {
                     break;
                 }
-                if (words[0] == "tap")
+                try
                 {
-                    listener.OnClick();
+                    if (words[0] == "tap")
+                    {
+                        listener.OnClick();
+                    }
+                    else if (words[0] == "press")
+                    {
+                        listener.OnPress(true);
+                        FrameLoop.Step(FRAME);
+                        listener.OnPress(false);
+                    }
+                    else if (words[0] == "drag")
+                    {
+                        listener.OnDrag(new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
+                    }
+                    else
+                    {
+                        output.WriteLine("unknown command: " + words[0]);
+                        break;
+                    }
                 }
-                else if (words[0] == "press")
+                catch (Exception e)
                 {
-                    listener.OnPress(true);
-                    FrameLoop.Step(FRAME);
-                    listener.OnPress(false);
-                }
-                else if (words[0] == "drag")
-                {
-                    listener.OnDrag(new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
-                }
-                else
-                {
-                    output.WriteLine("unknown command: " + words[0]);
-                    break;
+                    // Unity logs an exception from an event handler and goes on with the next frame.
+                    Debug.LogError(e.ToString());
                 }
                 FrameLoop.Step(FRAME);
                 break;
@@ -113,6 +138,11 @@ public static class Host
     {
         GameObject go = GameObject.Find(path);
         UIEventListener listener = go == null ? null : go.GetComponent<UIEventListener>();
+        // NGUI sends its events only to an object whose collider is enabled.
+        if (listener != null && Array.Exists(go.GetComponents<Collider2D>(), collider => !collider.enabled))
+        {
+            listener = null;
+        }
         if (listener == null)
         {
             output.WriteLine("nothing to tap at " + path);
@@ -120,7 +150,7 @@ public static class Host
         return listener;
     }
 
-    /// <summary>Prints the active objects under the path (UI without one), with their label texts.</summary>
+    /// <summary>Prints the active objects under the path (UI without one), with their label texts, and the local position of the one at the path.</summary>
     public static void Show(string path, TextWriter output)
     {
         GameObject go = GameObject.Find(path);
@@ -146,6 +176,11 @@ public static class Host
             {
                 line.Append(": ").Append(label.text.Replace("\n", " "));
             }
+        }
+        if (depth == 0)
+        {
+            // The object asked for gives its local position, e.g. the level map's list as it is dragged.
+            line.Append(" at ").Append(t.localPosition);
         }
         output.WriteLine(line);
         for (int i = 0; i < t.childCount; i++)

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 
-/// <summary>Starts the game: --save DIR (persistent data), --data DIR (the shipped data), then commands on stdin.</summary>
+/// <summary>
+/// Starts the game: --save DIR (persistent data), --data DIR (the shipped data), --sdk N (the SDK type
+/// the SDK's Java side reports, 6 for AndGame), then commands on stdin.
+/// </summary>
 public static class Program
 {
     public static int Main(string[] args)
@@ -12,6 +15,7 @@ public static class Program
         {
             if (args[i] == "--save") save = args[i + 1];
             else if (args[i] == "--data") data = args[i + 1];
+            else if (args[i] == "--sdk") UnityEngine.AndroidSdk.sdkType = int.Parse(args[i + 1]);
         }
         Host.BuildScene(data, save);
         string line;

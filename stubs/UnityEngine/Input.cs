@@ -1,6 +1,7 @@
-// Stand-in for Unity: Input, Touch, TouchPhase and KeyCode as src reads them; the host sets keys for
-// one frame (cleared after FrameLoop.Step). Its taps reach NGUI listeners, not the mouse or touches,
-// so no button or touch is ever down. Leaves out axes, held keys, accelerometer and the rest.
+// Stand-in for Unity: Input, Touch, TouchPhase and KeyCode as src reads them; the host sets keys and the
+// left mouse button's going down or up for one frame (cleared after FrameLoop.Step), and the mouse
+// position. Its taps reach NGUI listeners, not the mouse; no touch is ever down. Leaves out axes, held
+// keys, the other buttons, accelerometer and the rest.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +9,8 @@ namespace UnityEngine
     public static class Input
     {
         static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        static bool mouseDown;
+        static bool mouseUp;
 
         /// Screen pixels; set by the host, kept between frames.
         public static Vector3 mousePosition { get; set; }
@@ -29,12 +32,12 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return button == 0 && mouseDown;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return button == 0 && mouseUp;
         }
 
         // ---- host side (not Unity API): state for the next frame ----
@@ -44,9 +47,18 @@ namespace UnityEngine
             keysDown.Add(key);
         }
 
+        /// The left button goes down, or up, in the next frame.
+        public static void SetMouseButton(bool down, bool up)
+        {
+            mouseDown = down;
+            mouseUp = up;
+        }
+
         internal static void EndFrame()
         {
             keysDown.Clear();
+            mouseDown = false;
+            mouseUp = false;
         }
     }
 

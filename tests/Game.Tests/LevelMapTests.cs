@@ -229,6 +229,8 @@ public class LevelMapTests
             Play.Do("tap " + OBTAINED + "Button", "wait 1", "tap " + BOX + "close", "wait 1", "tap " + LEVELS + "Level3/Box", "wait 1");
             Assert.True(Active(BOX + "tick"));
             Assert.False(At(BOX + "GetBtn").GetComponent<BoxCollider2D>().enabled);
+            Play.Do("tap " + BOX + "GetBtn", "wait 1");
+            Assert.Equal(50, (int)Play.ReadSave(save)["money"]);
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }

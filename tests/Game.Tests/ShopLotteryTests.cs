@@ -72,6 +72,26 @@ public class ShopLotteryTests
         });
     }
 
+    /// <summary>The Java side reports the AndGame SDK (the host's --sdk 6): its pay call and reply.</summary>
+    [Fact]
+    public void AndGamePayIsAnsweredUnpaidAndGrantsOnlyWhenPaid()
+    {
+        Fresh.Run(Play.StarterSave(), save =>
+        {
+            AndroidSdk.sdkType = (int)SDKType.ANDGAME;
+            Play.Start(save, Play.MENU);
+            Assert.Equal(SDKType.ANDGAME, SDKMgr.ME.sdkType);
+            Play.Do("tap " + MAIN + "Shop/Point/Bot/Sprite", "wait 1", "tap " + SHOP + "List/Page1/Item01/button", "wait 1");
+            Assert.Single(AndroidSdk.calls.FindAll(c => c == "GoPay"));
+            Assert.Equal(0, User.money);
+            AndroidSdk.answerPaid = true;
+            // Row 101: 60 diamonds.
+            Play.Do("tap " + SHOP + "List/Page1/Item01/button", "wait 1");
+            Assert.Equal(60, (int)Play.ReadSave(save)["money"]);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
+        });
+    }
+
     [Fact]
     public void PaidGiftCardGrantsThePackAndRecordsIt()
     {
