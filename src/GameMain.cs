@@ -7,6 +7,10 @@ using UnityEngine;
 /// </summary>
 public class GameMain : MonoBehaviour
 {
+    // The level designer's wave preview: the config chain starts without the loading screen and
+    // ends in FileMgr's tool branch, which reads the CurWave file; LevelMgr.Simulate spawns it.
+    public bool isSimulate = false;
+
     // LevelMgr.Init runs in Start, after SpawnPool.Awake has registered the "Pool".
     void Start()
     {
@@ -15,7 +19,14 @@ public class GameMain : MonoBehaviour
         AppUtility.Singleton<GameSkill.EffectMgr>.GetInstance().Init();
         AppUtility.Singleton<LevelMgr>.GetInstance().Init();
         gameObject.AddComponent<SDKMgr>();
-        AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_LOADING, false);
+        if (isSimulate)
+        {
+            AppUtility.Singleton<Model.FileMgr>.GetInstance().LoadConfig();
+        }
+        else
+        {
+            AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_LOADING, false);
+        }
     }
 
     void Update()
@@ -27,5 +38,9 @@ public class GameMain : MonoBehaviour
         AppUtility.Singleton<GameUIMgr>.GetInstance().Update(Time.deltaTime);
         AppUtility.Singleton<LevelMgr>.GetInstance().Update(Time.deltaTime);
         AppUtility.Singleton<GameEnitity.EnitityMgr>.GetInstance().Update(Time.deltaTime);
+        if (isSimulate)
+        {
+            AppUtility.Singleton<LevelMgr>.GetInstance().Simulate(Time.deltaTime);
+        }
     }
 }

@@ -655,6 +655,8 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
 
                 enemyData.m_position = mCreateList[i].pos;
                 enemyData.modelName = resDto.name;
+                enemyData.m_enemyType = mCreateList[i].type;
+                enemyData.m_animId = mCreateList[i].animId;
 
                 EnitityMgr.GetInstance().CreateEnitity(EnitityType.ENITITY_ENEMY, enemyData);
                 mCreateList.RemoveAt(i);
