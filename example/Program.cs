@@ -1,19 +1,22 @@
 using System;
 using System.IO;
 
-/// <summary>Starts the game: --save DIR (persistent data), --data DIR (the shipped data), then commands on stdin.</summary>
+/// <summary>Starts the game: --save DIR (persistent data), --data DIR (the shipped data), --wave (the wave preview), then commands on stdin.</summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
         string save = Path.Combine(Path.GetTempPath(), "game-save");
         string data = "data";
-        for (int i = 0; i + 1 < args.Length; i += 2)
+        bool wave = false;
+        for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--save") save = args[i + 1];
-            else if (args[i] == "--data") data = args[i + 1];
+            if (args[i] == "--wave") wave = true;
+            else if (args[i] == "--save") save = args[++i];
+            else if (args[i] == "--data") data = args[++i];
         }
         Host.BuildScene(data, save);
+        UnityEngine.GameObject.Find("GameMain").GetComponent<GameMain>().isSimulate = wave;
         string line;
         while ((line = Console.ReadLine()) != null)
         {
