@@ -3,7 +3,7 @@ using System.IO;
 
 /// <summary>
 /// Starts the game: --save DIR (persistent data), --data DIR (the shipped data), --sdk N (the SDK type
-/// the SDK's Java side reports, 6 for AndGame), then commands on stdin.
+/// the SDK's Java side reports, 6 for AndGame), --wave (the wave preview), then commands on stdin.
 /// </summary>
 public static class Program
 {
@@ -11,13 +11,16 @@ public static class Program
     {
         string save = Path.Combine(Path.GetTempPath(), "game-save");
         string data = "data";
-        for (int i = 0; i + 1 < args.Length; i += 2)
+        bool wave = false;
+        for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--save") save = args[i + 1];
-            else if (args[i] == "--data") data = args[i + 1];
-            else if (args[i] == "--sdk") UnityEngine.AndroidSdk.sdkType = int.Parse(args[i + 1]);
+            if (args[i] == "--wave") wave = true;
+            else if (args[i] == "--save") save = args[++i];
+            else if (args[i] == "--data") data = args[++i];
+            else if (args[i] == "--sdk") UnityEngine.AndroidSdk.sdkType = int.Parse(args[++i]);
         }
         Host.BuildScene(data, save);
+        UnityEngine.GameObject.Find("GameMain").GetComponent<GameMain>().isSimulate = wave;
         string line;
         while ((line = Console.ReadLine()) != null)
         {
