@@ -71,6 +71,9 @@ public static class Host
                     FrameLoop.Step(FRAME);
                 }
                 break;
+            case "avatar":
+                Avatar.Combine(output);
+                break;
             case "show":
                 Show(words.Length > 1 ? words[1] : "UI", output);
                 break;
