@@ -21,6 +21,7 @@ public class ResultUI : UIBass
 
     int clickIndex;
     public bool startAnim;
+    bool upgradePlayer;
     int starNum;
     public bool isLevelWin = false;
 
@@ -586,7 +587,8 @@ public class ResultUI : UIBass
         Singleton<LevelMgr>.GetInstance().ClearScence();
         Singleton<GameUIMgr>.GetInstance().Destroy(UINameID.UI_NAME_FIGHT);
         Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_TOPUI, false);
-        Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_PLAYER, false);
+        // The hero screen takes over the top bar in its Init, so Update loads it once the top bar is shown.
+        upgradePlayer = true;
         go.GetComponent<UIEventListener>().isLock = false;
     }
 
@@ -905,6 +907,11 @@ public class ResultUI : UIBass
     /// </summary>
     private void Update()
     {
+        if (upgradePlayer && Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_TOPUI).mState == UIState.UI_STATE_SHOWDING)
+        {
+            upgradePlayer = false;
+            Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_PLAYER, false);
+        }
         if(startAnim)
         {
             updateTime += Time.deltaTime;

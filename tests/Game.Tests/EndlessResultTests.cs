@@ -260,6 +260,10 @@ public class EndlessResultTests
             PlayerShow hero = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_PLAYER) as PlayerShow;
             Assert.True(hero != null && hero.mUITrans != null);
             Assert.Null(GameObject.Find("UI/Layer3000/FightUI"));
+            Assert.NotNull(GameObject.Find("UI/Layer3000/TopUI/Bot/MainButtons"));
+            Assert.Single(GameObject.Find("UI/Layer1000").GetComponentsInChildren<Transform>(true), t => t.name == "ShowPlayer");
+            Assert.Single(GameObject.Find("UI/Layer3000").GetComponentsInChildren<Transform>(true), t => t.name == "PlayerUpdate");
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
