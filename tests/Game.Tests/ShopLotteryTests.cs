@@ -110,24 +110,13 @@ public class ShopLotteryTests
             Assert.True(Shown(MAIN + "Shop/ShopList/Item04"));
             Assert.True(Shown(GIFT + "GetUI"));
             Assert.Contains("UmengEvent", AndroidSdk.calls);
-            Assert.DoesNotContain("Exception", Play.Log.ToString());
-        });
-    }
-
-    [Fact]
-    public void PaidGiftCardTwoGrantsWhatItsRowLists()
-    {
-        Fresh.Run(Play.StarterSave(), save =>
-        {
-            Play.Start(save, Play.MENU);
-            AndroidSdk.answerPaid = true;
             // Card 2 is row 502: 60 diamonds, 6000 gold, 10 pet fragments (the starter has 5); it is gift 7.
-            Play.Do("tap " + MAIN + "Shop/ShopList/Item02/Buy", "wait 1");
-            LitJson.JsonData user = Play.ReadSave(save);
-            Assert.Equal(60, (int)user["money"]);
-            Assert.Equal(6500, (int)user["glod"]);
+            Play.Do("tap " + GIFT + "GetUI/Button", "wait 1", "tap " + MAIN + "Shop/ShopList/Item02/Buy", "wait 1");
+            user = Play.ReadSave(save);
+            Assert.Equal(80, (int)user["money"]);
+            Assert.Equal(8500, (int)user["glod"]);
             Assert.Equal(5 + 10, User.GetItemByItemId(5500010).count);
-            Assert.Equal("#7", (string)user["HaveBuyGift"]);
+            Assert.Equal("#6#7", (string)user["HaveBuyGift"]);
             Assert.Equal("金币x6000", Play.Label(GIFT + "GetUI/GetList/2/Label"));
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
