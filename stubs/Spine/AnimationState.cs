@@ -93,11 +93,9 @@ namespace Spine
         }
     }
 
-    /// Records the mixes by animation name (a blank skeleton has no Animation objects to key them by).
+    /// Takes the mixes and keeps none: a blank skeleton has no animations to mix.
     public class AnimationStateData
     {
-        readonly Dictionary<string, float> mixes = new Dictionary<string, float>();
-
         public AnimationStateData(SkeletonData skeletonData)
         {
         }
@@ -106,7 +104,6 @@ namespace Spine
 
         public void SetMix(string fromName, string toName, float duration)
         {
-            mixes[fromName + "\n" + toName] = duration;
         }
     }
 
