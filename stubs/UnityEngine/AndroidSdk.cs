@@ -17,13 +17,13 @@ namespace UnityEngine
         /// A call on the SDK instance: recorded; GoPay queues the pay reply.
         public void Call(string methodName, params object[] args)
         {
-            AndroidSdk.Record(methodName, args);
+            AndroidSdk.Record(methodName);
         }
 
         /// MusicEnable answers 1 (sound allowed); other calls answer default(T).
         public T Call<T>(string methodName, params object[] args)
         {
-            AndroidSdk.Record(methodName, args);
+            AndroidSdk.Record(methodName);
             if (methodName == "MusicEnable" && typeof(T) == typeof(int))
             {
                 return (T)(object)1;
@@ -42,7 +42,7 @@ namespace UnityEngine
             {
                 return (T)(object)new AndroidJavaObject();
             }
-            AndroidSdk.Record(methodName, args);
+            AndroidSdk.Record(methodName);
             return default(T);
         }
 
@@ -71,18 +71,18 @@ namespace UnityEngine
         public static bool answerPaid;
 
         /// The object and method the pay reply is sent to (UnitySendMessage).
-        public static string receiverObject = "GameMain";
-        public static string payMethod = "Pay";
+        const string RECEIVER_OBJECT = "GameMain";
+        const string PAY_METHOD = "Pay";
 
         // Each queued reply: the receiver's method and the message.
         static readonly List<string[]> s_replies = new List<string[]>();
 
-        internal static void Record(string methodName, object[] args)
+        internal static void Record(string methodName)
         {
             calls.Add(methodName);
             if (methodName == "GoPay")
             {
-                s_replies.Add(new string[] { payMethod, answerPaid ? "{\"result\":\"0\"}" : "{\"result\":\"1\"}" });
+                s_replies.Add(new string[] { PAY_METHOD, answerPaid ? "{\"result\":\"0\"}" : "{\"result\":\"1\"}" });
             }
             if (methodName == "Exist")
             {
@@ -97,7 +97,7 @@ namespace UnityEngine
             s_replies.Clear();
             foreach (string[] reply in now)
             {
-                UnitySendMessage(receiverObject, reply[0], reply[1]);
+                UnitySendMessage(RECEIVER_OBJECT, reply[0], reply[1]);
             }
         }
 
