@@ -47,12 +47,15 @@ public class BossStatSimpleFight : AIStatBase
                      EnitityMessageEnemySkill ems = message as EnitityMessageEnemySkill;
                     // parameter is "animName#id#id..."; one id after the name is picked at random.
                     // Random.Range with ints excludes the max, so for "x#11#12" a is 1 or 2. With
-                    // no "#" the range is (1,1), which returns 1 and str[1] is out of range.
+                    // no "#" the range is (1,1), which returns 1; the shoot id is then kept.
                     string[] str = ems.parameter.Split('#');
                     ems.animName = str[0];
                     int a = UnityEngine.Random.Range(1, str.Length);
                     // int.Parse throws if the chosen entry is not a whole number.
-                    boss.mEnemyData.m_shootId = int.Parse(str[a]);
+                    if (a < str.Length)
+                    {
+                        boss.mEnemyData.m_shootId = int.Parse(str[a]);
+                    }
                     if (ems.animName == EnitityCommon.AnimArr[5])
                     {
                         boss.Play(EnitityAnim.ANIM_ATTACK1, false);

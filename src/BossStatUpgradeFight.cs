@@ -57,11 +57,14 @@ public class BossStatUpgradeFight : AIStatBase
                 {
                     EnitityMessageEnemySkill ems = message as EnitityMessageEnemySkill;
                     // Same "animName#id#id..." format as in the normal fight: a random id after
-                    // the name is used, and a parameter without "#" makes str[1] out of range.
+                    // the name is used, and a parameter without "#" keeps the shoot id.
                     string[] str = ems.parameter.Split('#');
                     ems.animName = str[0];
                     int a = UnityEngine.Random.Range(1, str.Length);
-                    boss.mEnemyData.m_shootId = int.Parse(str[a]);
+                    if (a < str.Length)
+                    {
+                        boss.mEnemyData.m_shootId = int.Parse(str[a]);
+                    }
                     if (ems.animName == EnitityCommon.AnimArr[5])
                     {
                         boss.Play(EnitityAnim.ANIM_ATTACK1, false);

@@ -230,8 +230,8 @@ namespace GameEnitity
                     {
                         EnitityMessageEnemySkill enitityMessageEnemySkill = message as EnitityMessageEnemySkill;
                         // The parameter format is "animName#shootId#shootId...". An index is drawn
-                        // from 1 to Length-1, so at least one id must follow the name or
-                        // Random.Range returns 1 and the indexer throws.
+                        // from 1 to Length-1; with no id after the name Random.Range returns 1 and
+                        // the shoot id is kept.
                         string[] paras = enitityMessageEnemySkill.parameter.Split('#');
                         enitityMessageEnemySkill.animName = paras[0];
                         if (enitityMessageEnemySkill.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK1])
@@ -248,7 +248,10 @@ namespace GameEnitity
                         }
 
                         int idx = UnityEngine.Random.Range(1, paras.Length);
-                        mEnemyData.m_shootId = int.Parse(paras[idx]);
+                        if (idx < paras.Length)
+                        {
+                            mEnemyData.m_shootId = int.Parse(paras[idx]);
+                        }
                     }
                     break;
                 // An animator speed of 0 here is treated as paused for shooting. Restoring the
