@@ -105,6 +105,9 @@ namespace GameEnitity
                     } else {
                        AppUtility.Singleton<EnitityMgr>.GetInstance ().DestroyEnitity (EnitityType.ENITITY_BULLET, bullet.mBulletData.m_Id);
                     }
+                } else {
+                    // The target died or left before this hop: the chain ends.
+                    AppUtility.Singleton<EnitityMgr>.GetInstance ().DestroyEnitity (EnitityType.ENITITY_BULLET, bullet.mBulletData.m_Id);
                 }
             }
         }
