@@ -325,9 +325,10 @@ public class BulletReflectMoveState : AIStatBase// //弹墙移动状态
 
     public void ChangeVec(Bullet bullet)
     {
-        // Tests against 960 by 640, inside the removal bounds, so a bullet past the top or bottom
-        // edges is reflected on y. Only one axis flips per call; x wins at a corner.
-        if (bullet.mBulletData.m_GameObjectTran.position.x > 960|| bullet.mBulletData.m_GameObjectTran.position.x < 0)
+        // Only the left edge reflects x, at the same -50 that Execute tests, so a bullet past the top
+        // or bottom edge is reflected on y wherever x is. Only one axis flips per call; x wins at a
+        // corner.
+        if (bullet.mBulletData.m_GameObjectTran.position.x < -50)
         {
             bullet.mBulletData.m_vec.x = -bullet.mBulletData.m_vec.x;
         }
