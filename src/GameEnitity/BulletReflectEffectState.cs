@@ -70,6 +70,7 @@ namespace GameEnitity
                 bulletData.m_attack = bullet.mBulletData.m_attack;
                 bulletData.m_bulletType = BulletType.BULLET_TYPE_REFLECT;
                 bulletData.m_skillAttackCount = bullet.mBulletData.m_skillAttackCount;
+                bulletData.m_curAttackTargetId = bullet.mBulletData.m_curAttackTargetId;
                 AppUtility.Singleton<EnitityMgr>.GetInstance ().CreateEnitity (EnitityType.ENITITY_BULLET, bulletData);
 
             }
