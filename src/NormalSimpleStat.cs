@@ -182,11 +182,11 @@ public class NormalCrashStat : AIStatBase
         {
             parent.FindChild("root").GetComponent<Animator>().enabled = false;            
         }
-        Vector3 v = parent.FindChild("root").localPosition;
+        Vector3 v = parent.FindChild("root").position;
         Quaternion q = parent.FindChild("root").localRotation;
         parent.FindChild("root").localPosition = Vector3.zero;
         parent.FindChild("root").localRotation = Quaternion.identity;
-        parent.localPosition += v;
+        parent.position = v;
         parent.localRotation *= q;
 
         enemyNormal.mEnemyData.m_GameObjectTran = parent;
@@ -201,7 +201,7 @@ public class NormalCrashStat : AIStatBase
         // The enemy moves 600 units per second along its own right axis, now including the root's
         // rotation.
         baseEnitity.GetData().m_GameObjectTran.Translate(
-            baseEnitity.GetData().m_GameObjectTran.right *
+            Vector3.right *
             600f * t);
         // The enemy is destroyed once it leaves x in -20..1140 or y in -20..720.
         if (baseEnitity.GetData().m_GameObjectTran.position.y > 720f ||
