@@ -46,9 +46,10 @@ public class CircleEmitter : BaseEmitter {
 						bulletData.m_attack = GetAttack();
 						AppUtility.Singleton<EnitityMgr>.GetInstance ().CreateEnitity (EnitityType.ENITITY_BULLET, bulletData);
 
-						// The mirror bullet goes the other way with negated velocity terms. It has
-						// no owner id set, unlike the first bullet.
+						// The mirror bullet goes the other way with negated velocity terms, for the
+						// same owner.
 						BulletEnitityData bulletData1 = new BulletEnitityData ();
+						bulletData1.m_ownnerId = m_ownnerId;
 						bulletData1.m_position = transform.position;
 						bulletData1.speed = m_speed;
 						bulletData1.m_vec = transform.rotation * new Vector3 (-1, heightVec - i * deltaVec, 0);
