@@ -113,6 +113,74 @@ public class FightTests
     }
 
     [Fact]
+    public void BulletKindsAndACrashingEnemy()
+    {
+        Fresh.Run(FightSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            Fight(1);
+            Until(() => LevelMgr.GetInstance().thisWaveAllEnitity);
+            EnemyNormal a = Enemies()[0], b = Enemies()[1];
+            a.GetData().m_GameObjectTran.position = new Vector3(500, 300, 0);
+            b.GetData().m_GameObjectTran.position = new Vector3(600, 300, 0);
+            a.mBlood = b.mBlood = 10000f;
+            // A skill clip event with no shoot id after its animation name keeps the shoot id.
+            a.mEnemyData.m_shootId = 7;
+            a.Message(new EnitityMessageEnemySkill { parameter = "attack1" });
+            Assert.Equal(7, a.mEnemyData.m_shootId);
+
+            // A reflecting bullet splits on a: its copies take the next target and bounce off the top on y.
+            BulletDto dto = FileMgr.GetInstance().GetBulletData(150010);
+            Player player = EnitityMgr.GetInstance().GetPlayer();
+            dto.type = 4;
+            dto.parameter = "2#1";
+            List<Bullet> before = Bullets("m_BulletArr");
+            Trigger(Bullet(player.GetData().m_Id, 150010, 1f), a.GetData().m_GameObjectTran.FindChild("root"));
+            List<Bullet> copies = Bullets("m_BulletArr").Except(before).Where(c => c.mBulletData.m_bulletType == BulletType.BULLET_TYPE_REFLECT).ToList();
+            Assert.Equal(2, copies.Count);
+            Assert.All(copies, c => Assert.Equal(b.GetData().m_Id, c.mBulletData.m_curAttackTargetId));
+            copies[0].mBulletData.m_GameObjectTran.position = new Vector3(1000, 730, 0);
+            copies[0].mBulletData.m_vec = new Vector3(1, 1, 0);
+            BulletReflectMoveState.Instance.ChangeVec(copies[0]);
+            Assert.Equal(new Vector3(1, -1, 0), copies[0].mBulletData.m_vec);
+
+            // A chain bullet hops from a to b; b is gone before the hop: the bullet goes.
+            dto.type = 2;
+            dto.parameter = "3#0";
+            Transform chain = Bullet(player.GetData().m_Id, 150010, 1f);
+            Bullet chainBullet = EnitityMgr.GetInstance().GetBullet(int.Parse(chain.parent.name));
+            Trigger(chain, a.GetData().m_GameObjectTran.FindChild("root"));
+            Assert.Equal(b.GetData().m_Id, chainBullet.mBulletData.m_curAttackTargetId);
+            EnitityMgr.GetInstance().DestroyEnitity(EnitityType.ENITITY_ENEMY, b.GetData().m_Id);
+            Until(() => chainBullet.mBulletData == null);
+            dto.type = 0;
+
+            // A ring volley: the mirror bullets are the player's too.
+            CircleEmitter ring = new GameObject("ring").AddComponent<CircleEmitter>();
+            ring.m_ownnerId = player.GetData().m_Id;
+            ring.m_lineCount = 2;
+            ring.m_count = 1;
+            ring.m_modelPath = "Bullet_150010";
+            ring.m_bulletId = 150010;
+            ring.Shoot();
+            FrameLoop.Step(Host.FRAME);
+            Assert.Empty(Bullets("m_EnemyBulletArr"));
+
+            // A rushing enemy, turned and scaled, keeps its root's place and flies along its own right.
+            Transform body = a.GetData().m_GameObjectTran;
+            body.localRotation = Quaternion.Euler(0, 0, 90);
+            body.localScale = new Vector3(2, 2, 1);
+            body.FindChild("root").localPosition = new Vector3(10, 0, 0);
+            Vector3 root = body.FindChild("root").position;
+            a.mNormalMachine.ChangeState(NormalCrashStat.Instance, a);
+            Assert.True((body.position - root).magnitude < 0.01f);
+            NormalCrashStat.Instance.Execute(0.1f, a);
+            Assert.True((body.position - root - body.right * 60f).magnitude < 0.01f);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
+        });
+    }
+
+    [Fact]
     public void BossAtZeroBloodWinsTheLevel()
     {
         Fresh.Run(FightSave(), save =>
@@ -137,6 +205,8 @@ public class FightTests
             Call(boss.GetData().m_GameObjectTran.FindChild("root").GetComponent<ShootEvent>(), "GoInEnd");
             Until(() => LevelMgr.GetInstance().mLevelMachine.GetState() == LevelStateType.LEVEL_SIMPLE_FIGHT);
             Assert.True(LevelMgr.GetInstance().canUpgrade);
+            // A skill clip event with an animation name and no shoot id.
+            Call(boss.GetData().m_GameObjectTran.FindChild("root").GetComponent<ShootEvent>(), "Skill", "attack1");
             Hit(boss);
             Assert.Equal(2000f - 100f, boss.mBlood);
 
@@ -413,6 +483,13 @@ public class FightTests
     static List<EnemyNormal> Enemies()
     {
         return EnitityMgr.GetInstance().GetEnemyList().Cast<EnemyNormal>().ToList();
+    }
+
+    /// <summary>The bullets in one of the manager's lists (it has no getter for them).</summary>
+    static List<Bullet> Bullets(string list)
+    {
+        FieldInfo field = typeof(EnitityMgr).GetField(list, BindingFlags.NonPublic | BindingFlags.Instance);
+        return ((List<BaseEnitity>)field.GetValue(EnitityMgr.GetInstance())).Cast<Bullet>().Where(b => b.mBulletData != null).ToList();
     }
 
     /// <summary>The module ids of the items lying in the level (the manager has no getter for them).</summary>
