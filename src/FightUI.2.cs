@@ -651,6 +651,8 @@ public class FightUI : UIBass
             if (buffList[i].buffId == buff)
             {
                 buffList[i].time = time;
+                buffList[i].buffTran.FindChild("Label").GetComponent<UILabel>().text = string.Empty;
+                buffList[i].buffTran.FindChild("Sprite").gameObject.SetActive(false);
                 return;
             }
         }
