@@ -197,7 +197,7 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
         {
             m_EnemyBulletArr[i].Update(deltaTime * per);
         }
-        if (m_effectData.enemyBulletSpeedPer < 0)
+        if (m_effectData.itemMoveSpeedPer < 0)
         {
             per = 0;
         }
@@ -693,8 +693,7 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
 
     /// <summary>
     /// Skips the enemy whose id is given, and any enemy whose creature position is not strictly
-    /// inside 0..1140 × 0..720. The score is |dx + dy|, not a true distance. From (100,100), an
-    /// enemy at (200,0) scores 0 and wins. Returns null when no enemy qualifies.
+    /// inside 0..1140 × 0..720. The score is |dx| + |dy|. Returns null when no enemy qualifies.
     /// </summary>
     public BaseEnitity GetNearPoinEnemy(Vector3 pos, int id = -1)
     {
@@ -712,8 +711,7 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
                 continue;
             }
 
-            float templength = tempPos.x - pos.x + tempPos.y - pos.y;
-            templength = Mathf.Abs(templength);
+            float templength = Mathf.Abs(tempPos.x - pos.x) + Mathf.Abs(tempPos.y - pos.y);
             if (templength < minlength)
             {
                 findEnemy = m_EnemyArr[i];
@@ -829,6 +827,10 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
             if (bullet.mBulletData.m_ownnerType == EnitityType.ENITITY_PLAYER)
             {
                 return GetPlayer(bullet.mBulletData.m_ownnerId);
+            }
+            if (bullet.mBulletData.m_ownnerType == EnitityType.ENITITY_PET)
+            {
+                return GetPet(bullet.mBulletData.m_ownnerId);
             }
             return GetEnemy(bullet.mBulletData.m_ownnerId);
         }
