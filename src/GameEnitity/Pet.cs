@@ -214,8 +214,7 @@ namespace GameEnitity
 		public override void Play(EnitityAnim type,bool isLoop = true)
 		{	
 			string animString = EnitityCommon.AnimArr[(int)type];
-			// Always loops, even when isLoop is false.
-			mPetData.m_SkeletonAnim.loop = true;
+			mPetData.m_SkeletonAnim.loop = isLoop;
 			mPetData.m_SkeletonAnim.AnimationName = animString;
 		}
 		
