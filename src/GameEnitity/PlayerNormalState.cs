@@ -103,9 +103,9 @@ namespace GameEnitity
                 if (player.mPlayerData.m_beProtectTime > 0)
                 {
                     player.mPlayerData.m_beProtectTime -= t;
-                    // Uses < 0 rather than <= 0, so the shield object closes on the first tick
-                    // that takes the timer below zero; an exact zero leaves it attached.
-                    if (player.mPlayerData.m_beProtectTime < 0)
+                    // The shield object closes on the first tick that takes the timer to zero or
+                    // below.
+                    if (player.mPlayerData.m_beProtectTime <= 0)
                     {
                         Transform m_defTran = player.mPlayerData.m_GameObjectTran.FindChild("Defand");
                         if (m_defTran != null)
