@@ -114,8 +114,8 @@ public class ItemOpenSate : ItemStatBase
         {
             openSpeed = 4;
         }
-        float[] moveX = new float[] { -1, -0.75f, -0.5f, -0.25f, 0, 0.25f, 0.75f, 0.75f, 1 };
-        float[] moveY = new float[] { -1, -0.75f, -0.5f, -0.25f, 0, 0.25f, 0.75f, 0.75f, 1 };
+        float[] moveX = new float[] { -1, -0.75f, -0.5f, -0.25f, 0, 0.25f, 0.5f, 0.75f, 1 };
+        float[] moveY = new float[] { -1, -0.75f, -0.5f, -0.25f, 0, 0.25f, 0.5f, 0.75f, 1 };
         // X and y are drawn independently and then normalized. If both are 0 the direction falls
         // back to (1,1,0), which is left unnormalized with length about 1.41.
         MoveDir = new Vector3(moveX[Random.Range(0, 9)], moveY[Random.Range(0, 9)], 0);
