@@ -19,7 +19,7 @@ public class EnemyAnimEvent : MonoBehaviour
         try
         {
             int id;
-            // A failed parse leaves id at 0; the catch below swallows any error, including a
+            // A failed parse leaves id at 0; the catch below logs any error, including a
             // missing enemy.
             int.TryParse(transform.parent.parent.name, out id);
             GameEnitity.EnemyNormal enemy = AppUtility.Singleton<GameEnitity.EnitityMgr>.GetInstance().GetEnemy(id);
@@ -39,7 +39,10 @@ public class EnemyAnimEvent : MonoBehaviour
             }
             
         }
-        catch { }
+        catch (System.Exception ex)
+        {
+            Debug.LogError(ex);
+        }
 
     }
     /// <summary>

@@ -48,8 +48,9 @@ public class PetAnimEvent : MonoBehaviour
 			}
 			
 		}
-		catch
+		catch (System.Exception ex)
 		{
+			Debug.LogError(ex);
 		}
 		
 		

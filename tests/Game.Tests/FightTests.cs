@@ -287,6 +287,8 @@ public class FightTests
             Pet pet = (Pet)EnitityMgr.GetInstance().GetPetList()[0];
             PetAnimEvent petAnim = pet.GetData().m_AnimTran.gameObject.AddComponent<PetAnimEvent>();
             PlayerAnimEvent playerAnim = player.GetData().m_AnimTran.gameObject.AddComponent<PlayerAnimEvent>();
+            // The skill hint on the fight screen carries its script, as its art would.
+            GameObject.Find("UI/Layer3000/FightUI").transform.FindChild("SkillDes").gameObject.AddComponent<BuffDes>();
             Until(() => LevelMgr.GetInstance().thisWaveAllEnitity && pet.mAIMachine.GetState() == AIStateType.AI_STATE_FOLLOW_TARGET);
 
             // The pet's skill: its button, then its skill animation's Spine events.
