@@ -286,11 +286,17 @@ public class BulletEnitityData : BaseEnitityData
                 return m_angleSpeed;
             }
         }
-        // The setter writes only the plain field. Once m_angleSpeeds has entries, the value set
-        // here is never read back.
+        // Like speed, while m_angleSpeeds has entries the current stage's value is overwritten.
         set
         {
-            m_angleSpeed = value;
+            if (m_angleSpeeds.Count > 0)
+            {
+                m_angleSpeeds[System.Math.Min(m_bulletStage, m_angleSpeeds.Count - 1)] = value;
+            }
+            else
+            {
+                m_angleSpeed = value;
+            }
         }
     }
 }
