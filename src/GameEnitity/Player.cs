@@ -642,8 +642,7 @@ namespace GameEnitity
                 // drag gives 13.
                 mPlayerData.m_GameObjectTran.position += tempOfferVec * 1.3f;
 
-                // Only one bound is corrected per frame because of the else-if chain, so an x and
-                // a y overshoot together leave y unclamped until the next frame.
+                // x and y are each clamped to their bounds.
                 if (mPlayerData.m_GameObjectTran.position.x < -5.0f)
                 {
                     Vector3 v3 = mPlayerData.m_GameObjectTran.position;
@@ -656,7 +655,8 @@ namespace GameEnitity
                     v3.x = 965.0f;
                     mPlayerData.m_GameObjectTran.position = v3;
                 }
-                else if (mPlayerData.m_GameObjectTran.position.y < 0.0f)
+
+                if (mPlayerData.m_GameObjectTran.position.y < 0.0f)
                 {
                     Vector3 v3 = mPlayerData.m_GameObjectTran.position;
                     v3.y = 0.0f;
