@@ -17,7 +17,7 @@ public class PlayerRootEvent : MonoBehaviour
     void OnTriggerEnter(Collider collider)
     {
         int id;
-        if (int.TryParse(collider.transform.parent.name, out id) && id > 30000 && id < 50000)
+        if (collider.transform.parent != null && int.TryParse(collider.transform.parent.name, out id) && id > 30000 && id < 50000)
         {
             GameEnitity.Player player = Singleton<EnitityMgr>.GetInstance().GetPlayer();
             GameEnitity.EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(id);
