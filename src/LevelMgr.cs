@@ -566,7 +566,8 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                     List<int> bullets = dto.bulletList[k].bulletIds;
                     for(int j = 0; j < bullets.Count ; j++)
                     {
-                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bullets[j]);
+                        BulletDto bulletDto = AppUtility.Singleton<FileMgr>.GetInstance().GetBulletData(bullets[j]);
+                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.resId);
                         SetDic(resDto.packName,resDto.name);
                     }
                 }
