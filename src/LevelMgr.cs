@@ -488,8 +488,8 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
         }
         EnitityMgr.GetInstance().GetPlayer().PlayerStop();
         EnitityMgr.GetInstance().GetPlayer().mIsCanMove = false;
-        // The click handler is added with +=, so each call adds one more handler. AgainClick
-        // checks that the panel is active, so the clear step runs at most once per click.
+        // The click handler is taken off before it is added, so each call leaves one handler.
+        UIEventListener.Get(GameUICommon.UI_LAYER_4000.FindChild("Result/Again").gameObject).onClick -= AgainClick;
         UIEventListener.Get(GameUICommon.UI_LAYER_4000.FindChild("Result/Again").gameObject).onClick += AgainClick;
         GameUICommon.UI_LAYER_4000.FindChild("Result/win").gameObject.SetActive(isWin);
         GameUICommon.UI_LAYER_4000.FindChild("Result/lose").gameObject.SetActive(!isWin);
@@ -515,6 +515,8 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
         AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.Clear();
         AppUtility.Singleton<LevelMgr>.GetInstance().pooldata.Clear();
         AppUtility.Singleton<LevelMgr>.GetInstance().bossWaveEnemys.Clear();
+        mCreateList.Clear();
+        is_Simulate = false;
         canUpgrade = true;
         if (leveldata != null)
         {
@@ -588,12 +590,21 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
     }
 
     /// <summary>
-    /// Every queued animation is loaded asynchronously. SimLoadAnimCallback counts the results.
+    /// Every queued animation not yet loaded is loaded asynchronously. SimLoadAnimCallback counts
+    /// the results; with none left to load it runs at once.
     /// </summary>
     public void SimLoadAnim()
     {
+        if(AppUtility.Singleton<LevelMgr>.GetInstance().mAnimatorResList.Count == AppUtility.Singleton<LevelMgr>.GetInstance().m_preLoadAnimName.Count)
+        {
+            SimLoadAnimCallback(null);
+        }
         foreach(string str in AppUtility.Singleton<LevelMgr>.GetInstance().m_preLoadAnimName.Keys)
         {
+            if(AppUtility.Singleton<LevelMgr>.GetInstance().mAnimatorResList.ContainsKey(str))
+            {
+                continue;
+            }
             LoaderOhterData data = new LoaderOhterData();
             data.loaderCallback = SimLoadAnimCallback;
             data.type = typeof(RuntimeAnimatorController);

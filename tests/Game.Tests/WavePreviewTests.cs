@@ -26,6 +26,10 @@ public class WavePreviewTests
                 Assert.Equal(EnemyType.ENEMY_STAY, enemy.mEnemyData.m_enemyType);
                 Assert.NotNull(GameObject.Find("SpawnPool/" + enemy.GetData().m_Id));
             }
+            // The wave again, its animation still loaded from the first: it spawns without loading that again.
+            LevelWaveData wave = LitJson.JsonMapper.ToObject<LevelWaveData>(System.IO.File.ReadAllText(Play.DataPath + "/Resource/ProjectResources/LevelData/CurWave"));
+            LevelMgr.GetInstance().CreateSimulate(wave);
+            Assert.InRange(Frames(() => EnitityMgr.GetInstance().GetEnemyList().Count == 3), 30, 40);
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
