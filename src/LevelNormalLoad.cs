@@ -76,6 +76,11 @@ public class LevelNormalLoad : LevelStatBase
 			ui.SetLoadingString("加载战斗信息");
 			ui.SetLoadingVaule(0.10f);
 		}
+		// With no animation to load no callback comes, so the count check runs here.
+		if (Singleton<LevelMgr>.GetInstance().m_preLoadAnimName.Count == 0)
+		{
+			LoadAnimCallback(null);
+		}
 	}
 	/// <summary>
 	/// Each finished animator is added to mAnimatorResList under its name. Pool loading starts only
@@ -103,8 +108,7 @@ public class LevelNormalLoad : LevelStatBase
 			ui.SetLoadingString("加载战斗动画");
 			ui.SetLoadingVaule(0.05f);
 		}
-		// If m_preLoadAnimName is empty, no callback ever fires, so this check never runs and the
-		// pool load never starts.
+		// If m_preLoadAnimName is empty, LoadAnim calls this once itself.
 		if (Singleton<LevelMgr>.GetInstance().mAnimatorResList.Count == Singleton<LevelMgr>.GetInstance().m_preLoadAnimName.Count)
 		{
 			Singleton<Pool>.GetInstance().LoadPoolObject(Singleton<LevelMgr>.GetInstance().pooldata,LoadEnd);

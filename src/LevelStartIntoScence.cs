@@ -86,9 +86,9 @@ public class LevelStartIntoScence : LevelStatBase
 			}
 			else if(fightnu>0)
 			{
-				// At +2000 or more this level type keeps 1x, while the other types below use 3x.
-				playerEnitytydata.m_blood *= 1f;
-				playerEnitytydata.m_attack *= 1f;
+				// At +2000 or more this level type gives 3x, as the other types below do.
+				playerEnitytydata.m_blood *= 3f;
+				playerEnitytydata.m_attack *= 3f;
 			}
 			else
 			{

@@ -63,6 +63,19 @@ public class FightTests
             Assert.Null(EnitityMgr.GetInstance().GetPlayer());
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
+        // A level whose entries have no animation to preload still ends its loading.
+        Fresh.Run(FightSave(), save =>
+        {
+            Play.Start(save, Play.MENU);
+            LevelMgr.GetInstance().LoadScene(1);
+            Until(() => LevelMgr.GetInstance().leveldata != null);
+            foreach (LevelWaveData wave in LevelMgr.GetInstance().leveldata.waveList)
+            {
+                wave.enemyList.ForEach(enemy => enemy.animId = 0);
+            }
+            Until(() => LevelMgr.GetInstance().mLevelMachine.GetState() == LevelStateType.LEVEL_STAR_ANIMATION);
+            Assert.False(Shown("UI/Layer4000/UILoading"));
+        });
     }
 
     [Fact]
@@ -181,7 +194,10 @@ public class FightTests
         Fresh.Run(FightSave(), save =>
         {
             Play.Start(save, Play.MENU);
+            // 2000 over the level's fight number: the player starts 3 times as strong, as in the other level types.
+            FileMgr.GetInstance().GetLevelDtoData(3).fightNum = GameDataCenter.GetInstance().gfinghtNum - 2000;
             Fight(3);
+            Assert.Equal(3f * GameDataCenter.GetInstance().gUserData.GetcurPlayerLvCsvData().attack, EnitityMgr.GetInstance().GetPlayer().mAttack);
             Until(() => LevelMgr.GetInstance().thisWaveAllEnitity);
             Assert.Equal(3, Enemies().Count);
             // Its last two seconds (the 120 would reach the boss, whose entrance waits for its path's clip event).
