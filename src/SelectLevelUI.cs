@@ -23,6 +23,9 @@ public class SelectLevelUI : UIBass
 
     Transform m_Effect;
 
+    GameObject[] m_BoxIcons = new GameObject[3];
+    GameObject[] m_RewardIcons = new GameObject[3];
+
     Transform m_levelRewardTick;
     Transform m_levelRewardButton;
 
@@ -452,13 +455,17 @@ public class SelectLevelUI : UIBass
 
 
 
-        // A new icon is created in each of up to three slots every time the panel opens. Slots
+        // Each of up to three slots gets an icon on the first open and reuses it after. Slots
         // with no reward are hidden.
         for (int i = 0; i < 3; i++)
         {
             if (i < leve.boxRewards.Count)
             {
-                GameObject go = GameObject.Instantiate(m_objList["IconPrefab"]) as GameObject;
+                if (m_BoxIcons[i] == null)
+                {
+                    m_BoxIcons[i] = GameObject.Instantiate(m_objList["IconPrefab"]) as GameObject;
+                }
+                GameObject go = m_BoxIcons[i];
                 go.transform.parent = m_ShowBoxTrans.FindChild("RewardList/" + (i + 1).ToString());
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.one;
@@ -508,17 +515,27 @@ public class SelectLevelUI : UIBass
 
 
 
-        // As in the chest panel, a new icon is created in each reward slot on every open.
+        // As in the chest panel, each reward slot reuses its icon, and slots with no reward are
+        // hidden.
         for (i = 0; i < 3; i++)
         {
             if (i < leve.rewards.Count)
             {
-                GameObject go = GameObject.Instantiate(m_objList["IconPrefab"]) as GameObject;
+                if (m_RewardIcons[i] == null)
+                {
+                    m_RewardIcons[i] = GameObject.Instantiate(m_objList["IconPrefab"]) as GameObject;
+                }
+                GameObject go = m_RewardIcons[i];
                 go.transform.parent = m_LevelDetailTrans.FindChild("Descripe/" + (i + 1).ToString());
                 go.transform.localScale = Vector3.one * 0.5f;
                 go.transform.localPosition = Vector3.one;
                 go.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" + leve.rewards[i].id;
                 go.transform.parent.FindChild("Label").GetComponent<UILabel>().text = "x" + leve.rewards[i].count;
+                go.transform.parent.gameObject.SetActive(true);
+            }
+            else
+            {
+                m_LevelDetailTrans.FindChild("Descripe/" + (i + 1).ToString()).gameObject.SetActive(false);
             }
         }
 
@@ -661,7 +678,7 @@ public class SelectLevelUI : UIBass
 
         UIEventListener lis = go.GetComponent<UIEventListener>();
         lis.isLock = false;
-        m_Effect.gameObject.SetActive(true);
+        m_Effect.gameObject.SetActive(GameDataCenter.GetInstance().gUserData.levelList.Count != FileMgr.GetInstance().GetLevelCsvCount());
     }
 
     /// <summary>
@@ -707,6 +724,7 @@ public class SelectLevelUI : UIBass
         }
         m_ShowBoxTrans.gameObject.SetActive(false);
         go.GetComponent<UIEventListener>().isLock = false;
+        m_Effect.gameObject.SetActive(GameDataCenter.GetInstance().gUserData.levelList.Count != FileMgr.GetInstance().GetLevelCsvCount());
     }
     /// <summary>
     /// Each of up to three chest rewards is applied once. Ids 5200010, 5100010 and 5600050 go to

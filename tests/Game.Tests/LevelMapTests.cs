@@ -108,6 +108,12 @@ public class LevelMapTests
             Assert.False(Active(SHOW + "LevelDetail/Tick"));
             Assert.True(Active(SHOW + "Task/GetButton"));
             Assert.False(Active(SHOW + "Task/Finish"));
+            // A level of three rewards, then one of two: the third slot is hidden again.
+            Model.FileMgr.GetInstance().GetLevelDtoData(1).rewards.Add(new Model.LevelReward { id = 5500010, count = 5 });
+            Play.Do("tap " + SHOW + "back", "wait 1", "tap " + LEVELS + "Level1", "wait 1");
+            Assert.Equal("x5", Play.Label(SHOW + "LevelDetail/Descripe/3/Label"));
+            Play.Do("tap " + SHOW + "back", "wait 1", "tap " + LEVELS + "Level2", "wait 1");
+            Assert.False(Active(SHOW + "LevelDetail/Descripe/3"));
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
