@@ -100,11 +100,15 @@ public class ResultUI : UIBass
     public override void Release()
     {
         base.Release();
-        // The star prefab is parented to a shared UI layer, not to this screen, so it is destroyed
-        // here explicitly.
+        // The star prefab and the win animation are parented to shared UI layers, not to this
+        // screen, so they are destroyed here explicitly.
         if (m_starTrans != null)
         {
             GameObject.Destroy(m_starTrans.gameObject);
+        }
+        if (m_winAnim != null)
+        {
+            GameObject.Destroy(m_winAnim.gameObject);
         }
 
 		TelsaRen.BundleMgr.Instance.UnloadBundle("UIResult", "Result");
