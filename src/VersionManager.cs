@@ -30,6 +30,7 @@ public class VersionManager : MonoBehaviour {
 	
 	private bool mIsUpdate;
 	private int mUpdateCount;
+	private int mFailCount;
 	private VersionManagerState mState;
 	public WWW wwwRes;
 	public bool IsUpdate
@@ -138,6 +139,7 @@ public class VersionManager : MonoBehaviour {
 		if(!string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogError("Download LOCAL_CONFIG_PATH error :" + www.error);
+			ManagerState = VersionManagerState.VERSION_MANAGER_FINISH;
 		}
 		else
 		{
@@ -187,6 +189,7 @@ public class VersionManager : MonoBehaviour {
 		if(!string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogError("Download " + path + " error :" + www.error);
+			ManagerState = VersionManagerState.VERSION_MANAGER_FINISH;
 		}
 		else
 		{
@@ -333,6 +336,12 @@ public class VersionManager : MonoBehaviour {
 		if(!string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogError("Download server resource " + fileName + " error :" + www.error);
+			// The new version is not recorded, so the next start fetches what failed.
+			mFailCount ++;
+			if(UpdateCount + mFailCount == TotalCount)
+			{
+				ManagerState = VersionManagerState.VERSION_MANAGER_FINISH;
+			}
 		}
 		else
 		{	
@@ -416,6 +425,10 @@ public class VersionManager : MonoBehaviour {
 		if(UpdateCount == TotalCount)
 		{
 			WriteConfigData();
+		}
+		else if(UpdateCount + mFailCount == TotalCount)
+		{
+			ManagerState = VersionManagerState.VERSION_MANAGER_FINISH;
 		}
 		data.Dispose();
 		data = null;

@@ -85,6 +85,41 @@ public class UpdateAvatarTests
     }
 
     [Fact]
+    public void FailedDownloadsEndTheCheckWithoutRecordingTheNewVersion()
+    {
+        Fresh.Run(Play.NewSave(), save =>
+        {
+            File.Delete(Path.Combine(CheckOn(save, "2"), "Android/AssetBundle/UINew.assetBundle"));
+            Play.Start(save, "wait 4");
+            Assert.Equal("changed", File.ReadAllText(Path.Combine(save, "AssetBundle/UIMain.assetBundle")));
+            Assert.False(File.Exists(Path.Combine(save, "AssetBundle/Config/GameConfig.txt")));
+            Assert.Equal(VersionManagerState.VERSION_MANAGER_FINISH, VersionManager.Me.ManagerState);
+        });
+        Fresh.Run(Play.NewSave(), save =>
+        {
+            File.Delete(Path.Combine(CheckOn(save, "2"), "cfg/BundleVersion.txt"));
+            Play.Start(save, "wait 4");
+            Assert.Equal(VersionManagerState.VERSION_MANAGER_FINISH, VersionManager.Me.ManagerState);
+        });
+        Fresh.Run(Play.NewSave(), save =>
+        {
+            // A package without its GameConfig.txt.
+            CheckOn(save, "2");
+            string data = save + "-data";
+            foreach (string file in Directory.GetFiles(Play.DataPath, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(data, Path.GetRelativePath(Play.DataPath, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            File.Delete(Path.Combine(data, "assets/Android/AssetBundle/Config/GameConfig.txt"));
+            Host.BuildScene(data, save);
+            Play.Do("wait 4");
+            Assert.Equal(VersionManagerState.VERSION_MANAGER_FINISH, VersionManager.Me.ManagerState);
+        });
+    }
+
+    [Fact]
     public void TablesInTheSaveFolderAreReadInsteadOfThePackaged()
     {
         Fresh.Run(Play.NewSave(), save =>
