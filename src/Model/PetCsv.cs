@@ -2,6 +2,7 @@ namespace Model
 {
     using System.Collections.Generic;
     using AppUtility;
+    using Common;
 
     public class PetDto : BassStruct
     {
@@ -24,7 +25,8 @@ namespace Model
                 bulletList = new List<EmitterBulletDto>();
                 if (dic.ContainsKey("bullet"))
                 {
-                    string str = dic["bullet"] as string;
+                    // A cell of digits alone comes as an int.
+                    string str = System.Convert.ToString(dic["bullet"]);
                     // The format is "emitter#bullet$bullet:emitter#bullet". For example,
                     // "1#10$11:2#12" gives emitter 1 with bullets 10 and 11, and emitter 2 with
                     // bullet 12.
@@ -37,8 +39,13 @@ namespace Model
 
                         int.TryParse(cs[0], out result1);
                         line.emitterId = result1;
-                        // An entry with no '#' throws here, because cs[1] is out of range and this
-                        // block has no catch.
+                        // An entry with no '#', an empty cell too, is logged with this pet's id and
+                        // dropped.
+                        if (cs.Length < 2)
+                        {
+                            EngineDebug.GetInstance().Error(id.ToString());
+                            continue;
+                        }
                         string[] bs = cs[1].Split(new char[] { '$' });
                         foreach (var b in bs)
                         {

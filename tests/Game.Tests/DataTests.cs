@@ -23,11 +23,17 @@ public class DataTests
             Assert.Equal("", skills.m_dataList[2].describe);
 
             PetCsv pets = new PetCsv();
-            pets.Init("id,resId,name,description,money,gold,bullet,itemid\n2010,3,cat,nice,0,100,1#10$11:2#12,5500010\n", CsvType.CSV_TYPE_PET);
+            pets.Init("id,resId,name,description,money,gold,bullet,itemid\n2010,3,cat,nice,0,100,1#10$11:2#12,5500010\n"
+                + "2020,4,dog,good,0,100,,0\n2030,5,owl,wise,0,100,3#13:4,0\n2040,6,fox,sly,0,100,5,0\n", CsvType.CSV_TYPE_PET);
             PetDto pet = pets.m_dataList[2010];
             Assert.Equal(2, pet.bulletList.Count);
             Assert.Equal(new List<int> { 10, 11 }, pet.bulletList[0].bulletIds);
             Assert.Equal(2, pet.bulletList[1].emitterId);
+            // Entries without '#' are dropped, an empty cell and a cell of digits alone too.
+            Assert.Empty(pets.m_dataList[2020].bulletList);
+            Assert.Equal(3, pets.m_dataList[2030].bulletList[0].emitterId);
+            Assert.Single(pets.m_dataList[2030].bulletList);
+            Assert.Empty(pets.m_dataList[2040].bulletList);
         });
     }
 }
