@@ -122,16 +122,24 @@ public class AvatarSkeletonDataAsset : ScriptableObject {
                 if(i==0)//合并身体
                 {
                     Rect partRect = GetPartTexRect((AvatarPart)i);
-                    // Body regions only move by the rect offset in pixels, and their UVs span the
-                    // whole page with v flipped.
+                    // Body regions move by the rect offset in pixels, and their UVs cover their
+                    // own rectangle, as the other parts' do.
                     for(int r=0;r<partAtlasAsset[i].mAtlas.mRegions.Count;r++)
                     {
                         newx = (partAtlasAsset[i].mAtlas.mRegions[r].x + (int)partRect.x);
                         newy = (partAtlasAsset[i].mAtlas.mRegions[r].y + (int)partRect.y);
-                        partAtlasAsset[i].mAtlas.mRegions[r].u = 0;
-                        partAtlasAsset[i].mAtlas.mRegions[r].v = 1;
-                        partAtlasAsset[i].mAtlas.mRegions[r].u2 = 1;
-                        partAtlasAsset[i].mAtlas.mRegions[r].v2 = 0;
+                        partAtlasAsset[i].mAtlas.mRegions[r].u = newx / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x;
+                        partAtlasAsset[i].mAtlas.mRegions[r].v = newy / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y;
+                        if (partAtlasAsset[i].mAtlas.mRegions[r].rotate)
+                        {
+                            partAtlasAsset[i].mAtlas.mRegions[r].u2 = (newx + partAtlasAsset[i].mAtlas.mRegions[r].height) / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x;
+                            partAtlasAsset[i].mAtlas.mRegions[r].v2 = (newy + partAtlasAsset[i].mAtlas.mRegions[r].width) / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y;
+                        }
+                        else
+                        {
+                            partAtlasAsset[i].mAtlas.mRegions[r].u2 = (newx + partAtlasAsset[i].mAtlas.mRegions[r].width) / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x;
+                            partAtlasAsset[i].mAtlas.mRegions[r].v2 = (newy + partAtlasAsset[i].mAtlas.mRegions[r].height) / AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y;
+                        }
                         partAtlasAsset[i].mAtlas.mRegions[r].x = newx;
                         partAtlasAsset[i].mAtlas.mRegions[r].y = newy;
                         m_atlas.mRegions.Add(partAtlasAsset[i].mAtlas.mRegions[r]);

@@ -186,7 +186,7 @@ public class UpdateAvatarTests
             // Body at RECT_MAIN_BODY (0, 0); head part at RECT_HEAD (512, 0) of the 1024 x 1024 texture.
             Assert.Equal(new[] { "head", "arm", "hat" }, avatar.m_atlas.mRegions.ConvertAll(r => r.name).ToArray());
             AtlasRegion arm = avatar.m_atlas.mRegions[1];
-            Assert.Equal((2, 1), (arm.x, arm.y));
+            Assert.Equal((2, 1, 2 / 1024f, 1 / 1024f, 4 / 1024f, 4 / 1024f), (arm.x, arm.y, arm.u, arm.v, arm.u2, arm.v2));
             AtlasRegion head = avatar.m_atlas.mRegions[0];
             Assert.Equal((512, 0, 0.5f, 0f, 514 / 1024f, 2 / 1024f), (head.x, head.y, head.u, head.v, head.u2, head.v2));
             AtlasRegion hat = avatar.m_atlas.mRegions[2];
