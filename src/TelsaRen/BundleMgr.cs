@@ -140,7 +140,7 @@ namespace TelsaRen
                 if (m_bundleCount[str] <= 0 && m_loadedBundle.ContainsKey(str))
                 {
                     // Unload(true) also destroys every object already loaded from this bundle,
-                    // including ones still in m_creautre.
+                    // so the ones in m_creautre are dropped below.
                     m_loadedBundle[str].Unload(true);
                     m_loadedBundle[str] = null;
                     _list.Add(str);
@@ -152,6 +152,13 @@ namespace TelsaRen
                 string keyName = _list[i];
                 m_loadedBundle.Remove(keyName);
                 m_bundleCount.Remove(keyName);
+                foreach (string objName in new List<string>(m_creautre.Keys))
+                {
+                    if (m_creautre[objName].bundleName == keyName)
+                    {
+                        m_creautre.Remove(objName);
+                    }
+                }
             }
 
             ExitReadLock();

@@ -8,6 +8,8 @@ public class StartTests
     const string MAIN = "UI/Layer1000/MainUI/Player/";
     const string TOP = "UI/Layer3000/TopUI/TopLeftAnchor/Parent/";
 
+    static Object s_loaded;
+
     [Fact]
     public void NewPlayerReachesMainMenuAndIsSaved()
     {
@@ -30,6 +32,21 @@ public class StartTests
             Assert.DoesNotContain("Exception", Play.Log.ToString());
             Assert.Equal(500, (int)Play.ReadSave(save)["glod"]);
             Assert.Equal(1010, (int)Play.ReadSave(save)["curPlayerMoudleId"]);
+
+            // The main menu's two loads from UIMain given back, the pack is freed with the pet item
+            // it cached: the next request for that item loads it again.
+            // (BundleMgr is internal: its members are reached by name.)
+            Component bundles = GameObject.Find("GameMain").GetComponent("BundleMgr");
+            bundles.GetType().GetMethod("UnloadBundle").Invoke(bundles, new object[] { "UIMain", "MainUI" });
+            bundles.GetType().GetMethod("UnloadBundle").Invoke(bundles, new object[] { "UIMain", "PetItem" });
+            bundles.GetType().GetMethod("DisposeAssets").Invoke(bundles, null);
+            TelsaRen.LoadCreatureData item = new TelsaRen.LoadCreatureData();
+            item.packName = "UIMain";
+            item.name = "PetItem";
+            item.fun = (ob, data) => s_loaded = ob;
+            bundles.GetType().GetMethod("LoadCharcter").Invoke(bundles, new object[] { item });
+            Play.Do("wait 1");
+            Assert.True(s_loaded != null);
         });
     }
 
