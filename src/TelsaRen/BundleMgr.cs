@@ -371,9 +371,9 @@ namespace TelsaRen
 
         public void LoadPlayer(LoadCreatureData data)
         {
-            if (m_creautre.ContainsKey(this.name))
+            if (m_creautre.ContainsKey(data.name))
             {
-                data.fun(m_creautre[this.name].obj, data);
+                data.fun(m_creautre[data.name].obj, data);
             }
             else
             {
