@@ -274,6 +274,7 @@ namespace TelsaRen
             else
             {
                 EngineDebug.GetInstance().Error("Can ont load bundle " + data.url);
+                www.Dispose();
             }
         }
 
