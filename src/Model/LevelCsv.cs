@@ -64,8 +64,8 @@ namespace Model
             {
                 string str = dic["reward"] as string;
                 // Reward entries are split by ':' and each entry is split by '#'. For example,
-                // "101#5:102#1" gives two rewards. Empty pieces are kept, so a trailing ':' adds a
-                // reward of id 0 and count 0.
+                // "101#5:102#1" gives two rewards. An empty piece, such as after a trailing ':',
+                // has no '#' and is dropped.
                 string[] strs = str.Split(new char[] { ':' });
                 foreach (var s in strs)
                 {
@@ -74,8 +74,7 @@ namespace Model
                     try
                     {
                         // TryParse leaves a bad number at 0. The catch below only handles an entry
-                        // with no '#', where cs[1] is out of range, and that reward is still added
-                        // with count 0.
+                        // with no '#', where cs[1] is out of range, and that reward is dropped.
                         int.TryParse(cs[0], out getReward.id);
                         int.TryParse(cs[1], out getReward.count);
                     }
@@ -83,6 +82,7 @@ namespace Model
                     {
                         // The id in this message is only set if parseData filled it.
                         EngineDebug.GetInstance().Error("Level reward error ：" + id);
+                        continue;
                     }
                     rewards.Add(getReward);
                 }
@@ -105,6 +105,7 @@ namespace Model
                     catch
                     {
                         EngineDebug.GetInstance().Error("Level reward error ：" + id);
+                        continue;
                     }
                     boxRewards.Add(getReward);
                 }
