@@ -93,6 +93,7 @@ public abstract class SDKCall
                 AndroidJavaObject sdkObj = sdkClass.CallStatic<AndroidJavaObject>("getInstance");
                 Debug.LogError("apiName:"+apiName);
                 sdkObj.Call(apiName, args);
+                sdkObj.Dispose();
             }
             Debug.LogError("Init CallSdkApi over");
         }
@@ -126,6 +127,7 @@ public abstract class SDKCall
             {
                 AndroidJavaObject sdkObj = sdkClass.CallStatic<AndroidJavaObject>("getInstance");
                 sdkObj.Call("Exist");
+                sdkObj.Dispose();
             }
             Debug.LogError("Init CallSdkApi over");
         }
@@ -144,6 +146,7 @@ public abstract class SDKCall
             {
                 AndroidJavaObject sdkObj = sdkClass.CallStatic<AndroidJavaObject>("getInstance");
                 sdkObj.Call("MoreGame");
+                sdkObj.Dispose();
             }
             Debug.LogError("Init CallSdkApi over");
         }
@@ -161,6 +164,7 @@ public abstract class SDKCall
             }
             AndroidJavaObject sdkObj = sdkClass.CallStatic<AndroidJavaObject>("getInstance");
             int result = sdkObj.Call<int>("MusicEnable");
+            sdkObj.Dispose();
 
             return result==0?false:true;
         }
