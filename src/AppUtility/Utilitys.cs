@@ -43,11 +43,16 @@ namespace AppUtility
 			}
 			
 			IntPtr destPtr = Marshal.AllocHGlobal(size);
-			// 从 Byte[] 到 IntPtr 封送内容
-			Marshal.Copy(buffer, bufferOffset, destPtr, size);
-			dest = (TYPE)Marshal.PtrToStructure(destPtr, dest.GetType());
-			
-			Marshal.FreeHGlobal(destPtr);
+			try
+			{
+				// 从 Byte[] 到 IntPtr 封送内容
+				Marshal.Copy(buffer, bufferOffset, destPtr, size);
+				dest = (TYPE)Marshal.PtrToStructure(destPtr, dest.GetType());
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(destPtr);
+			}
 			return dest;
 		}
 		
@@ -67,11 +72,16 @@ namespace AppUtility
 			}
 			
 			IntPtr destPtr = Marshal.AllocHGlobal(size);
-			// 从 Byte[] 到 IntPtr 封送内容
-			Marshal.Copy(buffer, bufferOffset, destPtr, size);
-			typeObj = (TYPE)Marshal.PtrToStructure(destPtr, typeObj.GetType());
-			
-			Marshal.FreeHGlobal(destPtr);
+			try
+			{
+				// 从 Byte[] 到 IntPtr 封送内容
+				Marshal.Copy(buffer, bufferOffset, destPtr, size);
+				typeObj = (TYPE)Marshal.PtrToStructure(destPtr, typeObj.GetType());
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(destPtr);
+			}
 			return true;
 		}
 		
