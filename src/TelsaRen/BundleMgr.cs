@@ -140,7 +140,7 @@ namespace TelsaRen
                 if (m_bundleCount[str] <= 0 && m_loadedBundle.ContainsKey(str))
                 {
                     // Unload(true) also destroys every object already loaded from this bundle,
-                    // including ones still in m_creautre.
+                    // so the ones in m_creautre are dropped below.
                     m_loadedBundle[str].Unload(true);
                     m_loadedBundle[str] = null;
                     _list.Add(str);
@@ -152,6 +152,13 @@ namespace TelsaRen
                 string keyName = _list[i];
                 m_loadedBundle.Remove(keyName);
                 m_bundleCount.Remove(keyName);
+                foreach (string objName in new List<string>(m_creautre.Keys))
+                {
+                    if (m_creautre[objName].bundleName == keyName)
+                    {
+                        m_creautre.Remove(objName);
+                    }
+                }
             }
 
             ExitReadLock();
@@ -267,6 +274,7 @@ namespace TelsaRen
             else
             {
                 EngineDebug.GetInstance().Error("Can ont load bundle " + data.url);
+                www.Dispose();
             }
         }
 
@@ -364,9 +372,9 @@ namespace TelsaRen
 
         public void LoadPlayer(LoadCreatureData data)
         {
-            if (m_creautre.ContainsKey(this.name))
+            if (m_creautre.ContainsKey(data.name))
             {
-                data.fun(m_creautre[this.name].obj, data);
+                data.fun(m_creautre[data.name].obj, data);
             }
             else
             {

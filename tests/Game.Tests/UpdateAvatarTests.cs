@@ -85,6 +85,41 @@ public class UpdateAvatarTests
     }
 
     [Fact]
+    public void FailedDownloadsEndTheCheckWithoutRecordingTheNewVersion()
+    {
+        Fresh.Run(Play.NewSave(), save =>
+        {
+            File.Delete(Path.Combine(CheckOn(save, "2"), "Android/AssetBundle/UINew.assetBundle"));
+            Play.Start(save, "wait 4");
+            Assert.Equal("changed", File.ReadAllText(Path.Combine(save, "AssetBundle/UIMain.assetBundle")));
+            Assert.False(File.Exists(Path.Combine(save, "AssetBundle/Config/GameConfig.txt")));
+            Assert.Equal(VersionManagerState.VERSION_MANAGER_FINISH, VersionManager.Me.ManagerState);
+        });
+        Fresh.Run(Play.NewSave(), save =>
+        {
+            File.Delete(Path.Combine(CheckOn(save, "2"), "cfg/BundleVersion.txt"));
+            Play.Start(save, "wait 4");
+            Assert.Equal(VersionManagerState.VERSION_MANAGER_FINISH, VersionManager.Me.ManagerState);
+        });
+        Fresh.Run(Play.NewSave(), save =>
+        {
+            // A package without its GameConfig.txt.
+            CheckOn(save, "2");
+            string data = save + "-data";
+            foreach (string file in Directory.GetFiles(Play.DataPath, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(data, Path.GetRelativePath(Play.DataPath, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            File.Delete(Path.Combine(data, "assets/Android/AssetBundle/Config/GameConfig.txt"));
+            Host.BuildScene(data, save);
+            Play.Do("wait 4");
+            Assert.Equal(VersionManagerState.VERSION_MANAGER_FINISH, VersionManager.Me.ManagerState);
+        });
+    }
+
+    [Fact]
     public void TablesInTheSaveFolderAreReadInsteadOfThePackaged()
     {
         Fresh.Run(Play.NewSave(), save =>
@@ -151,7 +186,7 @@ public class UpdateAvatarTests
             // Body at RECT_MAIN_BODY (0, 0); head part at RECT_HEAD (512, 0) of the 1024 x 1024 texture.
             Assert.Equal(new[] { "head", "arm", "hat" }, avatar.m_atlas.mRegions.ConvertAll(r => r.name).ToArray());
             AtlasRegion arm = avatar.m_atlas.mRegions[1];
-            Assert.Equal((2, 1), (arm.x, arm.y));
+            Assert.Equal((2, 1, 2 / 1024f, 1 / 1024f, 4 / 1024f, 4 / 1024f), (arm.x, arm.y, arm.u, arm.v, arm.u2, arm.v2));
             AtlasRegion head = avatar.m_atlas.mRegions[0];
             Assert.Equal((512, 0, 0.5f, 0f, 514 / 1024f, 2 / 1024f), (head.x, head.y, head.u, head.v, head.u2, head.v2));
             AtlasRegion hat = avatar.m_atlas.mRegions[2];
