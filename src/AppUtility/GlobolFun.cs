@@ -365,7 +365,7 @@ internal class GlobolFun : Singleton<GlobolFun>
 	public void AddGetText(string name,int count)
 	{
 		// Queues one line of the form name + "x" + count, e.g. count 3 gives "<name>x3". ShowText
-		// shows every queued line and does not empty the list.
+		// shows every queued line and then empties the list.
 		string timesStr = name + "x" + count.ToString();
 		ListSrt.Add(timesStr);
 	}
@@ -388,6 +388,7 @@ internal class GlobolFun : Singleton<GlobolFun>
 		((UILabel)GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>()).text = Str;
 		// The tween's end height grows by 30 per line from 200, so 3 lines end at y = 290.
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().to.y = 200 + ListSrt.Count*30;
+		ListSrt.Clear();
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().PlayForward();
 	}
 	
