@@ -250,7 +250,7 @@ public class Gift : UIBass
     public bool SetRandomPage()
     {
         // A null purchase record is replaced with an empty string and saved at once, so the Split
-        // here and the Contains check in BuyGift never see null.
+        // here never sees null. A page passed to SetActive skips this, so BuyGift checks for null.
         if (GameDataCenter.GetInstance().gUserData.HaveBuyGift == null)
         {	
             GameDataCenter.GetInstance().gUserData.HaveBuyGift = string.Empty;
@@ -314,8 +314,8 @@ public class Gift : UIBass
             if (page == 6 || page == 7 || page == 8 || page == 9)
             {
                 // Contains is a substring test on the joined string, and the id is appended only
-                // when it is not already there.
-                if (!GameDataCenter.GetInstance().gUserData.HaveBuyGift.Contains(page.ToString()))
+                // when it is not already there; a record still null takes the id as its first.
+                if (GameDataCenter.GetInstance().gUserData.HaveBuyGift == null || !GameDataCenter.GetInstance().gUserData.HaveBuyGift.Contains(page.ToString()))
                 {
                     GameDataCenter.GetInstance().gUserData.HaveBuyGift += "#" + page;
                 }	

@@ -162,6 +162,14 @@ public class ShopLotteryTests
             Assert.True(ran[0]);
             Assert.False(Shown("UI/Layer5000/GiftUI"));
             Assert.Null(gift.action);
+            // A page passed in, with no record yet: the paid pack is granted and recorded.
+            User.HaveBuyGift = null;
+            gift.SetActive(false, 6);
+            AndroidSdk.answerPaid = true;
+            Play.Do("tap " + GIFT + "big/button", "wait 1");
+            Assert.Equal("#6", (string)Play.ReadSave(save)["HaveBuyGift"]);
+            Assert.Equal(20, User.money);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
