@@ -463,6 +463,7 @@ public class PetShow : UIBass
         if (next != null)
         {
             petlevel = next;
+            skill = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetSkillData(next.skillID);
             playerUpdateTrans.FindChild("upgrade").gameObject.GetComponent<BoxCollider2D>().enabled = false;
         }
         //公主属性

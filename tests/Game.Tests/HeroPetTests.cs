@@ -51,7 +51,12 @@ public class HeroPetTests
             // The pet's emitter is the bundle's asset under its own name.
             Assert.Equal("Emitter_140020(Clone)", GameObject.Find(PET + "PlayerDetail/PlayerList/Pet_2010(Clone)/root/pao0").transform.GetChild(0).name);
             Assert.Equal("5/5", Play.Label(PET + "PlayerDetail/Progress/Label"));
+            // Level 3 given pet 2020's skill: the upgrade panel's next column shows it.
+            AppUtility.Singleton<Model.FileMgr>.GetInstance().GetPetLevelData(201003).skillID = 200201;
             Play.Do("tap " + PET + "PlayerDetail/upgrade", "wait 1");
+            Transform board = GameObject.Find("UI/Layer3000").transform.FindChild("PlayerUpdate");
+            Assert.StartsWith("火狐之怒", board.FindChild("Specail").GetComponent<UILabel>().text);
+            Assert.StartsWith("雪鸮祝福", board.FindChild("Specail2").GetComponent<UILabel>().text);
             Assert.Equal("80", Play.Label(PET + "PlayerDetail/Attack"));
             Assert.Equal("0/10", Play.Label(PET + "PlayerDetail/Progress/Label"));
             Assert.Equal("s1", GameObject.Find(PET + "PlayerShow/level/2").GetComponent<UISprite>().spriteName);
