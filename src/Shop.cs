@@ -194,6 +194,9 @@ public class Shop : UIBass
             }else if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().shopPage == 2)
             {
                 ButtonsClick(m_UITrans.FindChild("Buttons/Gold").gameObject);
+            }else if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().shopPage == 4)
+            {
+                ButtonsClick(m_UITrans.FindChild("Buttons/Gift").gameObject);
             }else{
                 ButtonsClick(m_UITrans.FindChild("Buttons/item").gameObject);
             }

@@ -48,6 +48,14 @@ public class ShopLotteryTests
             Assert.Equal("zylb", GameObject.Find(GIFT + "small/name").GetComponent<UISprite>().spriteName);
             Assert.Equal(90, User.money);
             Assert.False(Locked(SHOP + "List/Page3/Item04/button"));
+            // Opened again on the gift page: only that page shows, under its own tab.
+            Play.Do("tap " + GIFT + "small/back", "wait 1", "tap " + SHOP + "Buttons/Back", "wait 1");
+            AppUtility.Singleton<GameDataCenter>.GetInstance().shopPage = 4;
+            AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_SHOP, false, false);
+            Play.Do("wait 1");
+            Assert.True(Shown(SHOP + "List/Page4"));
+            Assert.False(Shown(SHOP + "List/Page3"));
+            Assert.Equal("ui_libao02", GameObject.Find(SHOP + "Buttons/Gift/Sprite").GetComponent<UISprite>().spriteName);
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
