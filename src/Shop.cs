@@ -320,6 +320,8 @@ public class Shop : UIBass
         }
         else
         {
+            // The reply comes later: it records the page and item tapped now, not those shown then.
+            int page = pageIndex, item = itemIndex;
             AppUtility.Singleton<AppUtility.GlobolFun>.GetInstance().GoToSDKPay(shopdata, () =>
             {
                 string[] giftId = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.HaveBuyGift.Split(new string[] { "#" }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -328,9 +330,9 @@ public class Shop : UIBass
                 {
                     tmpstr = tmpstr.Replace(giftId[i], string.Empty);
                 }
-                if (pageIndex == 4)
+                if (page == 4)
                 {
-                    switch (itemIndex)
+                    switch (item)
                     {
                         case 0:
                             if (tmpstr.Contains("6"))
