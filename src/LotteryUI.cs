@@ -171,18 +171,18 @@ public class LotteryUI : UIBass
         }
         else
         {
-            newrate = 0;
+            newrate = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryRate;
         }
 
         for (int i = 0; i < 12; i++)
         {
             if (i == 4 || i == 11)
             {
-                m_lotteryRates[i] = (int)(m_lotteryRates[i] + newrate * 12.5f);
+                m_lotteryRates[i] = (int)(m_lotteryData[i].rate + newrate * 12.5f);
             }
             else
             {
-                m_lotteryRates[i] = (int)(m_lotteryRates[i] - newrate * 2.5f);
+                m_lotteryRates[i] = (int)(m_lotteryData[i].rate - newrate * 2.5f);
             }
         }
 

@@ -247,6 +247,15 @@ public class ShopLotteryTests
             Assert.Equal(150, User.glod);
             Assert.Equal(4, User.lotteryCount);
             Assert.False(Locked(LOTTERY + "LotteryClick/mid"));
+            // Each close sets the odds anew from the table: hero and pet up 12.5 a rate step, the rest down 2.5.
+            User.glod = 500;
+            Play.Do("tap " + GIFT + "small/back", "wait 1");
+            Draw();
+            object lottery = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_LOTTERY);
+            int[] rates = (int[])typeof(LotteryUI).GetField("m_lotteryRates", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lottery);
+            var wheel = AppUtility.Singleton<FileMgr>.GetInstance().GetLotteryByGroupId(2)[1];
+            Assert.Equal((int)(wheel[4].rate + User.lotteryRate * 12.5f), rates[4]);
+            Assert.Equal((int)(wheel[0].rate - User.lotteryRate * 2.5f), rates[0]);
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
