@@ -384,7 +384,7 @@ public class LotteryUI : UIBass
     /// </summary>
     int GetCost()
     {
-        int count = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount > 8 ? 8 : Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount;
+        int count = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount > 9 ? 9 : Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount;
         int cost = m_cost[count];
         return cost;
     }
