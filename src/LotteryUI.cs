@@ -68,9 +68,9 @@ public class LotteryUI : UIBass
     /// </summary>
     public override void Init()
     {
-        if (Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay != System.DateTime.Now.Day)
+        if (Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay != int.Parse(System.DateTime.Now.ToString("yyyyMMdd")))
         {
-            Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay = System.DateTime.Now.Day;
+            Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay = int.Parse(System.DateTime.Now.ToString("yyyyMMdd"));
             Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount = 0;
             Singleton<GameDataCenter>.GetInstance().gUserData.lotteryRate = 1;
             Singleton<FileMgr>.GetInstance().SaveDataFile();

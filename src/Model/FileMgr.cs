@@ -659,8 +659,8 @@ namespace Model
                     // get the same userGUID.
                     gUserData.userGUID = SystemInfo.deviceName;
 
-                    // Only the day of the month is stored, with no month or year.
-                    gUserData.lotteryDay = DateTime.Now.Day;
+                    // The date is stored as a number, yyyyMMdd.
+                    gUserData.lotteryDay = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
                     gUserData.lotteryCount = 0;
                     gUserData.guideStep = 0;
                     gUserData.lastAddEnergyTime = string.Empty;
@@ -718,7 +718,7 @@ namespace Model
 
                 gUserData.userGUID = SystemInfo.deviceName;
 
-                gUserData.lotteryDay = DateTime.Now.Day;
+                gUserData.lotteryDay = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
                 gUserData.lotteryCount = 0;
                 gUserData.guideStep = 0;
                 gUserData.lastAddEnergyTime = string.Empty;

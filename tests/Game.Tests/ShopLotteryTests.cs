@@ -267,7 +267,7 @@ public class ShopLotteryTests
         {
             Play.EditSave(save, user =>
             {
-                user["lotteryDay"] = DateTime.Now.Day;
+                user["lotteryDay"] = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
                 user["lotteryCount"] = 5;
             });
             Play.Start(save, Play.MENU);
@@ -275,12 +275,12 @@ public class ShopLotteryTests
             Assert.Equal("800", Play.Label(LOTTERY + "LotteryClick/mid/Buy/Label"));
             Assert.False(Shown(LOTTERY + "LotteryClick/mid/Free"));
             Play.Do("tap " + LOTTERY + "Back", "wait 1");
-            User.lotteryDay = DateTime.Now.AddDays(-1).Day;
+            User.lotteryDay = int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
             Play.Do("tap " + MAIN + "Topringht/root/Lottery", "wait 1");
             Assert.True(Shown(LOTTERY + "LotteryClick/mid/Free"));
             Assert.False(Shown(LOTTERY + "LotteryClick/mid/Buy"));
             Assert.Equal(0, (int)Play.ReadSave(save)["lotteryCount"]);
-            Assert.Equal(DateTime.Now.Day, (int)Play.ReadSave(save)["lotteryDay"]);
+            Assert.Equal(int.Parse(DateTime.Now.ToString("yyyyMMdd")), (int)Play.ReadSave(save)["lotteryDay"]);
         });
     }
 
