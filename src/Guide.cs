@@ -582,7 +582,7 @@ public class Guide : UIBass
             }
             m_UITrans.gameObject.SetActive(false);
         }
-        if (step == 10 && GetGuideUI() == m_UITrans.name && m_UITrans.name == "MainUI")
+        if (step == 10 && GetGuideUI() == uitrans.name && uitrans.name == "MainUI")
         {
             m_UITrans.gameObject.SetActive(true);
         }
