@@ -263,8 +263,8 @@ public class MainUI : UIBass
             petTrans.FindChild("Sprite/Level").GetComponent<UIGrid>().Reposition();
             GameObject go = NGUITools.AddChild(petTrans.gameObject, m_objList[resDto.name] as GameObject);
             go.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
-            // Heart effects are picked by loop order here, but by petPos in SetPetFight.
-            this.m_PlayerPointTrans.parent.FindChild("UI_Effect_Heart").GetChild(i).gameObject.SetActive(true);
+            // The heart effect child index equals the slot index, as in SetPetFight.
+            this.m_PlayerPointTrans.parent.FindChild("UI_Effect_Heart").GetChild(pd.pos).gameObject.SetActive(true);
             petTrans.FindChild("add").gameObject.SetActive(false);
             petTrans.FindChild("Sprite").gameObject.SetActive(true);
             go.transform.localPosition = Vector3.zero;
