@@ -310,14 +310,14 @@ public class Gift : UIBass
         GlobolFun.GetInstance().GoToSDKPay(dto, () =>
         {
             // Only pages 6–9 are recorded as bought, so only they drop out of the random pool.
-            // Other pages can be bought again.
-            if (page == 6 || page == 7 || page == 8 || page == 9)
+            // Other pages can be bought again. The page is the tapped pack's, whatever shows now.
+            if (dto.page == 6 || dto.page == 7 || dto.page == 8 || dto.page == 9)
             {
                 // Contains is a substring test on the joined string, and the id is appended only
                 // when it is not already there; a record still null takes the id as its first.
-                if (GameDataCenter.GetInstance().gUserData.HaveBuyGift == null || !GameDataCenter.GetInstance().gUserData.HaveBuyGift.Contains(page.ToString()))
+                if (GameDataCenter.GetInstance().gUserData.HaveBuyGift == null || !GameDataCenter.GetInstance().gUserData.HaveBuyGift.Contains(dto.page.ToString()))
                 {
-                    GameDataCenter.GetInstance().gUserData.HaveBuyGift += "#" + page;
+                    GameDataCenter.GetInstance().gUserData.HaveBuyGift += "#" + dto.page;
                 }	
             }
             // Rewards are granted and the purchase record is changed before SaveDataFile, so one
