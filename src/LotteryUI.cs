@@ -68,9 +68,9 @@ public class LotteryUI : UIBass
     /// </summary>
     public override void Init()
     {
-        if (Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay != System.DateTime.Now.Day)
+        if (Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay != int.Parse(System.DateTime.Now.ToString("yyyyMMdd")))
         {
-            Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay = System.DateTime.Now.Day;
+            Singleton<GameDataCenter>.GetInstance().gUserData.lotteryDay = int.Parse(System.DateTime.Now.ToString("yyyyMMdd"));
             Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount = 0;
             Singleton<GameDataCenter>.GetInstance().gUserData.lotteryRate = 1;
             Singleton<FileMgr>.GetInstance().SaveDataFile();
@@ -171,18 +171,18 @@ public class LotteryUI : UIBass
         }
         else
         {
-            newrate = 0;
+            newrate = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryRate;
         }
 
         for (int i = 0; i < 12; i++)
         {
             if (i == 4 || i == 11)
             {
-                m_lotteryRates[i] = (int)(m_lotteryRates[i] + newrate * 12.5f);
+                m_lotteryRates[i] = (int)(m_lotteryData[i].rate + newrate * 12.5f);
             }
             else
             {
-                m_lotteryRates[i] = (int)(m_lotteryRates[i] - newrate * 2.5f);
+                m_lotteryRates[i] = (int)(m_lotteryData[i].rate - newrate * 2.5f);
             }
         }
 
@@ -384,7 +384,7 @@ public class LotteryUI : UIBass
     /// </summary>
     int GetCost()
     {
-        int count = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount > 8 ? 8 : Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount;
+        int count = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount > 9 ? 9 : Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount;
         int cost = m_cost[count];
         return cost;
     }

@@ -194,6 +194,9 @@ public class Shop : UIBass
             }else if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().shopPage == 2)
             {
                 ButtonsClick(m_UITrans.FindChild("Buttons/Gold").gameObject);
+            }else if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().shopPage == 4)
+            {
+                ButtonsClick(m_UITrans.FindChild("Buttons/Gift").gameObject);
             }else{
                 ButtonsClick(m_UITrans.FindChild("Buttons/item").gameObject);
             }
@@ -317,6 +320,8 @@ public class Shop : UIBass
         }
         else
         {
+            // The reply comes later: it records the page and item tapped now, not those shown then.
+            int page = pageIndex, item = itemIndex;
             AppUtility.Singleton<AppUtility.GlobolFun>.GetInstance().GoToSDKPay(shopdata, () =>
             {
                 string[] giftId = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.HaveBuyGift.Split(new string[] { "#" }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -325,9 +330,9 @@ public class Shop : UIBass
                 {
                     tmpstr = tmpstr.Replace(giftId[i], string.Empty);
                 }
-                if (pageIndex == 4)
+                if (page == 4)
                 {
-                    switch (itemIndex)
+                    switch (item)
                     {
                         case 0:
                             if (tmpstr.Contains("6"))

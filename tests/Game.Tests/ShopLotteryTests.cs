@@ -48,6 +48,14 @@ public class ShopLotteryTests
             Assert.Equal("zylb", GameObject.Find(GIFT + "small/name").GetComponent<UISprite>().spriteName);
             Assert.Equal(90, User.money);
             Assert.False(Locked(SHOP + "List/Page3/Item04/button"));
+            // Opened again on the gift page: only that page shows, under its own tab.
+            Play.Do("tap " + GIFT + "small/back", "wait 1", "tap " + SHOP + "Buttons/Back", "wait 1");
+            AppUtility.Singleton<GameDataCenter>.GetInstance().shopPage = 4;
+            AppUtility.Singleton<GameUIMgr>.GetInstance().LoadUI(UINameID.UI_NAME_SHOP, false, false);
+            Play.Do("wait 1");
+            Assert.True(Shown(SHOP + "List/Page4"));
+            Assert.False(Shown(SHOP + "List/Page3"));
+            Assert.Equal("ui_libao02", GameObject.Find(SHOP + "Buttons/Gift/Sprite").GetComponent<UISprite>().spriteName);
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
@@ -162,6 +170,14 @@ public class ShopLotteryTests
             Assert.True(ran[0]);
             Assert.False(Shown("UI/Layer5000/GiftUI"));
             Assert.Null(gift.action);
+            // A page passed in, with no record yet: the paid pack is granted and recorded.
+            User.HaveBuyGift = null;
+            gift.SetActive(false, 6);
+            AndroidSdk.answerPaid = true;
+            Play.Do("tap " + GIFT + "big/button", "wait 1");
+            Assert.Equal("#6", (string)Play.ReadSave(save)["HaveBuyGift"]);
+            Assert.Equal(20, User.money);
+            Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
 
@@ -231,6 +247,15 @@ public class ShopLotteryTests
             Assert.Equal(150, User.glod);
             Assert.Equal(4, User.lotteryCount);
             Assert.False(Locked(LOTTERY + "LotteryClick/mid"));
+            // Each close sets the odds anew from the table: hero and pet up 12.5 a rate step, the rest down 2.5.
+            User.glod = 500;
+            Play.Do("tap " + GIFT + "small/back", "wait 1");
+            Draw();
+            object lottery = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_LOTTERY);
+            int[] rates = (int[])typeof(LotteryUI).GetField("m_lotteryRates", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lottery);
+            var wheel = AppUtility.Singleton<FileMgr>.GetInstance().GetLotteryByGroupId(2)[1];
+            Assert.Equal((int)(wheel[4].rate + User.lotteryRate * 12.5f), rates[4]);
+            Assert.Equal((int)(wheel[0].rate - User.lotteryRate * 2.5f), rates[0]);
             Assert.DoesNotContain("Exception", Play.Log.ToString());
         });
     }
@@ -242,7 +267,7 @@ public class ShopLotteryTests
         {
             Play.EditSave(save, user =>
             {
-                user["lotteryDay"] = DateTime.Now.Day;
+                user["lotteryDay"] = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
                 user["lotteryCount"] = 5;
             });
             Play.Start(save, Play.MENU);
@@ -250,12 +275,12 @@ public class ShopLotteryTests
             Assert.Equal("800", Play.Label(LOTTERY + "LotteryClick/mid/Buy/Label"));
             Assert.False(Shown(LOTTERY + "LotteryClick/mid/Free"));
             Play.Do("tap " + LOTTERY + "Back", "wait 1");
-            User.lotteryDay = DateTime.Now.AddDays(-1).Day;
+            User.lotteryDay = int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
             Play.Do("tap " + MAIN + "Topringht/root/Lottery", "wait 1");
             Assert.True(Shown(LOTTERY + "LotteryClick/mid/Free"));
             Assert.False(Shown(LOTTERY + "LotteryClick/mid/Buy"));
             Assert.Equal(0, (int)Play.ReadSave(save)["lotteryCount"]);
-            Assert.Equal(DateTime.Now.Day, (int)Play.ReadSave(save)["lotteryDay"]);
+            Assert.Equal(int.Parse(DateTime.Now.ToString("yyyyMMdd")), (int)Play.ReadSave(save)["lotteryDay"]);
         });
     }
 
