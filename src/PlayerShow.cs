@@ -441,6 +441,7 @@ public class PlayerShow : UIBass{
 
             PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID * 100 + level);
 
+            emitterList[curPlayerIndex] = new List<BaseEmitter>();
             for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
             {
                 ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -453,9 +454,9 @@ public class PlayerShow : UIBass{
                 List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
                 emitter.transform.localScale = Vector3.one;
                 // SettingBullet fills newEmitterList with the emitters it sets up, and they are
-                // stored under this character's index.
+                // added to the list stored under this character's index.
                 EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-                emitterList.Add(curPlayerIndex, newEmitterList);
+                emitterList[curPlayerIndex].AddRange(newEmitterList);
             }
 
 
@@ -548,6 +549,7 @@ public class PlayerShow : UIBass{
             int level = playerData == null ? 1 : playerData.level;
 
             PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID * 100 + level);
+            emitterList[curPlayerIndex] = new List<BaseEmitter>();
             for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
             {
                 ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -559,7 +561,7 @@ public class PlayerShow : UIBass{
                 List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
                 emitter.transform.localScale = Vector3.one;
                 EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-                emitterList.Add(curPlayerIndex, newEmitterList);
+                emitterList[curPlayerIndex].AddRange(newEmitterList);
             }
 
 
@@ -770,6 +772,7 @@ public class PlayerShow : UIBass{
         }
 
 
+        emitterList[mcurPlayerIndex] = new List<BaseEmitter>();
         for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
         {
             ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -781,9 +784,9 @@ public class PlayerShow : UIBass{
             List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
             emitter.transform.localScale = Vector3.one;
             EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-            // The list view's emitters replace the stored list, and the board emitters are added
-            // to it below, so Shoot and Stop control all three views together.
-            emitterList[mcurPlayerIndex] = newEmitterList;
+            // The list view's emitters of all slots replace the stored list, and the board emitters
+            // are added to it below, so Shoot and Stop control all three views together.
+            emitterList[mcurPlayerIndex].AddRange(newEmitterList);
         }
 
         for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
@@ -1296,6 +1299,7 @@ public class PlayerShow : UIBass{
         }
 
 
+        emitterList[curPlayerIndex] = new List<BaseEmitter>();
         for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
         {
             ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -1307,7 +1311,7 @@ public class PlayerShow : UIBass{
             List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
             emitter.transform.localScale = Vector3.one * 0.5f;
             EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-            emitterList[curPlayerIndex] = newEmitterList;
+            emitterList[curPlayerIndex].AddRange(newEmitterList);
         }
 
 

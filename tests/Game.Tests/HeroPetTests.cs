@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.Reflection;
+using AppUtility;
+using GameEnitity;
+using Model;
 using UnityEngine;
 using Xunit;
 
@@ -80,13 +85,48 @@ public class HeroPetTests
         });
     }
 
+    /// <summary>The hero with two guns on every level and tier.</summary>
+    static void TwoGuns(int hero)
+    {
+        for (int level = 1; level <= 60; level++)
+        {
+            foreach (List<EmitterBulletDto> guns in FileMgr.GetInstance().GetPlayerLvDtoData(hero * 100 + level).bulletdic.Values)
+            {
+                guns.Add(guns[0]);
+            }
+        }
+    }
+
+    /// <summary>Gives hero 1010's gun and bullet art, as the hero screen loaded it, the scripts the art carries.</summary>
+    static void GunArt()
+    {
+        Dictionary<string, Object> art = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_PLAYER).m_objList;
+        ((GameObject)art["Emitter_140010"]).AddComponent<LineEmitter>();
+        ((GameObject)art["Bullet_150010"]).transform.FindChild("root/creature").gameObject.AddComponent<ElvaLia.StaticSprite>();
+    }
+
+    /// <summary>The emitters that the hero screen fires and stops for hero 1010.</summary>
+    static int FiredGuns()
+    {
+        UIBass ui = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_PLAYER);
+        FieldInfo field = typeof(PlayerShow).GetField("emitterList", BindingFlags.NonPublic | BindingFlags.Instance);
+        return ((Dictionary<int, List<BaseEmitter>>)field.GetValue(ui))[0].Count;
+    }
+
     [Fact]
     public void HeroesBrowseByArrowsAndDragging()
     {
         Fresh.Run(Play.StarterSave(), save =>
         {
             Play.Start(save, Play.MENU);
-            Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerShow/RightArrow", "wait 1");
+            TwoGuns(1010);
+            TwoGuns(1020);
+            Play.Do(HERO_TAB, "wait 2");
+            GunArt();
+            // The next tier's six guns (the list's, the board's now and next) are all fired.
+            Play.Do("wait 4");
+            Assert.Equal(6, FiredGuns());
+            Play.Do("tap " + HERO + "PlayerShow/RightArrow", "wait 1");
             Assert.Equal("冰霜", Play.Label(HERO + "PlayerShow/Descripe/Name"));
             Assert.Null(GameObject.Find(HERO + "PlayerShow/RightArrow"));
             Assert.Null(GameObject.Find(HERO + "PlayerShow/fight"));
@@ -144,13 +184,18 @@ public class HeroPetTests
         {
             Play.EditSave(save, user => { user["glod"] = 100000; user["playerList"][0]["level"] = 18; });
             Play.Start(save, Play.MENU);
-            Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerDetail/upgrade", "wait 3");
+            TwoGuns(1010);
+            Play.Do(HERO_TAB, "wait 2");
+            GunArt();
+            Play.Do("tap " + HERO + "PlayerDetail/upgrade", "wait 3");
             Assert.Null(GameObject.Find(BOARD));
             Play.Do("tap " + HERO + "PlayerDetail/upgrade", "wait 3");
             // From 19 to 20: the board shows the level left and the level reached.
             Assert.Equal("19", Play.Label(BOARD + "/Board/Level"));
             Assert.Equal("20", Play.Label(BOARD + "/Board/Level2"));
             Assert.Null(GameObject.Find(HERO + "PlayerShow"));
+            // The list's two guns, remade at the level left, are the ones fired.
+            Assert.Equal(2, FiredGuns());
             Play.Do("tap " + BOARD + "/Board/upgrade", "wait 1");
             Assert.Null(GameObject.Find(BOARD));
             Assert.Equal("20", Play.Label(HERO + "PlayerDetail/Level"));
