@@ -1414,12 +1414,16 @@ public class PlayerShow : UIBass{
         if (playerdata.level <= 59)
         {
             PlayerLVDto lvdata = FileMgr.GetInstance().GetPlayerLvDtoData(playerDto.playerId * 100 + playerdata.level);
-            // The fight number loses the old level's contribution and gains the new one's, so
-            // pets' shares are kept.
-            GameDataCenter.GetInstance().gfinghtNum -= lvdata.attack + lvdata.life / 10;
+            // For the character chosen for battle, the fight number loses the old level's
+            // contribution and gains the new one's, so pets' shares are kept. Other characters
+            // are not in it.
+            bool isFighting = playerDto.playerId == GameDataCenter.GetInstance().gUserData.curPlayerMoudleId;
+            if (isFighting)
+                GameDataCenter.GetInstance().gfinghtNum -= lvdata.attack + lvdata.life / 10;
             playerdata.level += 1;
             lvdata = FileMgr.GetInstance().GetPlayerLvDtoData(playerDto.playerId * 100 + playerdata.level);
-            GameDataCenter.GetInstance().gfinghtNum += lvdata.attack + lvdata.life / 10;
+            if (isFighting)
+                GameDataCenter.GetInstance().gfinghtNum += lvdata.attack + lvdata.life / 10;
             upgradeEffect.gameObject.SetActive(true);
             upgradeEffectTime = 0f;
         }
@@ -1523,6 +1527,7 @@ public class PlayerShow : UIBass{
     {
         playerUpdateTrans.gameObject.SetActive(false);
         playerDetailTrans.gameObject.SetActive(true);
+        playerShowTrans.gameObject.SetActive(true);
         TopUI topui = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_TOPUI) as TopUI;
         topui.SetBotItemActove(true);
     }

@@ -153,12 +153,15 @@ public class HeroPetTests
             Play.Do("tap " + HERO + "PlayerDetail/buyGold", "wait 1");
             Assert.Equal("500", Play.Label(GOLD));
             Assert.Equal(1020, (int)Play.ReadSave(save)["playerList"][1]["moudleID"]);
+            // Upgrading a hero that does not fight leaves the fight number to hero 1010.
+            Play.Do("tap " + HERO + "PlayerDetail/upgrade", "wait 1");
+            Assert.Equal(200, Singleton<GameDataCenter>.GetInstance().gfinghtNum);
             Play.Do("tap " + HERO + "PlayerShow/fight", "wait 1");
             Assert.Null(GameObject.Find(HERO + "PlayerShow/fight"));
             Assert.Equal(1020, (int)Play.ReadSave(save)["curPlayerMoudleId"]);
             Play.Do("tap UI/Layer3000/TopUI/Bot/MainButtons/Point/2", "wait 2");
-            // Hero 1020 at level 1: attack 120 + life 900/10.
-            Assert.Equal("210", Play.Label(MAIN + "finghtnum"));
+            // Hero 1020 at level 2: attack 130 + life 950/10.
+            Assert.Equal("225", Play.Label(MAIN + "finghtnum"));
         });
     }
 
@@ -213,7 +216,9 @@ public class HeroPetTests
             Play.Do(HERO_TAB, "wait 2", "tap " + HERO + "PlayerDetail/upgrade", "wait 3");
             Assert.Equal(60, (int)Play.ReadSave(save)["playerList"][0]["level"]);
             Assert.Equal("60", Play.Label(BOARD + "/Board/Level2"));
-            Play.Do("tap " + BOARD + "/Board/upgrade", "wait 1");
+            // The board's close sprite brings back both panels.
+            Play.Do("tap " + BOARD + "/Board/Sprite", "wait 1");
+            Assert.NotNull(GameObject.Find(HERO + "PlayerShow"));
             Assert.Equal("60", Play.Label(HERO + "PlayerDetail/Level"));
             Assert.Equal("--", Play.Label(HERO + "PlayerDetail/Level2"));
             Assert.Null(GameObject.Find(HERO + "PlayerDetail/upgrade"));
