@@ -329,7 +329,7 @@ public class PlayerShow : UIBass{
             level += 20;
             ++movedNum;
         }
-        if (levelList.Count == 0)
+        if (levelList.Count == 1)
         {
             levelList.Add(40);
         }
@@ -636,7 +636,7 @@ public class PlayerShow : UIBass{
         // Pooled objects are disabled before destruction so they stop acting during the rest of
         // the frame. Children are visited from the last index down so that indices stay valid
         // while destroying.
-        for (int i = tf.childCount - 1; i > 0; i--)
+        for (int i = tf.childCount - 1; i >= 0; i--)
         {
             if (tf.GetChild(i) != null)
             {
