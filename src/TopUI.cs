@@ -745,8 +745,8 @@ public class TopUI : UIBass
     public void IShopBuy(GameObject go)
     {
         // Cost and current count are read back from the label text. A price that shows decimals,
-        // such as "1.5", makes int.Parse throw.
-        int diamon = int.Parse(go.transform.parent.FindChild("Gold").GetComponent<UILabel>().text);//消耗钻石
+        // such as "1.5", is charged in whole diamonds, as the shop charges costcount / 100.
+        int diamon = (int)float.Parse(go.transform.parent.FindChild("Gold").GetComponent<UILabel>().text);//消耗钻石
 
         int count = int.Parse(go.transform.parent.FindChild("Icon/Label").GetComponent<UILabel>().text);//原有数量
 

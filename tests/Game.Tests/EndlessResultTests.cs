@@ -64,8 +64,18 @@ public class EndlessResultTests
         Fresh.Run(Play.StarterSave(), save =>
         {
             Play.EditSave(save, user => { user["guideStep"] = 18; user["money"] = 100; });
-            Play.Start(save, Play.MENU);
+            // The first item at a price that is not a whole number of diamonds, set once the tables
+            // are in and before the main menu's top bar fills its endless shop from them.
+            Play.Start(save, "wait 1");
+            while (Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_MAINUI).mUITrans == null)
+            {
+                FrameLoop.Step(Host.FRAME);
+            }
+            Singleton<FileMgr>.GetInstance().GetShopDataByPage((int)UI_BUY_PAGE.Inifinity)[0].costcount = 1050;
+            Play.Do(Play.MENU);
             Play.Do(ENDLESS_SHOP);
+            // 10.5 is charged as 10, as the shop charges costcount / 100.
+            Assert.Equal("10.5", Play.Label(SHOP + "Item01/Gold"));
             Play.Do("tap " + SHOP + "Item01/5600010", "wait 1", "tap " + SHOP + "Item02/5600020", "wait 1", "tap " + SHOP + "Item03/5600030", "wait 1");
             Assert.Equal("60", Play.Label("UI/Layer3000/TopUI/TopLeftAnchor/Parent/Diamond/Label"));
             Assert.Equal("3", Play.Label(SHOP + "Item01/Icon/Label"));
