@@ -313,6 +313,10 @@ public class TopUI : UIBass
             {
                 m_EnergyTrans.FindChild("time").gameObject.SetActive(false);
             }
+            else
+            {
+                m_EnergyTrans.FindChild("time").gameObject.SetActive(true);
+            }
 
         }
         else //满能量
@@ -423,10 +427,11 @@ public class TopUI : UIBass
         if (AppUtility.Singleton<GameUIMgr>.GetInstance().curUI == UINameID.UI_NAME_PLAYER)
         {
             PlayerShow playerUI = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_PLAYER) as PlayerShow;
-            // While the player upgrade panel is open, the switch is blocked. The button is left
-            // locked here.
+            // While the player upgrade panel is open, the switch is blocked and the button is
+            // unlocked.
             if (playerUI != null && playerUI.playerUpdateTrans != null && playerUI.playerUpdateTrans.gameObject.activeSelf == true)
             {
+                go.GetComponent<UIEventListener>().isLock = false;
                 return;
             }
         }
@@ -470,6 +475,7 @@ public class TopUI : UIBass
             PlayerShow playerUI = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_PLAYER) as PlayerShow;
             if (playerUI != null && playerUI.playerUpdateTrans != null && playerUI.playerUpdateTrans.gameObject.activeSelf == true)
             {
+                go.GetComponent<UIEventListener>().isLock = false;
                 return;
             }
         }
@@ -500,6 +506,7 @@ public class TopUI : UIBass
             PlayerShow playerUI = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_PLAYER) as PlayerShow;
             if (playerUI != null && playerUI.playerUpdateTrans != null && playerUI.playerUpdateTrans.gameObject.activeSelf == true)
             {
+                go.GetComponent<UIEventListener>().isLock = false;
                 return;
             }
         }
@@ -796,23 +803,23 @@ public class TopUI : UIBass
     }
 
     /// <summary>
-    /// The panel is shown before the upgrade check, so with the upgrade panel open the shop appears
-    /// but the current UI is not hidden and the button stays locked.
+    /// With the player upgrade panel open, the shop is not shown and the button is unlocked.
     /// </summary>
     public void GoInfinityShopUI(GameObject go)
     {
         ResetShopUI();
 
-        this.m_IShopListTrans.gameObject.SetActive(true);
         UIBass uib = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(AppUtility.Singleton<GameUIMgr>.GetInstance().curUI);
         if (AppUtility.Singleton<GameUIMgr>.GetInstance().curUI == UINameID.UI_NAME_PLAYER)
         {
             PlayerShow playerUI = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_PLAYER) as PlayerShow;
             if (playerUI != null && playerUI.playerUpdateTrans != null && playerUI.playerUpdateTrans.gameObject.activeSelf == true)
             {
+                go.GetComponent<UIEventListener>().isLock = false;
                 return;
             }
         }
+        this.m_IShopListTrans.gameObject.SetActive(true);
         if (uib != null)
         {
             // The current screen is hidden while the shop is open. SetShopClose shows it again.
