@@ -329,7 +329,7 @@ public class PlayerShow : UIBass{
             level += 20;
             ++movedNum;
         }
-        if (levelList.Count == 0)
+        if (levelList.Count == 1)
         {
             levelList.Add(40);
         }
@@ -441,6 +441,7 @@ public class PlayerShow : UIBass{
 
             PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID * 100 + level);
 
+            emitterList[curPlayerIndex] = new List<BaseEmitter>();
             for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
             {
                 ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -453,9 +454,9 @@ public class PlayerShow : UIBass{
                 List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
                 emitter.transform.localScale = Vector3.one;
                 // SettingBullet fills newEmitterList with the emitters it sets up, and they are
-                // stored under this character's index.
+                // added to the list stored under this character's index.
                 EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-                emitterList.Add(curPlayerIndex, newEmitterList);
+                emitterList[curPlayerIndex].AddRange(newEmitterList);
             }
 
 
@@ -548,6 +549,7 @@ public class PlayerShow : UIBass{
             int level = playerData == null ? 1 : playerData.level;
 
             PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID * 100 + level);
+            emitterList[curPlayerIndex] = new List<BaseEmitter>();
             for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
             {
                 ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -559,7 +561,7 @@ public class PlayerShow : UIBass{
                 List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
                 emitter.transform.localScale = Vector3.one;
                 EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-                emitterList.Add(curPlayerIndex, newEmitterList);
+                emitterList[curPlayerIndex].AddRange(newEmitterList);
             }
 
 
@@ -634,7 +636,7 @@ public class PlayerShow : UIBass{
         // Pooled objects are disabled before destruction so they stop acting during the rest of
         // the frame. Children are visited from the last index down so that indices stay valid
         // while destroying.
-        for (int i = tf.childCount - 1; i > 0; i--)
+        for (int i = tf.childCount - 1; i >= 0; i--)
         {
             if (tf.GetChild(i) != null)
             {
@@ -770,6 +772,7 @@ public class PlayerShow : UIBass{
         }
 
 
+        emitterList[mcurPlayerIndex] = new List<BaseEmitter>();
         for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
         {
             ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -781,9 +784,9 @@ public class PlayerShow : UIBass{
             List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
             emitter.transform.localScale = Vector3.one;
             EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-            // The list view's emitters replace the stored list, and the board emitters are added
-            // to it below, so Shoot and Stop control all three views together.
-            emitterList[mcurPlayerIndex] = newEmitterList;
+            // The list view's emitters of all slots replace the stored list, and the board emitters
+            // are added to it below, so Shoot and Stop control all three views together.
+            emitterList[mcurPlayerIndex].AddRange(newEmitterList);
         }
 
         for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
@@ -1296,6 +1299,7 @@ public class PlayerShow : UIBass{
         }
 
 
+        emitterList[curPlayerIndex] = new List<BaseEmitter>();
         for (int i = 0; i < lvData.bulletdic[curBulletLv].Count; i++)
         {
             ResourceDto rd2 = FileMgr.GetInstance().GetResourceData(lvData.bulletdic[curBulletLv][i].emitterId);
@@ -1307,7 +1311,7 @@ public class PlayerShow : UIBass{
             List<BaseEmitter> newEmitterList = new List<BaseEmitter>();
             emitter.transform.localScale = Vector3.one * 0.5f;
             EnitityCommon.SettingBullet(emitter, lvData.bulletdic[curBulletLv][i], ref newEmitterList, m_objList, null, 0, 0);
-            emitterList[curPlayerIndex] = newEmitterList;
+            emitterList[curPlayerIndex].AddRange(newEmitterList);
         }
 
 
@@ -1410,12 +1414,16 @@ public class PlayerShow : UIBass{
         if (playerdata.level <= 59)
         {
             PlayerLVDto lvdata = FileMgr.GetInstance().GetPlayerLvDtoData(playerDto.playerId * 100 + playerdata.level);
-            // The fight number loses the old level's contribution and gains the new one's, so
-            // pets' shares are kept.
-            GameDataCenter.GetInstance().gfinghtNum -= lvdata.attack + lvdata.life / 10;
+            // For the character chosen for battle, the fight number loses the old level's
+            // contribution and gains the new one's, so pets' shares are kept. Other characters
+            // are not in it.
+            bool isFighting = playerDto.playerId == GameDataCenter.GetInstance().gUserData.curPlayerMoudleId;
+            if (isFighting)
+                GameDataCenter.GetInstance().gfinghtNum -= lvdata.attack + lvdata.life / 10;
             playerdata.level += 1;
             lvdata = FileMgr.GetInstance().GetPlayerLvDtoData(playerDto.playerId * 100 + playerdata.level);
-            GameDataCenter.GetInstance().gfinghtNum += lvdata.attack + lvdata.life / 10;
+            if (isFighting)
+                GameDataCenter.GetInstance().gfinghtNum += lvdata.attack + lvdata.life / 10;
             upgradeEffect.gameObject.SetActive(true);
             upgradeEffectTime = 0f;
         }
@@ -1519,6 +1527,7 @@ public class PlayerShow : UIBass{
     {
         playerUpdateTrans.gameObject.SetActive(false);
         playerDetailTrans.gameObject.SetActive(true);
+        playerShowTrans.gameObject.SetActive(true);
         TopUI topui = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_TOPUI) as TopUI;
         topui.SetBotItemActove(true);
     }
