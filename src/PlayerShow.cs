@@ -1419,11 +1419,15 @@ public class PlayerShow : UIBass{
             // are not in it.
             bool isFighting = playerDto.playerId == GameDataCenter.GetInstance().gUserData.curPlayerMoudleId;
             if (isFighting)
+            {
                 GameDataCenter.GetInstance().gfinghtNum -= lvdata.attack + lvdata.life / 10;
+            }
             playerdata.level += 1;
             lvdata = FileMgr.GetInstance().GetPlayerLvDtoData(playerDto.playerId * 100 + playerdata.level);
             if (isFighting)
+            {
                 GameDataCenter.GetInstance().gfinghtNum += lvdata.attack + lvdata.life / 10;
+            }
             upgradeEffect.gameObject.SetActive(true);
             upgradeEffectTime = 0f;
         }
