@@ -634,15 +634,15 @@ namespace Model
                 {
                     mLoadingUI.SetLoadingString(GlobolStatic.LOAD_RESOURCE);
                 }
-                string filepath = File.ReadAllText(m_saveFilePath);
+                string saveText = File.ReadAllText(m_saveFilePath);
 
-                string tmp = EncryptionMgr.GetInstance().Decrypto(filepath);
+                string json = EncryptionMgr.GetInstance().Decrypto(saveText);
 
                 try
                 {
                     // If decrypting or parsing the save throws, the catch below replaces the save
                     // with a fresh starter profile and overwrites the file.
-                    GameDataCenter.GetInstance().gUserData = (UserData)LitJson.JsonMapper.ToObject<UserData>(tmp);
+                    GameDataCenter.GetInstance().gUserData = LitJson.JsonMapper.ToObject<UserData>(json);
                 }
                 catch
                 {
@@ -692,11 +692,11 @@ namespace Model
                     // replaced.
                     FileStream fs = new FileStream(m_saveFilePath, FileMode.Create);
 
-                   string tmp1 = EncryptionMgr.GetInstance().Encrypto(inputString);
+                    string encrypted = EncryptionMgr.GetInstance().Encrypto(inputString);
 
                     // Written with Encoding.Default and read back with File.ReadAllText, so the
                     // encrypted text must round-trip through both encodings.
-                    byte[] data = Encoding.Default.GetBytes(tmp1);
+                    byte[] data = Encoding.Default.GetBytes(encrypted);
 
                     fs.Write(data, 0, data.Length);
 
@@ -752,11 +752,11 @@ namespace Model
                 // reverses these steps in the opposite order.
                 string inputString = LitJson.JsonMapper.ToJson(gUserData);
 
-                string tmp1 = EncryptionMgr.GetInstance().Encrypto(inputString);
+                string encrypted = EncryptionMgr.GetInstance().Encrypto(inputString);
 
                 FileStream fs = new FileStream(m_saveFilePath, FileMode.Create);
 
-                byte[] data = Encoding.Default.GetBytes(tmp1);
+                byte[] data = Encoding.Default.GetBytes(encrypted);
 
                 fs.Write(data, 0, data.Length);
 
@@ -775,13 +775,13 @@ namespace Model
         {
             string inputString = LitJson.JsonMapper.ToJson(GameDataCenter.GetInstance().gUserData);
 
-            string tmp = EncryptionMgr.GetInstance().Encrypto(inputString);
+            string encrypted = EncryptionMgr.GetInstance().Encrypto(inputString);
 
             // FileMode.Create truncates the old save before writing. If an exception is thrown
             // before Close, the stream is left open.
             FileStream fs = new FileStream(m_saveFilePath, FileMode.Create);
 
-            byte[] data = Encoding.Default.GetBytes(tmp);
+            byte[] data = Encoding.Default.GetBytes(encrypted);
 
             fs.Write(data, 0, data.Length);
 
