@@ -164,15 +164,15 @@ namespace Model
         }
 
         /// <summary>
-        /// Scans the whole shop table and keeps the entries whose page equals i. An unknown page
+        /// Scans the whole shop table and keeps the entries of the given page. An unknown page
         /// gives an empty list, never null.
         /// </summary>
-        public List<ShopDto> GetShopDataByPage(int i)
+        public List<ShopDto> GetShopDataByPage(int page)
         {
             List<ShopDto> dto = new List<ShopDto>();
             foreach (var t in m_shopCsv.m_dataList.Values)
             {
-                if (t.page == i)
+                if (t.page == page)
                 {
                     dto.Add(t);
                 }
@@ -1406,15 +1406,15 @@ namespace Model
             else
             {
                 // 测试工具代码
-                TextReader NCRead = new StreamReader(Application.dataPath + "/Resource/ProjectResources/LevelData/CurWave");
-                if (NCRead == null)
+                TextReader reader = new StreamReader(Application.dataPath + "/Resource/ProjectResources/LevelData/CurWave");
+                if (reader == null)
                 {
                     Debug.LogError("Cannot find " + Application.dataPath + "/Resource/ProjectResources/LevelData/CurWave");
-                    NCRead.Close();
+                    reader.Close();
                 }
-                string jsonInfo = NCRead.ReadToEnd();
+                string jsonInfo = reader.ReadToEnd();
                 LevelWaveData data = LitJson.JsonMapper.ToObject<LevelWaveData>(jsonInfo);
-                NCRead.Close();
+                reader.Close();
                 LevelMgr.GetInstance().CreateSimulate(data);
 
             }
