@@ -68,7 +68,7 @@ public class SDKMgr : MonoBehaviour
     /// <summary>
     /// Whether the SDK lets the game play sound and music.
     /// </summary>
-    public bool SetSoundNMusic()
+    public bool IsSoundNMusicEnabled()
     {
         return m_sdk.SdkMusicEnable();
     }

@@ -1396,9 +1396,9 @@ namespace Model
 
 
                 GameUIMgr.GetInstance().LoadUI(UINameID.UI_NAME_GIFT, false, false);
-                // Only for the ANDGAME SDK type: when SetSoundNMusic returns false, the main
+                // Only for the ANDGAME SDK type: when IsSoundNMusicEnabled returns false, the main
                 // camera's AudioListener is turned off.
-                if (SDKMgr.ME.sdkType == SDKType.ANDGAME && !SDKMgr.ME.SetSoundNMusic())
+                if (SDKMgr.ME.sdkType == SDKType.ANDGAME && !SDKMgr.ME.IsSoundNMusicEnabled())
                 {
                     Camera.main.GetComponent<AudioListener>().enabled = false;
                 }
