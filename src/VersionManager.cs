@@ -238,7 +238,7 @@ public class VersionManager : MonoBehaviour {
 		Debug.Log("开始比较资源配置文件 !");
 		ManagerState = VersionManagerState.VERSION_MANAGER_COMPAER_RES_CONFIG;
 		BunldeVersionItemData serverVersionItemData, localVersionItemData ;
-		int bInLocal = -2;//-2 not find -1 the same other change
+		int localIndex = -2;//-2 not find -1 the same other change
 		for(int i = 0; i < serverVersionData.bundlesItemData.Count; i++)
 		{
 			serverVersionItemData = serverVersionData.bundlesItemData[i];
@@ -249,22 +249,22 @@ public class VersionManager : MonoBehaviour {
 				{
 					if(serverVersionItemData.MD5.Equals(localVersionItemData.MD5))
 					{
-						bInLocal = -1;
+						localIndex = -1;
 						break;
 					}
 					else
 					{
-						bInLocal = j;
+						localIndex = j;
 						break;
 					}
 				}
 			}
-			if(bInLocal == -1)
+			if(localIndex == -1)
 			{
-				bInLocal = -2;
+				localIndex = -2;
 				continue;
 			}
-			else if(bInLocal == -2)
+			else if(localIndex == -2)
 			{
 				VersionCompareMark vcm = new VersionCompareMark();
 				vcm.serverVersionIndex = i;
@@ -276,10 +276,10 @@ public class VersionManager : MonoBehaviour {
 			{
 				VersionCompareMark vcm = new VersionCompareMark();
 				vcm.serverVersionIndex = i;
-				vcm.localVersionIndex = bInLocal;
+				vcm.localVersionIndex = localIndex;
 				upgradeVersionData.Add(vcm);
 				upgradeSize += serverVersionItemData.Size;
-				bInLocal = -2;
+				localIndex = -2;
 			}
 		}
 		
