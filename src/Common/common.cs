@@ -115,39 +115,39 @@ namespace Common
 		void init_2D()
 		{
 			
-			Vector3 cameras_01;
-            cameras_01 = new Vector3();
+			Vector3 cameraPos;
+            cameraPos = new Vector3();
 			// Width over height. For example, 1280x960 gives 1.33 and takes the first branch,
 			// while 1920x1080 gives 1.78 and takes the second.
-			float StandardWidth = (float)Screen.width / (float)Screen.height;
-			if(StandardWidth < 1.5)
+			float aspect = (float)Screen.width / Screen.height;
+			if(aspect < 1.5)
 			{//横版
 				if(is_Horizontal)
 				{
 					// Example: aspect 1.33 gives (120 / 1.33) / 2 = 45. When is_Horizontal is
 					// false, max_standard keeps its inspector value.
-					this.max_standard = (120 / StandardWidth) / 2;
+					this.max_standard = (120 / aspect) / 2;
 				}
-				cameras_01.x = 60;
-				cameras_01.y = 40;
+				cameraPos.x = 60;
+				cameraPos.y = 40;
 
-				cameras_01.z = -5;
-				MAX_SCREEN_POINT = new Vector2(cameras_01.x * 2, cameras_01.y * 2);
+				cameraPos.z = -5;
+				MAX_SCREEN_POINT = new Vector2(cameraPos.x * 2, cameraPos.y * 2);
 				// World units per pixel for a view 120 units wide. For example, 120 / 1280 =
 				// 0.09375.
-				scalFit = ((float)120 / (float)Screen.width);
+				scalFit = 120 / (float)Screen.width;
 				GameObject.Find("UI Root (2D)/Camera").GetComponent<Camera>().orthographicSize = 1.125f;
 
 			}else
 			{//竖版
 				// Fits by height instead: 80 units over the screen height, e.g. 80 / 1080 ≈ 0.074.
-				scalFit = ((float)80 / (float)Screen.height);				
-				cameras_01.x = 60;
-				cameras_01.y = this.max_standard;
-				cameras_01.z = -5;
+				scalFit = 80 / (float)Screen.height;				
+				cameraPos.x = 60;
+				cameraPos.y = this.max_standard;
+				cameraPos.z = -5;
 				MAX_SCREEN_POINT = new Vector2(120,80);
 			}			
-			mainCamera.transform.position = cameras_01;
+			mainCamera.transform.position = cameraPos;
 			Camera camera;
 			camera = (Camera)mainCamera.GetComponent("Camera");
 			camera.orthographic = true;
