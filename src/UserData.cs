@@ -256,9 +256,9 @@ public class UserData
 
 	public GameItemData GetItemByPlayerId(int Playerid){
 		
-		Model.PlayerDto petcsvdata = AppUtility.Singleton<Model.FileMgr>.GetInstance ().GetPlayerDtoData (Playerid);
+		Model.PlayerDto playercsvdata = AppUtility.Singleton<Model.FileMgr>.GetInstance ().GetPlayerDtoData (Playerid);
 		for (int i = 0; i < itemList.Count; i++) {
-			if(itemList[i].itemId==petcsvdata.itemid){
+			if(itemList[i].itemId==playercsvdata.itemid){
 				return itemList[i];
 			}
 		}
