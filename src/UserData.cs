@@ -167,7 +167,6 @@ public class UserData
 	/// </summary>
 	public Dictionary<int,List<Model.EmitterBulletDto>> GetCurPlayerEmitterIds(){
 
-		List<Model.EmitterBulletDto> back = new List<Model.EmitterBulletDto> ();
 		Model.PlayerLVDto pldto =AppUtility.Singleton<Model.GameDataCenter>.GetInstance ().gUserData.GetcurPlayerLvCsvData();
     return pldto.bulletdic;
 	}
@@ -217,7 +216,6 @@ public class UserData
 
     public PetData GetPetInData(int moudleId)
     {
-        List<PetData> back = new List<PetData>();
         for (int i = 0; i < petList.Count; i++)
         {
 
