@@ -95,8 +95,7 @@ public class Pool : AppUtility.Singleton<Pool>
             {
                 // Each new prefab reports 0.5/poolCount, e.g. 0.125 with 4 prefabs, so all steps
                 // together sum to 0.5.
-                float i = 0.5f/poolCount;
-                ui.SetLoadingVaule(i);
+                ui.SetLoadingVaule(0.5f/poolCount);
             }
             // This assumes the options list started empty. ClearPoolObject empties it between
             // levels.
