@@ -57,11 +57,10 @@ public class AvatarSkeletonDataAsset : ScriptableObject {
         for(int j=0;j<partAtlasAsset.Length;j++)
             if(partAtlasAsset[j]!=null)
             {
-                AtlasPage page = new AtlasPage();
-                // The new page is discarded; the part's own first page object is reused, so the
-                // edits below also change that part's atlas.
-                page = partAtlasAsset[j].mAtlas.mPages[0];
-                page.rendererObject = (object)material;
+                // The part's own first page object is reused, not copied, so the edits below
+                // also change that part's atlas.
+                AtlasPage page = partAtlasAsset[j].mAtlas.mPages[0];
+                page.rendererObject = material;
                 // Every page is resized to the combined texture, since all parts now draw from it.
                 page.width = (int)AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.x;
                 page.height = (int)AvatarConstant.MAX_AVATAR_TEXTURE_SIZE.y;
@@ -108,7 +107,7 @@ public class AvatarSkeletonDataAsset : ScriptableObject {
         // With no non-null part, mPages is empty and mPages[0] throws, so at least one part is
         // required.
         material.mainTexture = textrue;
-        m_atlas.mPages[0].rendererObject = (object)material;
+        m_atlas.mPages[0].rendererObject = material;
         #region 配置图片坐标
         int index = -1;
         int newx;
