@@ -121,7 +121,7 @@ namespace AppUtility
 		public static int BytesToBigEndian32Bit(byte[] stream, int pos)
 		{
 			int result;
-			result = (int) (stream[pos + 4] & 0xff) | (int) ((stream[pos + 3] << 8) & 0xff00) | (int) ((stream[pos + 2] << 16) & 0xff0000) |
+			result = (stream[pos + 4] & 0xff) | ((stream[pos + 3] << 8) & 0xff00) | ((stream[pos + 2] << 16) & 0xff0000) |
 				(int) ((stream[pos + 1] << 24) & 0xff000000);
 			return result;
 		}
