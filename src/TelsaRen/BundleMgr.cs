@@ -135,15 +135,15 @@ namespace TelsaRen
             // Keys are collected first and removed after the loop, because removing from
             // m_bundleCount while enumerating its Keys throws.
             List<string> _list = new List<string>();
-            foreach (string str in m_bundleCount.Keys)
+            foreach (string packName in m_bundleCount.Keys)
             {
-                if (m_bundleCount[str] <= 0 && m_loadedBundle.ContainsKey(str))
+                if (m_bundleCount[packName] <= 0 && m_loadedBundle.ContainsKey(packName))
                 {
                     // Unload(true) also destroys every object already loaded from this bundle,
                     // so the ones in m_creautre are dropped below.
-                    m_loadedBundle[str].Unload(true);
-                    m_loadedBundle[str] = null;
-                    _list.Add(str);
+                    m_loadedBundle[packName].Unload(true);
+                    m_loadedBundle[packName] = null;
+                    _list.Add(packName);
                 }
             }
 
