@@ -167,7 +167,6 @@ public class UserData
 	/// </summary>
 	public Dictionary<int,List<Model.EmitterBulletDto>> GetCurPlayerEmitterIds(){
 
-		List<Model.EmitterBulletDto> back = new List<Model.EmitterBulletDto> ();
 		Model.PlayerLVDto pldto =AppUtility.Singleton<Model.GameDataCenter>.GetInstance ().gUserData.GetcurPlayerLvCsvData();
     return pldto.bulletdic;
 	}
@@ -217,7 +216,6 @@ public class UserData
 
     public PetData GetPetInData(int moudleId)
     {
-        List<PetData> back = new List<PetData>();
         for (int i = 0; i < petList.Count; i++)
         {
 
@@ -256,9 +254,9 @@ public class UserData
 
 	public GameItemData GetItemByPlayerId(int Playerid){
 		
-		Model.PlayerDto petcsvdata = AppUtility.Singleton<Model.FileMgr>.GetInstance ().GetPlayerDtoData (Playerid);
+		Model.PlayerDto playercsvdata = AppUtility.Singleton<Model.FileMgr>.GetInstance ().GetPlayerDtoData (Playerid);
 		for (int i = 0; i < itemList.Count; i++) {
-			if(itemList[i].itemId==petcsvdata.itemid){
+			if(itemList[i].itemId==playercsvdata.itemid){
 				return itemList[i];
 			}
 		}
