@@ -16,7 +16,7 @@ public class LevelInfinityLoad : LevelStat.LevelStatBase
     /// Lazily created shared instance; the state keeps no per-run fields, so reuse across runs is
     /// fine.
     /// </summary>
-    public static LevelInfinityLoad instatce
+    public static LevelInfinityLoad instance
     {
         get
         {
@@ -418,7 +418,7 @@ public class InfinityEnter : LevelStat.LevelStatBase
     static InfinityEnter m_state = null;
     public InfinityEnter() {}
 
-    public static InfinityEnter instatce
+    public static InfinityEnter instance
     {
         get
         {

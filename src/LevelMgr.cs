@@ -304,7 +304,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
         maxWaveCount = infinitydata.waveList.Count;
         curWaveNum = 0;
 
-        mLevelMachine.ChangeState(LevelInfinityLoad.instatce);
+        mLevelMachine.ChangeState(LevelInfinityLoad.instance);
     }
 
     /// <summary>
@@ -332,7 +332,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
       
         if (curLevelType == LevelType.LEVEL_INFINITE)
         {
-            mLevelMachine.ChangeState(LevelInfinityLoad.instatce);
+            mLevelMachine.ChangeState(LevelInfinityLoad.instance);
         }
         else
         {
