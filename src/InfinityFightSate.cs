@@ -13,8 +13,7 @@ public class InfinityFightSate : LevelStatBase
     {
         get
         {
-            InfinityFightSate state = m_state;
-            return (state ?? (m_state = new InfinityFightSate()));
+            return m_state ?? (m_state = new InfinityFightSate());
         }
     }
 
