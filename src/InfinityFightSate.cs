@@ -67,14 +67,14 @@ public class InfinityFightSate : LevelStatBase
                 Model.ResourceDto resdata = Singleton<Model.FileMgr>.GetInstance().GetResourceData(emdata.resId);
                 if (Singleton<LevelMgr>.GetInstance().dicCreateData[Singleton<LevelMgr>.GetInstance().curWaveNum][i].type == EnemyType.ENEMY_BOSS)
                 {
-                    Model.ResourceDto resdata1 = Singleton<Model.FileMgr>.GetInstance().GetResourceData(250030);
-                    UnityEngine.GameObject starNext = Singleton<Pool>.GetInstance().GetPoolObject(resdata1.name);
-                    starNext.transform.parent = GameUICommon.UI_LAYER_4000;
-                    starNext.transform.localPosition = new UnityEngine.Vector3(480, 320, 0);
-                    starNext.transform.localScale = UnityEngine.Vector3.one;
+                    Model.ResourceDto alarmRes = Singleton<Model.FileMgr>.GetInstance().GetResourceData(250030);
+                    UnityEngine.GameObject alarm = Singleton<Pool>.GetInstance().GetPoolObject(alarmRes.name);
+                    alarm.transform.parent = GameUICommon.UI_LAYER_4000;
+                    alarm.transform.localPosition = new UnityEngine.Vector3(480, 320, 0);
+                    alarm.transform.localScale = UnityEngine.Vector3.one;
                     // Restarts the alarm's Spine animation once (no loop), since the pooled object
                     // may already have played it.
-                    starNext.transform.FindChild("creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "animation", false);
+                    alarm.transform.FindChild("creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "animation", false);
                     Singleton<GlobolFun>.GetInstance().SetSound("Oops");
 
 

@@ -113,14 +113,14 @@ public class LevelFightStat : LevelStatBase
 				ResourceDto resdata = Singleton<FileMgr>.GetInstance().GetResourceData(emdata.resId);
 				if (Singleton<LevelMgr>.GetInstance().dicCreateData[Singleton<LevelMgr>.GetInstance().curWaveNum][i].type == EnemyType.ENEMY_BOSS)
 				{
-					ResourceDto resdata1 = Singleton<FileMgr>.GetInstance().GetResourceData(250030);
-					GameObject go1 = Singleton<Pool>.GetInstance().GetPoolObject(resdata1.name);
+					ResourceDto alarmRes = Singleton<FileMgr>.GetInstance().GetResourceData(250030);
+					GameObject alarm = Singleton<Pool>.GetInstance().GetPoolObject(alarmRes.name);
 					// A boss first shows the alarm animation from resource 250030 centred at
 					// 480,320 on UI layer 4000, then the level pauses. The entry is still removed
 					// here, so the boss itself is not spawned in this loop.
-					go1.transform.parent = GameUICommon.UI_LAYER_4000;
-					go1.transform.localPosition = new Vector3(480,320,0);
-					go1.transform.localScale = Vector3.one;
+					alarm.transform.parent = GameUICommon.UI_LAYER_4000;
+					alarm.transform.localPosition = new Vector3(480,320,0);
+					alarm.transform.localScale = Vector3.one;
 					Singleton<GlobolFun>.GetInstance().SetSound("Oops");
 
 
