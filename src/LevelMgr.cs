@@ -380,7 +380,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                             List<EnemyCreateData> createList = new List<EnemyCreateData>();
                             createList.Clear();
                             EnemyDto dto = AppUtility.Singleton<FileMgr>.GetInstance().GetEnemyData(wave.moudleId);
-                            ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.resId);
+                            ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.resId);
                             AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
 
                             for(int k = 0; k < wave.count; k++)
@@ -419,33 +419,33 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                                 AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.Add(i,createList);
                             }
 
-                            resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.deathEffectId);
+                            resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.deathEffectId);
                             AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                             for(int kk = 0; kk < dto.bulletList.Count; kk++)
                             {
-                                resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.bulletList[kk].emitterId);
+                                resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.bulletList[kk].emitterId);
                                 AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
 
                                 List<int> bullets = dto.bulletList[kk].bulletIds;
                                 for(int jj = 0; jj < bullets.Count ; jj++)
                                 {
                                     BulletDto  bulletDto  = AppUtility.Singleton<FileMgr>.GetInstance().GetBulletData( bullets[jj]);
-                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.resId);
+                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.resId);
                                     AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
 
                                     if(bulletDto.resId2 != 0)
                                     {
-                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.resId2);
+                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.resId2);
                                     AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                                     }
 
-                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.effectId);
+                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.effectId);
                                     AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                                     if(bulletDto.skillResId != 0)
                                     {
-                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.skillResId);
+                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.skillResId);
                                         AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
-                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.skillEffectId);
+                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.skillEffectId);
                                         AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                                     }
 
@@ -545,7 +545,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
             if(wave.moudleId != 0)
             {
                 EnemyDto dto = AppUtility.Singleton<FileMgr>.GetInstance().GetEnemyData(wave.moudleId);
-                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.resId);
+                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.resId);
                 SetDic(resDto.packName,resDto.name);
                 for(int j = 0; j < wave.count; j++)
                 {
@@ -562,14 +562,14 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
 
                 for(int k = 0; k < dto.bulletList.Count; k++)
                 {
-                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.bulletList[k].emitterId);
+                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.bulletList[k].emitterId);
                     SetDic(resDto.packName,resDto.name);
 
                     List<int> bullets = dto.bulletList[k].bulletIds;
                     for(int j = 0; j < bullets.Count ; j++)
                     {
                         BulletDto bulletDto = AppUtility.Singleton<FileMgr>.GetInstance().GetBulletData(bullets[j]);
-                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.resId);
+                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.resId);
                         SetDic(resDto.packName,resDto.name);
                     }
                 }
@@ -660,7 +660,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
             if (mCreateList[i].createTime <= 0)
             {
                 EnemyDto dto = AppUtility.Singleton<FileMgr>.GetInstance().GetEnemyData(mCreateList[i].moudleId);
-                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.resId);
+                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.resId);
 
                 EnemyEnitityData enemyData = new EnemyEnitityData();
                 enemyData.m_MoudleId = mCreateList[i].moudleId;
