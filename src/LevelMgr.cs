@@ -214,11 +214,11 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
     /// 加载场景
     /// </summary>
     /// <param name="levelId"></param>
-    public void LoadScene(int levelId = -1)
+    public void LoadScene(int levelId = (int)MapType.MAP_Infinity)
     {
         // An id of -1 selects endless mode. Any other id is a normal level.
         mCurLevel = levelId;
-        if (levelId == -1)
+        if (levelId == (int)MapType.MAP_Infinity)
         {
             curLevelType = LevelType.LEVEL_INFINITE;
             
