@@ -404,14 +404,14 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                                     AppUtility.Singleton<LevelMgr>.GetInstance().bossWaveEnemys.Add(enemyCreateData);
                                 }
                             }
-                            List<EnemyCreateData> tempList1;
+                            List<EnemyCreateData> waveCreateList;
                             // Several entries of the same wave i add to a single list, which is
                             // the one created for that wave's first entry.
-                            if(AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.TryGetValue(i,out tempList1))
+                            if(AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.TryGetValue(i,out waveCreateList))
                             {
                                 foreach(EnemyCreateData ec in createList)
                                 {
-                                    tempList1.Add(ec);
+                                    waveCreateList.Add(ec);
                                 }
                             }
                             else
@@ -633,8 +633,8 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
 
     public void SimLoadSceneCallBack(LoadUIData data)
     {
-        GameObject ui = (GameObject) data.ob;
-        NGUITools.AddChild(GameUICommon.UI_LAYER_0.gameObject, ui);
+        GameObject scene = (GameObject) data.ob;
+        NGUITools.AddChild(GameUICommon.UI_LAYER_0.gameObject, scene);
 
         AppUtility.Singleton<Pool>.GetInstance().LoadPoolObject(pooldata, SimLoadObjcet);
     }
@@ -752,13 +752,13 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
             // source waves the list holds 10.
             if (l % BossDistance == BossDistance - 1)
             {
-                int c1 = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs().Count;
+                int bossCount = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs().Count;
                 // The boss is picked at random between the first and last stored index, with both
                 // ends included, so the ids in that range are assumed to exist.
-                int c2 = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[0];
-                int c3 = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[c1-1];
-                InfinityBossDto boos = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossData(UnityEngine.Random.Range(c2, c3 + 1));
-                WaveEnemyDto bossEnemy = new WaveEnemyDto(boos);
+                int firstBossIndex = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[0];
+                int lastBossIndex = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[bossCount-1];
+                InfinityBossDto boss = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossData(UnityEngine.Random.Range(firstBossIndex, lastBossIndex + 1));
+                WaveEnemyDto bossEnemy = new WaveEnemyDto(boss);
                 LevelWaveData bossWaveData = new LevelWaveData();
                 bossWaveData.enemyList = new List<WaveEnemyDto>();
                 bossWaveData.enemyList.Add(bossEnemy);
