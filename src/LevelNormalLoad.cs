@@ -26,11 +26,11 @@ public class LevelNormalLoad : LevelStatBase
 	{
 		base.Enter();
 		ResourceDto dto = Singleton<FileMgr>.GetInstance().GetResourceData(Singleton<LevelMgr>.GetInstance().leveldata.sceneId);
-		LoadUIData aa = new LoadUIData();
-		aa.packName = dto.packName;
-		aa.name = dto.name;
-		aa.LoadUICallBack = LoadSceneCallBack;
-		BundleMgr.Instance.LoadUI(aa) ;
+		LoadUIData loadData = new LoadUIData();
+		loadData.packName = dto.packName;
+		loadData.name = dto.name;
+		loadData.LoadUICallBack = LoadSceneCallBack;
+		BundleMgr.Instance.LoadUI(loadData) ;
 	}
 
 	/// <summary>
@@ -60,12 +60,12 @@ public class LevelNormalLoad : LevelStatBase
 	{
 		foreach(string key in Singleton<LevelMgr>.GetInstance().m_preLoadAnimName.Keys)
 		{
-			LoaderOhterData aa = new LoaderOhterData();
-			aa.loaderCallback = LoadAnimCallback;
-			aa.type = typeof(RuntimeAnimatorController);
-			aa.packName = Singleton<LevelMgr>.GetInstance().m_preLoadAnimName[key];
-			aa.name = key;
-			BundleMgr.Instance.LoadOtherObject(aa) ;
+			LoaderOhterData loadData = new LoaderOhterData();
+			loadData.loaderCallback = LoadAnimCallback;
+			loadData.type = typeof(RuntimeAnimatorController);
+			loadData.packName = Singleton<LevelMgr>.GetInstance().m_preLoadAnimName[key];
+			loadData.name = key;
+			BundleMgr.Instance.LoadOtherObject(loadData) ;
 		}
 		// The progress text set here can be overwritten at once by a callback that finishes
 		// synchronously.
@@ -129,17 +129,17 @@ public class LevelNormalLoad : LevelStatBase
 			for (int j=0;j<leveldata.waveList[i].enemyList.Count;j++)
 			{
 				
-				WaveEnemyDto startCreateData = leveldata.waveList[i].enemyList[j];
+				WaveEnemyDto waveEnemy = leveldata.waveList[i].enemyList[j];
 				// A moudleId of 0 marks a wave entry with no enemy to spawn. The animation check
 				// further down still runs for it.
-				if (startCreateData.moudleId != 0)
+				if (waveEnemy.moudleId != 0)
 				{
-					List<EnemyCreateData> li = new List<EnemyCreateData>();
-					li.Clear() ;
-					EnemyDto enemydto = Singleton<FileMgr>.GetInstance().GetEnemyData(startCreateData.moudleId);
+					List<EnemyCreateData> createList = new List<EnemyCreateData>();
+					createList.Clear() ;
+					EnemyDto enemydto = Singleton<FileMgr>.GetInstance().GetEnemyData(waveEnemy.moudleId);
 					ResourceDto dto = Singleton<FileMgr>.GetInstance().GetResourceData(enemydto.resId);
 					Singleton<LevelMgr>.GetInstance().SetDic(dto.packName,dto.name);
-					for (int k =0;k < startCreateData.count;k++)
+					for (int k =0;k < waveEnemy.count;k++)
 					{
 						EnemyCreateData data = new EnemyCreateData();
 						// The id is unique within one wave entry only. For example, j=2 and k=5
@@ -148,12 +148,12 @@ public class LevelNormalLoad : LevelStatBase
 						data.id              = j * 100 + k;
 						// Spawns in a group are staggered. For example, offerTime 1.0 and
 						// deltaTime 0.5 give times 1.0, 1.5 and 2.0 for k = 0, 1 and 2.
-						data.createTime      = (startCreateData.offerTime +startCreateData.deltaTime * k);
-						data.moudleId        = startCreateData.moudleId;                                        
-						data.pos             = new Vector3(startCreateData.positionX,startCreateData.positionY,0);    
-						data.type            = (EnemyType)startCreateData.enemyType;                       
-						data.animId          = startCreateData.animId;
-						li.Add(data);
+						data.createTime      = (waveEnemy.offerTime +waveEnemy.deltaTime * k);
+						data.moudleId        = waveEnemy.moudleId;                                        
+						data.pos             = new Vector3(waveEnemy.positionX,waveEnemy.positionY,0);    
+						data.type            = (EnemyType)waveEnemy.enemyType;                       
+						data.animId          = waveEnemy.animId;
+						createList.Add(data);
 						// Boss entries are also kept separately. The boss level types in
 						// LevelStartIntoScence read bossWaveEnemys[0].
 						if (data.type == EnemyType.ENEMY_BOSS)
@@ -161,19 +161,19 @@ public class LevelNormalLoad : LevelStatBase
 							Singleton<LevelMgr>.GetInstance().bossWaveEnemys.Add(data);
 						}
 					}
-					List<EnemyCreateData> ss;
+					List<EnemyCreateData> waveCreateList;
 					// Several enemy entries in the same wave are merged into one list keyed by
 					// wave index i.
-					if (Singleton<LevelMgr>.GetInstance().dicCreateData.TryGetValue(i,out ss))
+					if (Singleton<LevelMgr>.GetInstance().dicCreateData.TryGetValue(i,out waveCreateList))
 					{
-						foreach(EnemyCreateData ss1 in li)
+						foreach(EnemyCreateData createData in createList)
 						{
-							ss.Add(ss1);
+							waveCreateList.Add(createData);
 						}
 					}
 					else
 					{
-						Singleton<LevelMgr>.GetInstance().dicCreateData.Add(i,li);
+						Singleton<LevelMgr>.GetInstance().dicCreateData.Add(i,createList);
 					}
 					
 					#region 敌人模板数据资源
@@ -216,9 +216,9 @@ public class LevelNormalLoad : LevelStatBase
 				}
 				// Each animation name is registered only once, so the count comparison in
 				// LoadAnimCallback matches distinct names.
-				if (startCreateData.animId != 0)
+				if (waveEnemy.animId != 0)
 				{
-					ResourceDto dto = Singleton<FileMgr>.GetInstance().GetResourceData(startCreateData.animId);
+					ResourceDto dto = Singleton<FileMgr>.GetInstance().GetResourceData(waveEnemy.animId);
 					if (!Singleton<LevelMgr>.GetInstance().m_preLoadAnimName.ContainsKey(dto.name))
 					{
 						Singleton<LevelMgr>.GetInstance().m_preLoadAnimName.Add(dto.name,dto.packName); 
@@ -231,17 +231,17 @@ public class LevelNormalLoad : LevelStatBase
 		for (int i=0;i<pets.Count;i++ )
 		{
 			PetDto petDto = Singleton<FileMgr>.GetInstance().GetPetData(pets[i].moudleID);
-			ResourceDto petDto1;
+			ResourceDto resData;
 			for (int k=0;k<petDto.bulletList.Count;k++ )		
 			{
-				petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(petDto.bulletList[k].emitterId);
-				Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+				resData = Singleton<FileMgr>.GetInstance().GetResourceData(petDto.bulletList[k].emitterId);
+				Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 				List<int> bulletids = petDto.bulletList[k].bulletIds;
 				for (int s = 0 , l= bulletids.Count;s < l;s++)
 				{
 					BulletDto bulletData = Singleton<FileMgr>.GetInstance().GetBulletData(bulletids[s]);
-					petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(bulletData.resId);
-					Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+					resData = Singleton<FileMgr>.GetInstance().GetResourceData(bulletData.resId);
+					Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 				}
 				
 			}
@@ -249,102 +249,102 @@ public class LevelNormalLoad : LevelStatBase
 			
 			// The pet level row key is moudleID*100+level. For example, pet 12 at level 7 gives
 			// 1207. This assumes a level below 100.
-			PetLevelDto leveldto = Singleton<FileMgr>.GetInstance().GetPetLevelData(pets[i].moudleID * 100 + pets[i].level);
-			SkillDto dto = Singleton<FileMgr>.GetInstance().GetSkillData(leveldto.skillID);
+			PetLevelDto petLevelData = Singleton<FileMgr>.GetInstance().GetPetLevelData(pets[i].moudleID * 100 + pets[i].level);
+			SkillDto petSkillData = Singleton<FileMgr>.GetInstance().GetSkillData(petLevelData.skillID);
 			
 			// Each skill stage resource is optional, and an id of 0 is skipped.
-			if (dto.startResId != 0)
+			if (petSkillData.startResId != 0)
 			{
-				petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(dto.startResId);
-				Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+				resData = Singleton<FileMgr>.GetInstance().GetResourceData(petSkillData.startResId);
+				Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 			}
 			
-			if (dto.rangeResId != 0)
+			if (petSkillData.rangeResId != 0)
 			{
-				petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(dto.rangeResId);
-				Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+				resData = Singleton<FileMgr>.GetInstance().GetResourceData(petSkillData.rangeResId);
+				Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 			}
 			
-			if (dto.processResId != 0)
+			if (petSkillData.processResId != 0)
 			{
-				petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(dto.processResId);
-				Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+				resData = Singleton<FileMgr>.GetInstance().GetResourceData(petSkillData.processResId);
+				Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 			}
 			
-			if (dto.hitResId != 0)
+			if (petSkillData.hitResId != 0)
 			{
-				petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(dto.hitResId);
-				Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+				resData = Singleton<FileMgr>.GetInstance().GetResourceData(petSkillData.hitResId);
+				Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 			}
 			
-			if (dto.buffResId != 0)
+			if (petSkillData.buffResId != 0)
 			{
-				petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(dto.buffResId);
-				Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+				resData = Singleton<FileMgr>.GetInstance().GetResourceData(petSkillData.buffResId);
+				Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 			}
 			#endregion
 		}
 		
 		List<PlayerLVDto>  csvdata = new List<PlayerLVDto>();
 		
-		PlayerLVDto tempdata = Singleton<GameDataCenter>.GetInstance().gUserData.GetcurPlayerLvCsvData();
+		PlayerLVDto playerLvData = Singleton<GameDataCenter>.GetInstance().gUserData.GetcurPlayerLvCsvData();
 		
 		// The player level data is read through indices 0 to 3 of bulletdic, so all four must be
 		// present.
 		for (int i=0;i<4;i++ )
 		{
-			for (int k=0;k<tempdata.bulletdic[i].Count;k++ )		
+			for (int k=0;k<playerLvData.bulletdic[i].Count;k++ )		
 			{
-				ResourceDto petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(tempdata.bulletdic[i][k].emitterId);
-				Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
-				List<int> bulletids = tempdata.bulletdic[i][k].bulletIds;
+				ResourceDto resData = Singleton<FileMgr>.GetInstance().GetResourceData(playerLvData.bulletdic[i][k].emitterId);
+				Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
+				List<int> bulletids = playerLvData.bulletdic[i][k].bulletIds;
 				for (int s = 0 , l= bulletids.Count;s < l;s++)
 				{
 					BulletDto bulletData = Singleton<FileMgr>.GetInstance().GetBulletData(bulletids[s]);
-					petDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(bulletData.resId);
-					Singleton<LevelMgr>.GetInstance().SetDic(petDto1.packName,petDto1.name);
+					resData = Singleton<FileMgr>.GetInstance().GetResourceData(bulletData.resId);
+					Singleton<LevelMgr>.GetInstance().SetDic(resData.packName,resData.name);
 				}
 				
 			}
 		}
 		#region 技能模板数据资源
 		
-		SkillDto dto1 = Singleton<FileMgr>.GetInstance().GetSkillData(tempdata.skillId);
-		ResourceDto petDto2; 
-		if (dto1.startResId != 0)
+		SkillDto playerSkillData = Singleton<FileMgr>.GetInstance().GetSkillData(playerLvData.skillId);
+		ResourceDto skillResData; 
+		if (playerSkillData.startResId != 0)
 		{
-			petDto2 = Singleton<FileMgr>.GetInstance().GetResourceData(dto1.startResId);
-			Singleton<LevelMgr>.GetInstance().SetDic(petDto2.packName,petDto2.name);
+			skillResData = Singleton<FileMgr>.GetInstance().GetResourceData(playerSkillData.startResId);
+			Singleton<LevelMgr>.GetInstance().SetDic(skillResData.packName,skillResData.name);
 		}
 		
-		if (dto1.rangeResId != 0)
+		if (playerSkillData.rangeResId != 0)
 		{
-			petDto2 = Singleton<FileMgr>.GetInstance().GetResourceData(dto1.rangeResId);
-			Singleton<LevelMgr>.GetInstance().SetDic(petDto2.packName,petDto2.name);
+			skillResData = Singleton<FileMgr>.GetInstance().GetResourceData(playerSkillData.rangeResId);
+			Singleton<LevelMgr>.GetInstance().SetDic(skillResData.packName,skillResData.name);
 		}
 		
-		if (dto1.processResId != 0)
+		if (playerSkillData.processResId != 0)
 		{
-			petDto2 = Singleton<FileMgr>.GetInstance().GetResourceData(dto1.processResId);
-			Singleton<LevelMgr>.GetInstance().SetDic(petDto2.packName,petDto2.name);
+			skillResData = Singleton<FileMgr>.GetInstance().GetResourceData(playerSkillData.processResId);
+			Singleton<LevelMgr>.GetInstance().SetDic(skillResData.packName,skillResData.name);
 		}
 		
-		if (dto1.hitResId != 0)
+		if (playerSkillData.hitResId != 0)
 		{
-			petDto2 = Singleton<FileMgr>.GetInstance().GetResourceData(dto1.hitResId);
-			Singleton<LevelMgr>.GetInstance().SetDic(petDto2.packName,petDto2.name);
+			skillResData = Singleton<FileMgr>.GetInstance().GetResourceData(playerSkillData.hitResId);
+			Singleton<LevelMgr>.GetInstance().SetDic(skillResData.packName,skillResData.name);
 		}
 		
-		if (dto1.buffResId != 0)
+		if (playerSkillData.buffResId != 0)
 		{
-			petDto2 = Singleton<FileMgr>.GetInstance().GetResourceData(dto1.buffResId);
-			Singleton<LevelMgr>.GetInstance().SetDic(petDto2.packName,petDto2.name);
+			skillResData = Singleton<FileMgr>.GetInstance().GetResourceData(playerSkillData.buffResId);
+			Singleton<LevelMgr>.GetInstance().SetDic(skillResData.packName,skillResData.name);
 		}
 		#endregion
 	
-		PlayerDto dto4 = Singleton<FileMgr>.GetInstance().GetPlayerDtoData(Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId);
-		ResourceDto dto3 = Singleton<FileMgr>.GetInstance().GetResourceData(dto4.rampageId);
-		Singleton<LevelMgr>.GetInstance().SetDic(dto3.packName,dto3.name);
+		PlayerDto playerDto = Singleton<FileMgr>.GetInstance().GetPlayerDtoData(Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId);
+		ResourceDto rampageRes = Singleton<FileMgr>.GetInstance().GetResourceData(playerDto.rampageId);
+		Singleton<LevelMgr>.GetInstance().SetDic(rampageRes.packName,rampageRes.name);
 		// These effects and items are preloaded by fixed pack and name because the battle fetches
 		// them by name. LevelStartIntoScence takes "Effect_ReadyGo" from the pool.
 		Singleton<LevelMgr>.GetInstance().SetDic("Effect_Warning","Warning");
