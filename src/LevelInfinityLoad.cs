@@ -56,8 +56,8 @@ public class LevelInfinityLoad : LevelStat.LevelStatBase
     {
         LoadingUI loadingUI = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_LOADING) as LoadingUI;
         GameObject ob = data.ob as GameObject;
-        GameObject n = NGUITools.AddChild(GameUICommon.UI_LAYER_0.gameObject, ob);
-        AppUtility.Singleton<LevelMgr>.GetInstance().m_SceneTrans = n.transform;
+        GameObject scene = NGUITools.AddChild(GameUICommon.UI_LAYER_0.gameObject, ob);
+        AppUtility.Singleton<LevelMgr>.GetInstance().m_SceneTrans = scene.transform;
         LoadPoolObject();
         loadingUI.SetLoadingVaule(0.2f);
     }
@@ -128,10 +128,9 @@ public class LevelInfinityLoad : LevelStat.LevelStatBase
                 // still collected.
                 if (wave.moudleId != 0)
                 {
-                    // Holds the spawn entries for this wave entry, whatever the enemy type; the
-                    // name is not limited to bosses.
-                    List<EnemyCreateData> bossList = new List<EnemyCreateData>();
-                    bossList.Clear();
+                    // Holds the spawn entries for this wave entry, whatever the enemy type.
+                    List<EnemyCreateData> createList = new List<EnemyCreateData>();
+                    createList.Clear();
                     EnemyDto enemyData = AppUtility.Singleton<FileMgr>.GetInstance().GetEnemyData(wave.moudleId);
                     ResourceDto resData = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(enemyData.resId);
                     AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resData.packName, resData.name);
@@ -149,7 +148,7 @@ public class LevelInfinityLoad : LevelStat.LevelStatBase
                         createData.pos = new Vector3(wave.positionX, wave.positionY, 0);
                         createData.type = (EnemyType)wave.enemyType;
                         createData.animId = wave.animId;
-                        bossList.Add(createData);
+                        createList.Add(createData);
 
                         if (createData.type == EnemyType.ENEMY_BOSS)
                         {
@@ -164,14 +163,14 @@ public class LevelInfinityLoad : LevelStat.LevelStatBase
                     // later entries are appended to it.
                     if (AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.TryGetValue(i, out all))
                     {
-                        foreach (EnemyCreateData item in bossList)
+                        foreach (EnemyCreateData item in createList)
                         {
                             all.Add(item);
                         }
                     }
                     else
                     {
-                        AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.Add(i, bossList);
+                        AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.Add(i, createList);
                     }
 
 
@@ -368,9 +367,9 @@ public class LevelInfinityLoad : LevelStat.LevelStatBase
         }
 
         // The rampage effect of the current hero model is also pooled.
-        PlayerDto dto1 = AppUtility.Singleton<FileMgr>.GetInstance().GetPlayerDtoData(AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId);
-        ResourceDto resData1 = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto1.rampageId);
-        AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resData1.packName, resData1.name);
+        PlayerDto playerDto = AppUtility.Singleton<FileMgr>.GetInstance().GetPlayerDtoData(AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId);
+        ResourceDto rampageRes = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(playerDto.rampageId);
+        AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(rampageRes.packName, rampageRes.name);
 
 
         //缓存常用特效资源
