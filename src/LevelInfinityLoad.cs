@@ -320,7 +320,6 @@ public class LevelInfinityLoad : LevelStat.LevelStatBase
             }
         }
 
-        List<PlayerLVDto> playerLvList = new List<PlayerLVDto>();
         PlayerLVDto playerLvData = AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.GetcurPlayerLvCsvData();
         // Hero bullet patterns are read from four bulletdic slots; bulletdic must have entries 0
         // to 3 or this throws.

@@ -285,8 +285,6 @@ public class LevelNormalLoad : LevelStatBase
 			#endregion
 		}
 		
-		List<PlayerLVDto>  csvdata = new List<PlayerLVDto>();
-		
 		PlayerLVDto playerLvData = Singleton<GameDataCenter>.GetInstance().gUserData.GetcurPlayerLvCsvData();
 		
 		// The player level data is read through indices 0 to 3 of bulletdic, so all four must be
