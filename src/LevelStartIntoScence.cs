@@ -40,23 +40,23 @@ public class LevelStartIntoScence : LevelStatBase
 			#region  死亡竞赛
 			canUpdate = true;
 			PlayerEnitityData playerEnitytydata = new PlayerEnitityData();
-			PlayerData cc = new PlayerData();
-			// If no entry matches curPlayerMoudleId, cc stays a fresh PlayerData and its default
-			// level is used for the lookup key.
+			PlayerData playerData = new PlayerData();
+			// If no entry matches curPlayerMoudleId, playerData stays a fresh PlayerData and its
+			// default level is used for the lookup key.
 			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
 			{
 				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
 				{
-					cc = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+					playerData = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
 				}
 			}
 			
-			PlayerLVDto tt = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
-				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc.level);
+			PlayerLVDto playerLvDto = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+playerData.level);
 			
 			
-			playerEnitytydata.m_blood = tt.life;
-			playerEnitytydata.m_attack = tt.attack;
+			playerEnitytydata.m_blood = playerLvDto.life;
+			playerEnitytydata.m_attack = playerLvDto.attack;
 			playerEnitytydata.mCrazyTime = 0;
 			
 			LevelDto  leveldata = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
@@ -71,17 +71,17 @@ public class LevelStartIntoScence : LevelStatBase
 			{
 				if(fightnu>0)
 				{
-					int pp = fightnu / 100;
-					float bb = 1 + pp * 0.2f;
-					playerEnitytydata.m_blood *= bb;
-					playerEnitytydata.m_attack *= bb;
+					int steps = fightnu / 100;
+					float scale = 1 + steps * 0.2f;
+					playerEnitytydata.m_blood *= scale;
+					playerEnitytydata.m_attack *= scale;
 				}
 				else
 				{
-					int pp = -fightnu / 100;
-					float bb = 1/(1 + pp * 0.5f);
-					playerEnitytydata.m_blood *= bb;
-					playerEnitytydata.m_attack *= bb;
+					int steps = -fightnu / 100;
+					float scale = 1/(1 + steps * 0.5f);
+					playerEnitytydata.m_blood *= scale;
+					playerEnitytydata.m_attack *= scale;
 				}
 			}
 			else if(fightnu>0)
@@ -115,21 +115,21 @@ public class LevelStartIntoScence : LevelStatBase
 			#region 普通关卡
 			canUpdate = true;
 			PlayerEnitityData playerEnitytydata2 = new PlayerEnitityData();
-			PlayerData cc2 = new PlayerData();
+			PlayerData playerData2 = new PlayerData();
 			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
 			{
 				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
 				{
-					cc2 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+					playerData2 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
 				}
 			}
 			
-			PlayerLVDto tt2 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
-				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc2.level);
+			PlayerLVDto playerLvDto2 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+playerData2.level);
 			
 			
-			playerEnitytydata2.m_blood = tt2.life;
-			playerEnitytydata2.m_attack = tt2.attack;
+			playerEnitytydata2.m_blood = playerLvDto2.life;
+			playerEnitytydata2.m_attack = playerLvDto2.attack;
 			playerEnitytydata2.mCrazyTime = 0;
 			
 			LevelDto  leveldata2 = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
@@ -139,17 +139,17 @@ public class LevelStartIntoScence : LevelStatBase
 			{
 				if(fightnu2>0)
 				{
-					int pp = fightnu2 / 100;
-					float bb = 1 + pp * 0.2f;
-					playerEnitytydata2.m_blood *= bb;
-					playerEnitytydata2.m_attack *= bb;
+					int steps = fightnu2 / 100;
+					float scale = 1 + steps * 0.2f;
+					playerEnitytydata2.m_blood *= scale;
+					playerEnitytydata2.m_attack *= scale;
 				}
 				else
 				{
-					int pp = -fightnu2 / 100;
-					float bb = 1/(1 + pp * 0.5f);
-					playerEnitytydata2.m_blood *= bb;
-					playerEnitytydata2.m_attack *= bb;
+					int steps = -fightnu2 / 100;
+					float scale = 1/(1 + steps * 0.5f);
+					playerEnitytydata2.m_blood *= scale;
+					playerEnitytydata2.m_attack *= scale;
 				}
 			}
 			else if(fightnu2>0)
@@ -184,35 +184,35 @@ public class LevelStartIntoScence : LevelStatBase
 			Singleton<GlobolFun>.GetInstance().SetScencBgSpeed(10);
 			
 			ResourceDto bossDto1;
-			EnemyDto dto01 = Singleton<FileMgr>.GetInstance().GetEnemyData(
+			EnemyDto bossEnemyDto1 = Singleton<FileMgr>.GetInstance().GetEnemyData(
 				Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId);
 			
-			bossDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(dto01.resId);
-			BossEnitityData hh = new BossEnitityData();
-			hh.m_MoudleId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId;
-			hh.m_position = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].pos;
-			hh.modelName = bossDto1.name;
-			hh.m_animId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].animId;
+			bossDto1 = Singleton<FileMgr>.GetInstance().GetResourceData(bossEnemyDto1.resId);
+			BossEnitityData bossData1 = new BossEnitityData();
+			bossData1.m_MoudleId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId;
+			bossData1.m_position = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].pos;
+			bossData1.modelName = bossDto1.name;
+			bossData1.m_animId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].animId;
 			Singleton<EnitityMgr>.GetInstance().CreateEnitity(
-				EnitityType.ENITITY_BOSS, hh);
+				EnitityType.ENITITY_BOSS, bossData1);
 			Singleton<LevelMgr>.GetInstance().isShowBoss = true;
 			canUpdate = true;
 			PlayerEnitityData playerEnitytydata1 = new PlayerEnitityData();
-			PlayerData cc1 = new PlayerData();
+			PlayerData playerData1 = new PlayerData();
 			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
 			{
 				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
 				{
-					cc1 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+					playerData1 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
 				}
 			}
 			
-			PlayerLVDto tt1 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
-				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc1.level);
+			PlayerLVDto playerLvDto1 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+playerData1.level);
 			
 			
-			playerEnitytydata1.m_blood = tt1.life;
-			playerEnitytydata1.m_attack = tt1.attack;
+			playerEnitytydata1.m_blood = playerLvDto1.life;
+			playerEnitytydata1.m_attack = playerLvDto1.attack;
 			playerEnitytydata1.mCrazyTime = 0;
 			
 			LevelDto  leveldata1 = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
@@ -222,17 +222,17 @@ public class LevelStartIntoScence : LevelStatBase
 			{
 				if(fightnu1>0)
 				{
-					int pp = fightnu1 / 100;
-					float bb = 1 + pp * 0.2f;
-					playerEnitytydata1.m_blood *= bb;
-					playerEnitytydata1.m_attack *= bb;
+					int steps = fightnu1 / 100;
+					float scale = 1 + steps * 0.2f;
+					playerEnitytydata1.m_blood *= scale;
+					playerEnitytydata1.m_attack *= scale;
 				}
 				else
 				{
-					int pp = -fightnu1 / 100;
-					float bb = 1/(1 + pp * 0.5f);
-					playerEnitytydata1.m_blood *= bb;
-					playerEnitytydata1.m_attack *= bb;
+					int steps = -fightnu1 / 100;
+					float scale = 1/(1 + steps * 0.5f);
+					playerEnitytydata1.m_blood *= scale;
+					playerEnitytydata1.m_attack *= scale;
 				}
 			}
 			else if(fightnu1>0)
@@ -266,10 +266,10 @@ public class LevelStartIntoScence : LevelStatBase
 			Singleton<GlobolFun>.GetInstance().SetScencBgSpeed(10);
 			
 			ResourceDto bossDto;
-			EnemyDto dto0 = Singleton<FileMgr>.GetInstance().GetEnemyData(
+			EnemyDto bossEnemyDto = Singleton<FileMgr>.GetInstance().GetEnemyData(
 				Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId);
 			
-			bossDto = Singleton<FileMgr>.GetInstance().GetResourceData(dto0.resId);
+			bossDto = Singleton<FileMgr>.GetInstance().GetResourceData(bossEnemyDto.resId);
 			BossEnitityData bossData = new BossEnitityData();
 			bossData.m_MoudleId = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].moudleId;
 			bossData.m_position = Singleton<LevelMgr>.GetInstance().bossWaveEnemys[0].pos;
@@ -280,21 +280,21 @@ public class LevelStartIntoScence : LevelStatBase
 			Singleton<LevelMgr>.GetInstance().isShowBoss = true;
 			canUpdate = true;
 			PlayerEnitityData playerEnitytydata0 = new PlayerEnitityData();
-			PlayerData cc0 = new PlayerData();
+			PlayerData playerData0 = new PlayerData();
 			for (int i=0;i<Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Count;i++ )
 			{
 				if (Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i].moudleID == Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId)
 				{
-					cc0 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
+					playerData0 = Singleton<GameDataCenter>.GetInstance().gUserData.playerList[i];
 				}
 			}
 			
-			PlayerLVDto tt0 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
-				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+cc0.level);
+			PlayerLVDto playerLvDto0 = Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(
+				Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId*100+playerData0.level);
 			
 			
-			playerEnitytydata0.m_blood = tt0.life;
-			playerEnitytydata0.m_attack = tt0.attack;
+			playerEnitytydata0.m_blood = playerLvDto0.life;
+			playerEnitytydata0.m_attack = playerLvDto0.attack;
 			playerEnitytydata0.mCrazyTime = 0;
 			
 			LevelDto  leveldata0 = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
@@ -304,17 +304,17 @@ public class LevelStartIntoScence : LevelStatBase
 			{
 				if(fightnu0>0)
 				{
-					int pp = fightnu0 / 100;
-					float bk = 1 + pp * 0.2f;
-					playerEnitytydata0.m_blood *= bk;
-					playerEnitytydata0.m_attack *= bk;
+					int steps = fightnu0 / 100;
+					float scale = 1 + steps * 0.2f;
+					playerEnitytydata0.m_blood *= scale;
+					playerEnitytydata0.m_attack *= scale;
 				}
 				else
 				{
-					int pp = -fightnu0 / 100;
-					float bk = 1/(1 + pp * 0.5f);
-					playerEnitytydata0.m_blood *= bk;
-					playerEnitytydata0.m_attack *= bk;
+					int steps = -fightnu0 / 100;
+					float scale = 1/(1 + steps * 0.5f);
+					playerEnitytydata0.m_blood *= scale;
+					playerEnitytydata0.m_attack *= scale;
 				}
 			}
 			else if(fightnu0>0)
