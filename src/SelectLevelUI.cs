@@ -57,11 +57,11 @@ public class SelectLevelUI : UIBass
 
             m_loadObjectCount++;
 
-            TelsaRen.LoadUIData Iconpoint = new TelsaRen.LoadUIData();
-            Iconpoint.packName = "IconPrefab";
-            Iconpoint.name = "IconPrefab";
-            Iconpoint.LoadUICallBack = LoadUICallBack;
-            TelsaRen.BundleMgr.Instance.LoadUI(Iconpoint);
+            TelsaRen.LoadUIData iconData = new TelsaRen.LoadUIData();
+            iconData.packName = "IconPrefab";
+            iconData.name = "IconPrefab";
+            iconData.LoadUICallBack = LoadUICallBack;
+            TelsaRen.BundleMgr.Instance.LoadUI(iconData);
 
             m_loadObjectCount++;
         }
@@ -102,8 +102,8 @@ public class SelectLevelUI : UIBass
         m_LevelTaskTrans = m_ShowPointTrans.FindChild("Task");
         m_ShowBoxTrans = m_UITrans.FindChild("BoxPoint");
 
-        GameObject Icon = GameObject.Instantiate(m_objList["IconPrefab"]) as GameObject;
-        m_IconTrans = Icon.transform;
+        GameObject icon = GameObject.Instantiate(m_objList["IconPrefab"]) as GameObject;
+        m_IconTrans = icon.transform;
         m_IconTrans.parent = m_LevelTaskTrans.FindChild("Reward");
         m_IconTrans.localPosition = Vector3.one;
 
@@ -196,7 +196,7 @@ public class SelectLevelUI : UIBass
         UIEventListener.Get(m_ShowBoxTrans.FindChild("close").gameObject).onClick += OnButtonPlay;
         UIEventListener.Get(m_ShowBoxTrans.FindChild("close").gameObject).onPlay += OnCloseBoxPoint;
 
-        Transform currentPage = null;
+        Transform currentPoint = null;
 
         for (int i = 0; i < allLevelCount; i++)
         {
@@ -277,7 +277,7 @@ public class SelectLevelUI : UIBass
                     SetStar(0, m_LevelListTrans.FindChild("Level" + (i + 1).ToString()));
                     // The last unlocked, uncleared level is kept so the marker effect can be
                     // attached to it below.
-                    currentPage = m_LevelListTrans.FindChild("Level" + (i + 1).ToString());
+                    currentPoint = m_LevelListTrans.FindChild("Level" + (i + 1).ToString());
                 }
                 UIEventListener.Get(m_LevelListTrans.FindChild("Level" + (i + 1).ToString()).gameObject).onClick += OnButtonPlay2;
                 UIEventListener.Get(m_LevelListTrans.FindChild("Level" + (i + 1).ToString()).gameObject).onPlay += ShowLevelPointClick;
@@ -317,11 +317,11 @@ public class SelectLevelUI : UIBass
                     int curLevel = i + 1;
                     // Sums the stars of the chest's three levels. Levels not yet cleared add
                     // nothing, so 9 means all three were cleared with 3 stars.
-                    for (int J = curLevel - 3; J < curLevel; J++)
+                    for (int j = curLevel - 3; j < curLevel; j++)
                     {
-                        if (J < GameDataCenter.GetInstance().gUserData.levelList.Count)
+                        if (j < GameDataCenter.GetInstance().gUserData.levelList.Count)
                         {
-                            num += GameDataCenter.GetInstance().gUserData.levelList[J].star;
+                            num += GameDataCenter.GetInstance().gUserData.levelList[j].star;
                         }
                     }
                     // A full chest shows the opened sprite once it is claimed. Until then it shows
@@ -363,9 +363,9 @@ public class SelectLevelUI : UIBass
 
         }
         // The marker effect shows only while some level remains uncleared.
-        if (currentPage != null && GameDataCenter.GetInstance().gUserData.levelList.Count != allLevelCount)
+        if (currentPoint != null && GameDataCenter.GetInstance().gUserData.levelList.Count != allLevelCount)
         {
-            m_Effect.parent = currentPage;
+            m_Effect.parent = currentPoint;
             m_Effect.localPosition = new Vector3(0, 30, 0);
             m_Effect.gameObject.SetActive(true);
 
@@ -407,8 +407,8 @@ public class SelectLevelUI : UIBass
     public void OnButtonPlay2(GameObject go)
     {
         (GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide).SetUIShow(go);
-        Animator m_Anim = go.GetComponent<Animator>();
-        m_Anim.Play("LevelButtonClickAnim");
+        Animator anim = go.GetComponent<Animator>();
+        anim.Play("LevelButtonClickAnim");
         if (GameDataCenter.GetInstance().gUserData.settingSound)
         {
             UIPlaySound uiPlaySound = go.GetComponent<UIPlaySound>();
@@ -425,7 +425,7 @@ public class SelectLevelUI : UIBass
         canMove = false;
         boxIndex = num;
         int curLevelStarNum = 0;
-        LevelDto leve = FileMgr.GetInstance().GetLevelDtoData(num);
+        LevelDto levelDto = FileMgr.GetInstance().GetLevelDtoData(num);
         for (int i = num - 3; i < num; i++)
         {
             if (i < GameDataCenter.GetInstance().gUserData.levelList.Count)
@@ -459,7 +459,7 @@ public class SelectLevelUI : UIBass
         // with no reward are hidden.
         for (int i = 0; i < 3; i++)
         {
-            if (i < leve.boxRewards.Count)
+            if (i < levelDto.boxRewards.Count)
             {
                 if (m_BoxIcons[i] == null)
                 {
@@ -469,8 +469,8 @@ public class SelectLevelUI : UIBass
                 go.transform.parent = m_ShowBoxTrans.FindChild("RewardList/" + (i + 1).ToString());
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.one;
-                go.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" + leve.boxRewards[i].id;
-                go.transform.parent.FindChild("Label").GetComponent<UILabel>().text = "x" + leve.boxRewards[i].count;
+                go.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" + levelDto.boxRewards[i].id;
+                go.transform.parent.FindChild("Label").GetComponent<UILabel>().text = "x" + levelDto.boxRewards[i].count;
                 m_ShowBoxTrans.FindChild("RewardList/" + (i + 1).ToString()).gameObject.SetActive(true);
 
             }
@@ -486,12 +486,12 @@ public class SelectLevelUI : UIBass
     /// <summary>
     /// num is the 1-based level. Stars and crown read as 0 and false for uncleared levels.
     /// </summary>
-    public void SetPoitDetail(int num)
+    public void SetPointDetail(int num)
     {
         canMove = false;
         clickLevel = num;
         int star = num - 1 < GameDataCenter.GetInstance().gUserData.levelList.Count ? GameDataCenter.GetInstance().gUserData.levelList[num - 1].star : 0;
-        bool Clown = num - 1 < GameDataCenter.GetInstance().gUserData.levelList.Count ? GameDataCenter.GetInstance().gUserData.levelList[num - 1].Crown : false;
+        bool crown = num - 1 < GameDataCenter.GetInstance().gUserData.levelList.Count ? GameDataCenter.GetInstance().gUserData.levelList[num - 1].Crown : false;
 
         int i;
         // Stars 1..star are shown and the rest hidden. star is expected to be at most 3.
@@ -504,13 +504,13 @@ public class SelectLevelUI : UIBass
             m_ShowPointTrans.FindChild("Star/" + (i + 1).ToString()).gameObject.SetActive(false);
         }
 
-        LevelDto leve = FileMgr.GetInstance().GetLevelDtoData(num);
+        LevelDto levelDto = FileMgr.GetInstance().GetLevelDtoData(num);
 
         m_ShowPointTrans.FindChild("level").GetComponent<UILabel>().text = num.ToString();
-        m_ShowPointTrans.FindChild("name").GetComponent<UILabel>().text = leve.name;
+        m_ShowPointTrans.FindChild("name").GetComponent<UILabel>().text = levelDto.name;
 
         m_LevelDetailTrans.FindChild("MyFight").GetComponent<UILabel>().text = GameDataCenter.GetInstance().gfinghtNum.ToString();
-        m_LevelDetailTrans.FindChild("LevelFight").GetComponent<UILabel>().text = leve.fightNum.ToString();
+        m_LevelDetailTrans.FindChild("LevelFight").GetComponent<UILabel>().text = levelDto.fightNum.ToString();
 
 
 
@@ -519,7 +519,7 @@ public class SelectLevelUI : UIBass
         // hidden.
         for (i = 0; i < 3; i++)
         {
-            if (i < leve.rewards.Count)
+            if (i < levelDto.rewards.Count)
             {
                 if (m_RewardIcons[i] == null)
                 {
@@ -529,8 +529,8 @@ public class SelectLevelUI : UIBass
                 go.transform.parent = m_LevelDetailTrans.FindChild("Descripe/" + (i + 1).ToString());
                 go.transform.localScale = Vector3.one * 0.5f;
                 go.transform.localPosition = Vector3.one;
-                go.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" + leve.rewards[i].id;
-                go.transform.parent.FindChild("Label").GetComponent<UILabel>().text = "x" + leve.rewards[i].count;
+                go.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" + levelDto.rewards[i].id;
+                go.transform.parent.FindChild("Label").GetComponent<UILabel>().text = "x" + levelDto.rewards[i].count;
                 go.transform.parent.gameObject.SetActive(true);
             }
             else
@@ -567,10 +567,10 @@ public class SelectLevelUI : UIBass
         for (i = 0; i < 3; i++)
         {
 
-            if (leve.dropIcon.Count > i)
+            if (levelDto.dropIcon.Count > i)
             {
                 GameObject go;
-                ItemDto item = FileMgr.GetInstance().GetItemData(leve.dropIcon[i]);
+                ItemDto item = FileMgr.GetInstance().GetItemData(levelDto.dropIcon[i]);
                 // Drop slots reuse the icon they already hold, so reopening does not stack icons.
                 if (m_LevelDetailTrans.FindChild("Drop/" + (i + 1).ToString()).childCount == 0)
                 {
@@ -592,17 +592,17 @@ public class SelectLevelUI : UIBass
 
         // Task, item and resource lookups assume that each level has a task and each task an item.
         // A null at any step throws here.
-        TaskDto task = FileMgr.GetInstance().GetTaskDtoData(leve.taskid);
-        ItemDto item1 = FileMgr.GetInstance().GetItemData(task.dropIcon);
-        ResourceDto resource = FileMgr.GetInstance().GetResourceData(item1.resId);
+        TaskDto task = FileMgr.GetInstance().GetTaskDtoData(levelDto.taskid);
+        ItemDto taskItem = FileMgr.GetInstance().GetItemData(task.dropIcon);
+        ResourceDto resource = FileMgr.GetInstance().GetResourceData(taskItem.resId);
 
         m_LevelTaskTrans.FindChild("Name").GetComponent<UILabel>().text = task.name;
         m_LevelTaskTrans.FindChild("Describe").GetComponent<UILabel>().text = task.descripe;
 
         m_IconTrans.gameObject.SetActive(true);
-        UISprite sprie = m_IconTrans.FindChild("Sprite").GetComponent<UISprite>();
-        sprie.spriteName = resource.icon;
-        sprie.depth = 11;
+        UISprite sprite = m_IconTrans.FindChild("Sprite").GetComponent<UISprite>();
+        sprite.spriteName = resource.icon;
+        sprite.depth = 11;
         m_IconTrans.FindChild("Label").GetComponent<UILabel>().text = "x" + task.dropCount;
         m_IconTrans.FindChild("Label").GetComponent<UILabel>().depth = 12;
         m_IconTrans.FindChild("Label").GetComponent<UILabel>().color = Color.green;
@@ -645,8 +645,8 @@ public class SelectLevelUI : UIBass
         {
             item.gameObject.SetActive(false);
         }
-        UIEventListener lis = go.GetComponent<UIEventListener>();
-        lis.isLock = false;
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        listener.isLock = false;
         m_Effect.gameObject.SetActive(false);
     }
 
@@ -655,13 +655,13 @@ public class SelectLevelUI : UIBass
         mIsControling = false;
         // Parses the number from the point's own name, as in ShowBoxClick.
         int num = int.Parse(go.name.Remove(0, 5));
-        SetPoitDetail(num);
+        SetPointDetail(num);
         foreach (var item in m_ListBoxTRans)
         {
             item.gameObject.SetActive(false);
         }
-        UIEventListener lis = go.GetComponent<UIEventListener>();
-        lis.isLock = false;
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        listener.isLock = false;
         m_Effect.gameObject.SetActive(false);
     }
 
@@ -676,8 +676,8 @@ public class SelectLevelUI : UIBass
             item.gameObject.SetActive(true);
         }
 
-        UIEventListener lis = go.GetComponent<UIEventListener>();
-        lis.isLock = false;
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        listener.isLock = false;
         m_Effect.gameObject.SetActive(GameDataCenter.GetInstance().gUserData.levelList.Count != FileMgr.GetInstance().GetLevelCsvCount());
     }
 
@@ -739,32 +739,32 @@ public class SelectLevelUI : UIBass
         {
             if (i < FileMgr.GetInstance().GetLevelDtoData(boxIndex).boxRewards.Count)
             {
-                LevelReward re = FileMgr.GetInstance().GetLevelDtoData(boxIndex).boxRewards[i];
+                LevelReward reward = FileMgr.GetInstance().GetLevelDtoData(boxIndex).boxRewards[i];
                 GameItemData item = new GameItemData();
-                item.itemId = re.id;
-                item.count = re.count;
+                item.itemId = reward.id;
+                item.count = reward.count;
                 TopUI tTopUi = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_TOPUI) as TopUI;
-                if (re.id == 5200010)
+                if (reward.id == 5200010)
                 {
-                    GlobolFun.GetInstance().AddDiamon(re.count);
+                    GlobolFun.GetInstance().AddDiamon(reward.count);
                     if (tTopUi.m_UITrans != null)
                     {
                         tTopUi.SetDiamon();
                     }
 
                 }
-                else if (re.id == 5100010)
+                else if (reward.id == 5100010)
                 {
-                    GlobolFun.GetInstance().AddGold(re.count);
+                    GlobolFun.GetInstance().AddGold(reward.count);
                     if (tTopUi.m_UITrans != null)
                     {
                         tTopUi.SetGold();
                     }
 
                 }
-                else if (re.id == 5600050)
+                else if (reward.id == 5600050)
                 {
-                    GlobolFun.GetInstance().AddEnergy(re.count, false);
+                    GlobolFun.GetInstance().AddEnergy(reward.count, false);
                     if (tTopUi.m_UITrans != null)
                     {
                         tTopUi.SetEnergy();
@@ -814,32 +814,32 @@ public class SelectLevelUI : UIBass
         {
             if (i < FileMgr.GetInstance().GetLevelDtoData(clickLevel).rewards.Count)
             {
-                LevelReward re = FileMgr.GetInstance().GetLevelDtoData(clickLevel).rewards[i];
+                LevelReward reward = FileMgr.GetInstance().GetLevelDtoData(clickLevel).rewards[i];
                 GameItemData item = new GameItemData();
-                item.itemId = re.id;
-                item.count = re.count;
+                item.itemId = reward.id;
+                item.count = reward.count;
                 TopUI tTopUi = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_TOPUI) as TopUI;
-                if (re.id == 5200010)
+                if (reward.id == 5200010)
                 {
-                    GlobolFun.GetInstance().AddDiamon(re.count);
+                    GlobolFun.GetInstance().AddDiamon(reward.count);
                     if (tTopUi.m_UITrans != null)
                     {
                         tTopUi.SetDiamon();
                     }
 
                 }
-                else if (re.id == 5100010)
+                else if (reward.id == 5100010)
                 {
-                    GlobolFun.GetInstance().AddGold(re.count);
+                    GlobolFun.GetInstance().AddGold(reward.count);
                     if (tTopUi.m_UITrans != null)
                     {
                         tTopUi.SetGold();
                     }
 
                 }
-                else if (re.id == 5600050)
+                else if (reward.id == 5600050)
                 {
-                    GlobolFun.GetInstance().AddEnergy(re.count, false);
+                    GlobolFun.GetInstance().AddEnergy(reward.count, false);
                     if (tTopUi.m_UITrans != null)
                     {
                         tTopUi.SetEnergy();
