@@ -687,7 +687,7 @@ public class SelectLevelUI : UIBass
     /// </summary>
     void FightClick(GameObject go)
     {
-        if (GameDataCenter.GetInstance().gUserData.GetItemByItemId(5600060) == null || GameDataCenter.GetInstance().gUserData.GetItemByItemId(5600060).count < 1)
+        if (GameDataCenter.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Energ) == null || GameDataCenter.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Energ).count < 1)
         {
             if (GlobolFun.GetInstance().CutEnergy(1, null))
             {
