@@ -884,7 +884,7 @@ public class ResultUI : UIBass
                 parameters.Add("time", Singleton<GlobolFun>.GetInstance().SecondTimeToString((int)Singleton<LevelMgr>.GetInstance().leveldata.countdown));
             }
             SDKMgr.ME.UmengEvent(UmengEventType.event_InfinityTime, parameters);
-            // Starts the Update count-up. On a win it is started outside the shown code.
+            // Starts the Update count-up. On a win PlayerGoOutState starts it.
             startAnim = true;
 
             m_RebirthTrans.gameObject.SetActive(false);

@@ -165,10 +165,10 @@ public class SelectLevelUI : UIBass
     {
         int allLevelCount = FileMgr.GetInstance().GetLevelCsvCount(); ;
         int onePageMaxLevel = 5;
-        // One past the level count; the code shown never reads this value.
+        // One past the level count; nothing reads this value.
         int currentLevel = allLevelCount + 1;
-        // Ceiling division of the level count by five, e.g. 23 levels give 4 pages; the result is
-        // never read in the code shown.
+        // Ceiling division of the level count by five, e.g. 23 levels give 4 pages; nothing reads
+        // the result.
         int allPageCount = allLevelCount % onePageMaxLevel == 0 ? allLevelCount / onePageMaxLevel : allLevelCount / onePageMaxLevel + 1;
 
         m_Effect.gameObject.SetActive(false);
