@@ -44,30 +44,29 @@ public class TaskMgr : Singleton<TaskMgr> ,IEvent {
 	public bool GetTaskWin()
 	{
 		bool res = false;
-		LevelDto ldto = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
-		TaskDto tdto = Singleton<FileMgr>.GetInstance().GetTaskDtoData(ldto.taskid);
-		// For type 1, staying under the count is a win. For example, with count 3, being hit twice
-		// is a win.
-		if(m_taskType == 1)
+		LevelDto levelDto = Singleton<FileMgr>.GetInstance().GetLevelDtoData(Singleton<LevelMgr>.GetInstance().leveldata.id);
+		TaskDto taskDto = Singleton<FileMgr>.GetInstance().GetTaskDtoData(levelDto.taskid);
+		// For TASK_BEHIT_LESSTHEN, staying under the count is a win. For example, with count 3,
+		// being hit twice is a win.
+		if(m_taskType == (int)taskType.TASK_BEHIT_LESSTHEN)
 		{
-			if(m_taskCount < tdto.count)
+			if(m_taskCount < taskDto.count)
 			{
 				res = true;
 			}
 		}
-		else if(m_taskType == 5)
+		else if(m_taskType == (int)taskType.TASK_TIME_RESTICT)
 		{
-			// For type 5, the level wins only while the countdown is below the task count.
-			if(Singleton<LevelMgr>.GetInstance().leveldata.countdown < tdto.count)
+			// Here the level wins only while the countdown is below the task count.
+			if(Singleton<LevelMgr>.GetInstance().leveldata.countdown < taskDto.count)
 			{
 				res = true;
 			}
 		}
-		else if(m_taskType == 7)
+		else if(m_taskType == (int)taskType.TASK_PET_FIGHT)
 		{
-			// For type 7, the win depends on how many fight pets are chosen, not on any counted
-			// events.
-			if(Singleton<GameDataCenter>.GetInstance().gUserData.GetFightPetList().Count >= tdto.count)
+			// Here the win depends on how many fight pets are chosen, not on any counted events.
+			if(Singleton<GameDataCenter>.GetInstance().gUserData.GetFightPetList().Count >= taskDto.count)
 			{
 				res = true;
 			}
@@ -75,7 +74,7 @@ public class TaskMgr : Singleton<TaskMgr> ,IEvent {
 		else
 		{
 			// Every other type wins once the event count reaches the target.
-			if(m_taskCount >= tdto.count)
+			if(m_taskCount >= taskDto.count)
 			{
 				res = true;
 			}
