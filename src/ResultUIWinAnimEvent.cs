@@ -10,7 +10,7 @@ public class ResultUIWinAnimEvent : MonoBehaviour
         SkeletonAnimation animation = GetComponent<SkeletonAnimation>();
         animation.loop = false;
         animation.AnimationName = "winstart";
-        animation.state.End += new Spine.AnimationState.StartEndDelegate(this.End);
+        animation.state.End += End;
     }
 	
     public void End(Spine.AnimationState state, int trackIndex)
