@@ -104,9 +104,9 @@ public class InfinityStartIntoScence : LevelStat.LevelStatBase
             }
         }
         // Level rows are keyed as moudleId * 100 + level, e.g. model 3 at level 12 is row 312.
-        PlayerLVDto cvs = AppUtility.Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId * 100 + playerdata.level);
-        data.m_blood = cvs.life;
-        data.m_attack = cvs.attack;
+        PlayerLVDto playerLvDto = AppUtility.Singleton<FileMgr>.GetInstance().GetPlayerLvDtoData(AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.curPlayerMoudleId * 100 + playerdata.level);
+        data.m_blood = playerLvDto.life;
+        data.m_attack = playerLvDto.attack;
         // Hero starts each run with no rampage time stored.
         data.mCrazyTime = 0;
         AppUtility.Singleton<EnitityMgr>.GetInstance().CreateEnitity(EnitityType.ENITITY_PLAYER, data);
