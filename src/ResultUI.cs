@@ -476,17 +476,17 @@ public class ResultUI : UIBass
         }
         if (!isLevelWin)
         {
-            Gift otherUI = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GIFT) as Gift;
+            Gift giftUI = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GIFT) as Gift;
             if (Singleton<LevelMgr>.GetInstance().curLevelType != LevelType.LEVEL_INFINITE)
             {
-                if (otherUI != null && Singleton<GameDataCenter>.GetInstance().gUserData.guideStep > 13)//新手引导门
-                    otherUI.SetActive(true);
+                if (giftUI != null && Singleton<GameDataCenter>.GetInstance().gUserData.guideStep > 13)//新手引导门
+                    giftUI.SetActive(true);
             }
             else
             {
                 int randomNum = UnityEngine.Random.Range(0, 3);
-                if (otherUI != null && Singleton<GameDataCenter>.GetInstance().gUserData.guideStep > 13 && randomNum == 0)//新手引导门
-                    otherUI.SetActive(true);
+                if (giftUI != null && Singleton<GameDataCenter>.GetInstance().gUserData.guideStep > 13 && randomNum == 0)//新手引导门
+                    giftUI.SetActive(true);
             }
         }
         go.GetComponent<UIEventListener>().isLock = false;
@@ -580,9 +580,9 @@ public class ResultUI : UIBass
 
     void UnLockLevel(GameObject go)
     {
-        Gift otherUI = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GIFT) as Gift;
-        if (otherUI != null && Singleton<GameDataCenter>.GetInstance().gUserData.guideStep > 13)//新手引导门
-            otherUI.SetActive(true);
+        Gift giftUI = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GIFT) as Gift;
+        if (giftUI != null && Singleton<GameDataCenter>.GetInstance().gUserData.guideStep > 13)//新手引导门
+            giftUI.SetActive(true);
         go.GetComponent<UIEventListener>().isLock = false;
     }
         
