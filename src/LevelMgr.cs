@@ -214,11 +214,11 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
     /// 加载场景
     /// </summary>
     /// <param name="levelId"></param>
-    public void LoadScene(int levelId = -1)
+    public void LoadScene(int levelId = (int)MapType.MAP_Infinity)
     {
         // An id of -1 selects endless mode. Any other id is a normal level.
         mCurLevel = levelId;
-        if (levelId == -1)
+        if (levelId == (int)MapType.MAP_Infinity)
         {
             curLevelType = LevelType.LEVEL_INFINITE;
             
@@ -304,7 +304,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
         maxWaveCount = infinitydata.waveList.Count;
         curWaveNum = 0;
 
-        mLevelMachine.ChangeState(LevelInfinityLoad.instatce);
+        mLevelMachine.ChangeState(LevelInfinityLoad.instance);
     }
 
     /// <summary>
@@ -332,7 +332,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
       
         if (curLevelType == LevelType.LEVEL_INFINITE)
         {
-            mLevelMachine.ChangeState(LevelInfinityLoad.instatce);
+            mLevelMachine.ChangeState(LevelInfinityLoad.instance);
         }
         else
         {
@@ -380,7 +380,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                             List<EnemyCreateData> createList = new List<EnemyCreateData>();
                             createList.Clear();
                             EnemyDto dto = AppUtility.Singleton<FileMgr>.GetInstance().GetEnemyData(wave.moudleId);
-                            ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.resId);
+                            ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.resId);
                             AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
 
                             for(int k = 0; k < wave.count; k++)
@@ -404,14 +404,14 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                                     AppUtility.Singleton<LevelMgr>.GetInstance().bossWaveEnemys.Add(enemyCreateData);
                                 }
                             }
-                            List<EnemyCreateData> tempList1;
+                            List<EnemyCreateData> waveCreateList;
                             // Several entries of the same wave i add to a single list, which is
                             // the one created for that wave's first entry.
-                            if(AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.TryGetValue(i,out tempList1))
+                            if(AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.TryGetValue(i,out waveCreateList))
                             {
                                 foreach(EnemyCreateData ec in createList)
                                 {
-                                    tempList1.Add(ec);
+                                    waveCreateList.Add(ec);
                                 }
                             }
                             else
@@ -419,33 +419,33 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
                                 AppUtility.Singleton<LevelMgr>.GetInstance().dicCreateData.Add(i,createList);
                             }
 
-                            resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.deathEffectId);
+                            resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.deathEffectId);
                             AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                             for(int kk = 0; kk < dto.bulletList.Count; kk++)
                             {
-                                resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.bulletList[kk].emitterId);
+                                resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.bulletList[kk].emitterId);
                                 AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
 
                                 List<int> bullets = dto.bulletList[kk].bulletIds;
                                 for(int jj = 0; jj < bullets.Count ; jj++)
                                 {
                                     BulletDto  bulletDto  = AppUtility.Singleton<FileMgr>.GetInstance().GetBulletData( bullets[jj]);
-                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.resId);
+                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.resId);
                                     AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
 
                                     if(bulletDto.resId2 != 0)
                                     {
-                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.resId2);
+                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.resId2);
                                     AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                                     }
 
-                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.effectId);
+                                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.effectId);
                                     AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                                     if(bulletDto.skillResId != 0)
                                     {
-                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.skillResId);
+                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.skillResId);
                                         AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
-                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.skillEffectId);
+                                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.skillEffectId);
                                         AppUtility.Singleton<LevelMgr>.GetInstance().SetDic(resDto.packName,resDto.name);
                                     }
 
@@ -545,7 +545,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
             if(wave.moudleId != 0)
             {
                 EnemyDto dto = AppUtility.Singleton<FileMgr>.GetInstance().GetEnemyData(wave.moudleId);
-                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.resId);
+                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.resId);
                 SetDic(resDto.packName,resDto.name);
                 for(int j = 0; j < wave.count; j++)
                 {
@@ -562,14 +562,14 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
 
                 for(int k = 0; k < dto.bulletList.Count; k++)
                 {
-                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.bulletList[k].emitterId);
+                    resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.bulletList[k].emitterId);
                     SetDic(resDto.packName,resDto.name);
 
                     List<int> bullets = dto.bulletList[k].bulletIds;
                     for(int j = 0; j < bullets.Count ; j++)
                     {
                         BulletDto bulletDto = AppUtility.Singleton<FileMgr>.GetInstance().GetBulletData(bullets[j]);
-                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)bulletDto.resId);
+                        resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(bulletDto.resId);
                         SetDic(resDto.packName,resDto.name);
                     }
                 }
@@ -633,8 +633,8 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
 
     public void SimLoadSceneCallBack(LoadUIData data)
     {
-        GameObject ui = (GameObject) data.ob;
-        NGUITools.AddChild(GameUICommon.UI_LAYER_0.gameObject, ui);
+        GameObject scene = (GameObject) data.ob;
+        NGUITools.AddChild(GameUICommon.UI_LAYER_0.gameObject, scene);
 
         AppUtility.Singleton<Pool>.GetInstance().LoadPoolObject(pooldata, SimLoadObjcet);
     }
@@ -660,7 +660,7 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
             if (mCreateList[i].createTime <= 0)
             {
                 EnemyDto dto = AppUtility.Singleton<FileMgr>.GetInstance().GetEnemyData(mCreateList[i].moudleId);
-                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData((int)dto.resId);
+                ResourceDto resDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(dto.resId);
 
                 EnemyEnitityData enemyData = new EnemyEnitityData();
                 enemyData.m_MoudleId = mCreateList[i].moudleId;
@@ -752,13 +752,13 @@ public class LevelMgr : AppUtility.Singleton<LevelMgr>, GameEvent.IEvent
             // source waves the list holds 10.
             if (l % BossDistance == BossDistance - 1)
             {
-                int c1 = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs().Count;
+                int bossCount = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs().Count;
                 // The boss is picked at random between the first and last stored index, with both
                 // ends included, so the ids in that range are assumed to exist.
-                int c2 = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[0];
-                int c3 = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[c1-1];
-                InfinityBossDto boos = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossData(UnityEngine.Random.Range(c2, c3 + 1));
-                WaveEnemyDto bossEnemy = new WaveEnemyDto(boos);
+                int firstBossIndex = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[0];
+                int lastBossIndex = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossDataIndexs()[bossCount-1];
+                InfinityBossDto boss = AppUtility.Singleton<FileMgr>.GetInstance().GetInfinityBossData(UnityEngine.Random.Range(firstBossIndex, lastBossIndex + 1));
+                WaveEnemyDto bossEnemy = new WaveEnemyDto(boss);
                 LevelWaveData bossWaveData = new LevelWaveData();
                 bossWaveData.enemyList = new List<WaveEnemyDto>();
                 bossWaveData.enemyList.Add(bossEnemy);
