@@ -90,7 +90,7 @@ internal class GlobolFun : Singleton<GlobolFun>
 
     public void SetTime(float t)
     {
-        ((UILabel)GameUICommon.UI_LAYER_4000.FindChild("Time/Lable").GetComponent<UILabel>()).text = ((int)t).ToString();
+        GameUICommon.UI_LAYER_4000.FindChild("Time/Lable").GetComponent<UILabel>().text = ((int)t).ToString();
     }
 	#endregion
 
@@ -316,7 +316,7 @@ internal class GlobolFun : Singleton<GlobolFun>
             UITips.FindChild("no").gameObject.SetActive(false);			
 		}
 		
-		((UILabel)UITips.FindChild("Text").GetComponent<UILabel>()).text = str;
+		UITips.FindChild("Text").GetComponent<UILabel>().text = str;
 		// Handlers are attached only once, when yes has no listener yet, so repeated calls do not
 		// stack them. The callback is read from actFun at click time.
 		if (UITips.FindChild("yes").GetComponent<UIEventListener>() == null)
@@ -372,7 +372,7 @@ internal class GlobolFun : Singleton<GlobolFun>
     private List<string> ListSrt = new List<string>();
     public void ShowText()
 	{
-		((UILabel)GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>()).text = string.Empty;
+		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>().text = string.Empty;
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().ResetToBeginning();
 		string Str = string.Empty;
 		for (int i=0;i<ListSrt.Count;i++)
@@ -385,7 +385,7 @@ internal class GlobolFun : Singleton<GlobolFun>
 				Str = Str+"\n"+ListSrt[i];
 			}
 		}
-		((UILabel)GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>()).text = Str;
+		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>().text = Str;
 		// The tween's end height grows by 30 per line from 200, so 3 lines end at y = 290.
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().to.y = 200 + ListSrt.Count*30;
 		ListSrt.Clear();
