@@ -367,28 +367,28 @@ internal class GlobolFun : Singleton<GlobolFun>
 		// Queues one line of the form name + "x" + count, e.g. count 3 gives "<name>x3". ShowText
 		// shows every queued line and then empties the list.
 		string timesStr = name + "x" + count.ToString();
-		ListSrt.Add(timesStr);
+		getTextList.Add(timesStr);
 	}
-    private List<string> ListSrt = new List<string>();
+    private List<string> getTextList = new List<string>();
     public void ShowText()
 	{
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>().text = string.Empty;
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().ResetToBeginning();
-		string Str = string.Empty;
-		for (int i=0;i<ListSrt.Count;i++)
+		string text = string.Empty;
+		for (int i=0;i<getTextList.Count;i++)
 		{
 			if (i==0)
 			{
-				Str = ListSrt[i];
+				text = getTextList[i];
 			}else
 			{
-				Str = Str+"\n"+ListSrt[i];
+				text = text+"\n"+getTextList[i];
 			}
 		}
-		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>().text = Str;
+		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>().text = text;
 		// The tween's end height grows by 30 per line from 200, so 3 lines end at y = 290.
-		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().to.y = 200 + ListSrt.Count*30;
-		ListSrt.Clear();
+		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().to.y = 200 + getTextList.Count*30;
+		getTextList.Clear();
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().PlayForward();
 	}
 	
