@@ -452,15 +452,15 @@ internal class GlobolFun : Singleton<GlobolFun>
 		}
 
 		AudioSource audioSource = Camera.main.gameObject.GetComponent<AudioSource>(); 
-		Transform temp =Camera.main.transform.FindChild("Sound");
-		if(temp==null)
+		Transform soundRoot =Camera.main.transform.FindChild("Sound");
+		if(soundRoot==null)
 		{
 			GameObject sound = new GameObject("Sound");
 			sound.transform.parent = Camera.main.transform;
 			sound.transform.localPosition = Vector3.zero;
-			temp = sound.transform;
+			soundRoot = sound.transform;
 		}
-		AudioSource[] audioSourceList = temp.GetComponents<AudioSource>();		
+		AudioSource[] audioSourceList = soundRoot.GetComponents<AudioSource>();		
 		AudioClip clip = Resources.Load("Music/"+name) as AudioClip;
 		if(clip==null)
 		{
@@ -470,7 +470,7 @@ internal class GlobolFun : Singleton<GlobolFun>
 		if(audioSourceList.Length==0)
 		{
 			audioSourceList = new AudioSource[1];
-			audioSourceList[0] = temp.gameObject.AddComponent<AudioSource>();
+			audioSourceList[0] = soundRoot.gameObject.AddComponent<AudioSource>();
 			//数量为0直接使用
 			audioSourceList[0].clip = clip;
 			audioSourceList[0].loop = false;
@@ -504,11 +504,11 @@ internal class GlobolFun : Singleton<GlobolFun>
 					return;
 				}
 			}
-		AudioSource asc_ = temp.gameObject.AddComponent<AudioSource>();
-		asc_.clip = clip;
-		asc_.loop = false;
-		asc_.playOnAwake=false;
-		asc_.Play();
+		AudioSource newSource = soundRoot.gameObject.AddComponent<AudioSource>();
+		newSource.clip = clip;
+		newSource.loop = false;
+		newSource.playOnAwake=false;
+		newSource.Play();
 		return;
 	}
 	#endregion
