@@ -57,7 +57,7 @@ public class GameUIMgr : AppUtility.Singleton<GameUIMgr>, GameEvent.IEvent
     //初始化UI管理器
     public void Init()
     {
-        int size = 16;
+        int size = AppUtility.GlobolStatic.UI_TYPE_MAX_COUNT;
 
         m_UIList = new List<UIBass>();
 
