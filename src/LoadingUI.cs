@@ -69,13 +69,13 @@ public class LoadingUI : UIBass
         else
             foreach (SkeletonAnimation anim in anims)
                 anim.timeScale = 0f;
-        UIBass t = Singleton<GameUIMgr>.GetInstance().GetUI(Singleton<GameUIMgr>.GetInstance().lastUI);
-        if (t != null)
+        UIBass lastScreen = Singleton<GameUIMgr>.GetInstance().GetUI(Singleton<GameUIMgr>.GetInstance().lastUI);
+        if (lastScreen != null)
         {
-            Singleton<GameUIMgr>.GetInstance().Destroy(t.GetID());
+            Singleton<GameUIMgr>.GetInstance().Destroy(lastScreen.GetID());
         }
-        UIBass tempui = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_TOPUI);
-        if (tempui.mUITrans != null)
+        UIBass topUI = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_TOPUI);
+        if (topUI.mUITrans != null)
         {
             Singleton<GameUIMgr>.GetInstance().Destroy(UINameID.UI_NAME_TOPUI);
         }
