@@ -69,11 +69,11 @@ public class FightUI : UIBass
             data.name = "FightUI";
             data.LoadUICallBack = LoadUICallBack;
             BundleMgr.Instance.LoadUI(data);
-            LoadUIData flightUIBuffData = new LoadUIData();
-            flightUIBuffData.packName = "UIFight";
-            flightUIBuffData.name = "FightUIBuffIcon";
-            flightUIBuffData.LoadUICallBack = LoadUICallBack;
-            BundleMgr.Instance.LoadUI(flightUIBuffData);
+            LoadUIData fightUIBuffData = new LoadUIData();
+            fightUIBuffData.packName = "UIFight";
+            fightUIBuffData.name = "FightUIBuffIcon";
+            fightUIBuffData.LoadUICallBack = LoadUICallBack;
+            BundleMgr.Instance.LoadUI(fightUIBuffData);
 
 			LoadUIData blackData = new LoadUIData();
 			blackData.packName = "UIFight";
@@ -220,9 +220,9 @@ public class FightUI : UIBass
 
 		// The fade sprite lives on the 1000 layer, not under this UI's transform, so Release must
 		// destroy it separately.
-		GameObject blackSrceen = NGUITools.AddChild(GameUICommon.UI_LAYER_1000.gameObject, (GameObject)m_objList["FightUIBlackScreen"]);
-		blackSrceen.transform.localPosition = new Vector3(454f, 224f);
-		m_blackScreen = blackSrceen.GetComponent<UISprite>();
+		GameObject blackScreen = NGUITools.AddChild(GameUICommon.UI_LAYER_1000.gameObject, (GameObject)m_objList["FightUIBlackScreen"]);
+		blackScreen.transform.localPosition = new Vector3(454f, 224f);
+		m_blackScreen = blackScreen.GetComponent<UISprite>();
 		m_blackScreen.alpha = 0f;
 
 		// Goes through the setter. If Init reruns while a fade was active, the state becomes NULL
