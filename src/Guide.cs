@@ -170,44 +170,44 @@ public class Guide : UIBass
                 }
                 else
                 {
-                    Transform grobj;
+                    Transform target;
                     if (guidDto.id == 6 || guidDto.id == 7)
                     {
                         // Ids 6 and 7 point at a child of the player's game object found by path;
                         // the stored offsets are added in world space.
-                        grobj = AppUtility.Singleton<EnitityMgr>.GetInstance().GetPlayer().GetData().m_GameObjectTran.FindChild(guidDto.path);
+                        target = AppUtility.Singleton<EnitityMgr>.GetInstance().GetPlayer().GetData().m_GameObjectTran.FindChild(guidDto.path);
 
-                        Vector3 vtc = grobj.transform.position;
-                        mid.position = new Vector3(guidDto.Transforms.x + vtc.x, guidDto.Transforms.y + vtc.y, 0);
+                        Vector3 targetPos = target.transform.position;
+                        mid.position = new Vector3(guidDto.Transforms.x + targetPos.x, guidDto.Transforms.y + targetPos.y, 0);
                         // x and y are read back from localPosition after the world position is
                         // set, so the panel maths stays in overlay space.
                         x = (int)mid.localPosition.x;
                         y = (int)mid.localPosition.y;
 
-                        arrow.position = new Vector3(guidDto.arrow.x + vtc.x, guidDto.arrow.y + vtc.y, 0);
+                        arrow.position = new Vector3(guidDto.arrow.x + targetPos.x, guidDto.arrow.y + targetPos.y, 0);
                         arrow.localScale = new Vector3(1, guidDto.arrow.w == 0 ? 1 : -1, 0);
                     }
                     else
                     {
                         if (guidDto.id == 5 || guidDto.id == 8 || guidDto.id == 11 || guidDto.id == 17)
                         {
-                            grobj = rootUI.FindChild(guidDto.path);
-                            Vector3 vtc = grobj.transform.position;
-                            mid.position = new Vector3(guidDto.Transforms.x + vtc.x, guidDto.Transforms.y + vtc.y, 0);
+                            target = rootUI.FindChild(guidDto.path);
+                            Vector3 targetPos = target.transform.position;
+                            mid.position = new Vector3(guidDto.Transforms.x + targetPos.x, guidDto.Transforms.y + targetPos.y, 0);
                             x = (int)mid.localPosition.x;
                             y = (int)mid.localPosition.y;
 
-                            arrow.position = new Vector3(guidDto.arrow.x + vtc.x, guidDto.arrow.y + vtc.y, 0);
+                            arrow.position = new Vector3(guidDto.arrow.x + targetPos.x, guidDto.arrow.y + targetPos.y, 0);
                             arrow.localScale = new Vector3(1, guidDto.arrow.w == 0 ? 1 : -1, 0);
                         }
                         else
                         {
-                            grobj = rootUI.FindChild(guidDto.path);
+                            target = rootUI.FindChild(guidDto.path);
 
                             // Parenting the hole and arrow to the target makes them follow it;
                             // Transforms.x/y and arrow.x/y are then offsets local to the target.
-                            mid.parent = grobj;
-                            arrow.parent = grobj;
+                            mid.parent = target;
+                            arrow.parent = target;
 
                             mid.localPosition = new Vector3(guidDto.Transforms.x, guidDto.Transforms.y, 0);
                             //因为位置移动使用的是parent的localPosition 需要转换
