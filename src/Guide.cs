@@ -588,7 +588,7 @@ public class Guide : UIBass
         }
     }
 
-    public void RestMidNArrow()
+    public void ResetMidAndArrow()
     {
     }
 }

@@ -382,7 +382,7 @@ public class TopUI : UIBass
             Guide guideSys = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide;
             if (guideSys != null)
             {
-                guideSys.RestMidNArrow();
+                guideSys.ResetMidAndArrow();
             }
         }
         UIEventListener listener = m_BackTrans.GetComponent<UIEventListener>();

@@ -86,7 +86,7 @@ public class UIBass : MonoBehaviour
 			
 				Guide ui=AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide;
 				if (ui!=null)
-					ui.RestMidNArrow();
+					ui.ResetMidAndArrow();
 				// Pauses the editor when this UI has no transform.
 				Debug.Break();
 			}
