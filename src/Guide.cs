@@ -26,7 +26,7 @@ public class Guide : UIBass
     /// 箭头
     /// </summary>
     private Transform arrow;
-    private int isClike;
+    private int isClick;
 
 
     /// <summary>
