@@ -162,10 +162,10 @@ public class PlayerShow : UIBass{
     /// and each load callback lowers it. The scene is built only when it reaches zero, so every
     /// request must be counted exactly once.
     /// </summary>
-    int num = 0;
+    int loadingCount = 0;
     void LoadUICallBack(LoadUIData data)
     {
-        num = 0;
+        loadingCount = 0;
         GameObject ob_ = (GameObject)UnityEngine.Object.Instantiate(data.ob);
         ob_.SetActive(false);
         ob_.name = data.packName;
@@ -225,7 +225,7 @@ public class PlayerShow : UIBass{
 
         // This counts the character body itself. The loops below add one per emitter and one per
         // bullet across all 4 tiers of every listed level.
-        num++;
+        loadingCount++;
         //统计需要加载的资源数量
         for (int i = 0; i < levelList.Count; i++)
         {
@@ -237,10 +237,10 @@ public class PlayerShow : UIBass{
                 PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID2 * 100 + levelList[i]);
                 for (int k = 0; k < lvData.bulletdic[j].Count; k++)
                 {
-                    num++;
+                    loadingCount++;
                     for (int l = 0; l < lvData.bulletdic[j][k].bulletIds.Count; l++)
                     {
-                        num++;
+                        loadingCount++;
                     }
                 }
             }
@@ -248,7 +248,7 @@ public class PlayerShow : UIBass{
 
 
         // The body is requested after counting is finished. Even if a callback returns at once,
-        // num cannot reach zero early.
+        // loadingCount cannot reach zero early.
         LoadCreatureData dt = new LoadCreatureData();
         dt.packName = rd1.packName;
         dt.name = rd1.name;
@@ -305,14 +305,14 @@ public class PlayerShow : UIBass{
         // The data listener stays locked until LoadPlayerCallBack finishes building this
         // character.
         GameDataCenter.GetInstance().LockListener = true;
-        num = 0;
+        loadingCount = 0;
         int moudelID = FileMgr.GetInstance().GetPlayersMoudelIDs()[curPlayerIndex];
         ResourceDto rd1 = FileMgr.GetInstance().GetResourceData(moudelID);
         playerData = GameDataCenter.GetInstance().gUserData.GetPlayerDataByMoudleId(moudelID);
 
         int level = playerData == null ? 1 : playerData.level;
 
-        num++;
+        loadingCount++;
 
         List<int> levelList = new List<int>();
 
@@ -342,10 +342,10 @@ public class PlayerShow : UIBass{
                 PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID * 100 + levelList[i]);
                 for (int k = 0; k < lvData.bulletdic[j].Count; k++)
                 {
-                    num++;
+                    loadingCount++;
                     for (int l = 0; l < lvData.bulletdic[j][k].bulletIds.Count; l++)
                     {
-                        num++;
+                        loadingCount++;
                     }
                 }
             }
@@ -407,13 +407,13 @@ public class PlayerShow : UIBass{
     /// </summary>
     void LoadCharecterCallBack(UnityEngine.Object ob, LoadCreatureData data)
     {
-        num--;
+        loadingCount--;
 
         if (!m_objList.ContainsKey(data.name))
         {
             m_objList.Add(data.name, ob);
         }
-        if (num == 0)
+        if (loadingCount == 0)
         {
             Vector3 position = playerShowTrans.FindChild("Point").position;
 
@@ -519,13 +519,13 @@ public class PlayerShow : UIBass{
     /// </summary>
     void LoadPlayerCallBack(UnityEngine.Object ob, LoadCreatureData data)
     {
-        num--;
+        loadingCount--;
 
         if (!m_objList.ContainsKey(data.name))
         {
             m_objList.Add(data.name, ob);
         }
-        if (num == 0)
+        if (loadingCount == 0)
         {
             Vector3 position = playerShowTrans.FindChild("Point").position;
 
