@@ -166,12 +166,12 @@ public class PlayerShow : UIBass{
     void LoadUICallBack(LoadUIData data)
     {
         loadingCount = 0;
-        GameObject ob_ = (GameObject)UnityEngine.Object.Instantiate(data.ob);
-        ob_.SetActive(false);
-        ob_.name = data.packName;
+        GameObject uiObject = (GameObject)UnityEngine.Object.Instantiate(data.ob);
+        uiObject.SetActive(false);
+        uiObject.name = data.packName;
 
-        ob_.transform.parent = GameUICommon.UI_LAYER_1000;
-        mUITrans = ob_.transform;
+        uiObject.transform.parent = GameUICommon.UI_LAYER_1000;
+        mUITrans = uiObject.transform;
 
         // These transforms are looked up before the level list is built, because the load
         // callbacks parent clones under them.
