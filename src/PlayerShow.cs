@@ -432,7 +432,7 @@ public class PlayerShow : UIBass{
             playerGo.gameObject.SetActive(active);
             playerGo.name = curPlayerIndex.ToString();
             // The page-dot toggle with this index shows the active page.
-            playerShowTrans.FindChild("PointList/" + ((int)curPlayerIndex).ToString()).GetComponent<UIToggle>().value = active;
+            playerShowTrans.FindChild("PointList/" + curPlayerIndex.ToString()).GetComponent<UIToggle>().value = active;
 
             playerData = GameDataCenter.GetInstance().gUserData.GetPlayerDataByMoudleId(moudelID);
 
@@ -542,7 +542,7 @@ public class PlayerShow : UIBass{
             playerGo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "attack1", true);
             playerGo.gameObject.SetActive(true);
             playerGo.name = curPlayerIndex.ToString();
-            playerShowTrans.FindChild("PointList/" + ((int)curPlayerIndex).ToString()).GetComponent<UIToggle>().value = true;
+            playerShowTrans.FindChild("PointList/" + curPlayerIndex.ToString()).GetComponent<UIToggle>().value = true;
 
             playerData = GameDataCenter.GetInstance().gUserData.GetPlayerDataByMoudleId(moudelID);
 
@@ -929,7 +929,7 @@ public class PlayerShow : UIBass{
         // This is the next tier boundary. For example, level 25 gives (int)(1.25 + 1) * 20 = 40,
         // level 40 gives (int)(3.0) * 20 = 60, and level 60 gives 80, which is capped to 60 on the
         // next line.
-        UpgradeLv = (int)((float)(level / 20f) + 1f) * 20;
+        UpgradeLv = (int)(level / 20f + 1f) * 20;
         UpgradeLv = UpgradeLv >= 60 ? 60 : UpgradeLv;
         playerShowTrans.FindChild("UpgradeLv").GetComponent<UILabel>().text = UpgradeLv.ToString();
 
@@ -1184,7 +1184,7 @@ public class PlayerShow : UIBass{
                 else
                 {
                     playerList.FindChild(curPlayerIndex.ToString()).gameObject.SetActive(true);
-                    playerShowTrans.FindChild("Point/" + ((int)curPlayerIndex).ToString()).gameObject.SetActive(true);
+                    playerShowTrans.FindChild("Point/" + curPlayerIndex.ToString()).gameObject.SetActive(true);
                     playerShowTrans.FindChild("PointList/" + curPlayerIndex).GetComponent<UIToggle>().value = true;
                     playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString()).gameObject.SetActive(true);
                     playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString()).gameObject.SetActive(true);
@@ -1461,7 +1461,7 @@ public class PlayerShow : UIBass{
                
                 // This computes the next boundary from the new level with the same formula as
                 // SetDetail.
-                UpgradeLv = UpgradeLv >= 60 ? 60 : (int)((float)(playerdata.level / 20f) + 1f) * 20;
+                UpgradeLv = UpgradeLv >= 60 ? 60 : (int)(playerdata.level / 20f + 1f) * 20;
                 playerShowTrans.FindChild("UpgradeLv").GetComponent<UILabel>().text = UpgradeLv.ToString();
             }
         }
