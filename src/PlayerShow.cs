@@ -711,8 +711,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int i = 0; i < paoCount; i++)
         {
-            BaseEmitter[] temp1 = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -724,8 +724,8 @@ public class PlayerShow : UIBass{
             int paoCount1 = playerUpdateTrans.FindChild("Board/now/" + mcurPlayerIndex.ToString() + "/root/pao1").childCount;
             for (int i = 0; i < paoCount1; i++)
             {
-                BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                foreach (BaseEmitter emitter in temp1)
+                BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                foreach (BaseEmitter emitter in emitters)
                 {
                     emitter.DestroyAllBullet();
                 }
@@ -739,8 +739,8 @@ public class PlayerShow : UIBass{
             int paoCount2 = playerUpdateTrans.FindChild("Board/next/" + mcurPlayerIndex.ToString() + "/root/pao1").childCount;
             for (int i = 0; i < paoCount2; i++)
             {
-                BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                foreach (BaseEmitter emitter in temp1)
+                BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                foreach (BaseEmitter emitter in emitters)
                 {
                     emitter.DestroyAllBullet();
                 }
@@ -1002,8 +1002,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1078,8 +1078,8 @@ public class PlayerShow : UIBass{
         int paoCount1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1162,8 +1162,8 @@ public class PlayerShow : UIBass{
                 int paoCount = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").childCount;
                 for (int i = 0; i < paoCount; i++)
                 {
-                    BaseEmitter[] temp1 = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                    foreach (BaseEmitter emitter in temp1)
+                    BaseEmitter[] emitters = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                    foreach (BaseEmitter emitter in emitters)
                     {
                         emitter.DestroyAllBullet();
                     }
@@ -1212,8 +1212,8 @@ public class PlayerShow : UIBass{
                 int paoCount = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").childCount;
                 for (int i = 0; i < paoCount; i++)
                 {
-                    BaseEmitter[] temp1 = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                    foreach (BaseEmitter emitter in temp1)
+                    BaseEmitter[] emitters = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                    foreach (BaseEmitter emitter in emitters)
                     {
                         emitter.DestroyAllBullet();
                     }
@@ -1286,8 +1286,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int i = 0; i < paoCount; i++)
         {
-            BaseEmitter[] temp1 = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1546,8 +1546,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerShowTrans.FindChild("Point/" + mcurPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int i = 0; i < paoCount; i++)
         {
-            BaseEmitter[] temp1 = playerShowTrans.FindChild("Point/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerShowTrans.FindChild("Point/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1640,8 +1640,8 @@ public class PlayerShow : UIBass{
         int paoCount1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1654,8 +1654,8 @@ public class PlayerShow : UIBass{
         paoCount1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1679,8 +1679,8 @@ public class PlayerShow : UIBass{
         int paoCount1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1693,8 +1693,8 @@ public class PlayerShow : UIBass{
         paoCount1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
