@@ -34,14 +34,14 @@ public class MainUI : UIBass
             LoadUIData data = new LoadUIData();
             data.packName = "UIMain";
             data.name = "MainUI";
-            data.LoadUICallBack = new LoadUIData.LoadUIObj(LoadIcon);
+            data.LoadUICallBack = new LoadUIData.LoadUIObj(LoadUICallBack);
             BundleMgr.Instance.LoadUI(data);
         }
         emitterList = new List<BaseEmitter>();
         fightNum = 0;
     }
 
-    private void LoadIcon(LoadUIData data)
+    private void LoadUICallBack(LoadUIData data)
     {
         GameObject go = Instantiate(data.ob) as GameObject;
         go.SetActive(false);
@@ -59,11 +59,11 @@ public class MainUI : UIBass
         LoadUIData iconData = new LoadUIData();
         iconData.packName = "IconPrefab";
         iconData.name = "IconPrefab";
-        iconData.LoadUICallBack = new LoadUIData.LoadUIObj(LoadUICallBack);
+        iconData.LoadUICallBack = new LoadUIData.LoadUIObj(LoadIconPrefabCallBack);
         BundleMgr.Instance.LoadUI(iconData);
     }
 
-    private void LoadUICallBack(LoadUIData data)
+    private void LoadIconPrefabCallBack(LoadUIData data)
     {
         GameObject go = data.ob as GameObject;
         iconAtlas = go.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;

@@ -19,12 +19,12 @@ public class Shop : UIBass
             TelsaRen.LoadUIData item = new TelsaRen.LoadUIData();
             item.packName = "UIShop";
             item.name = "ShopUI";
-            item.LoadUICallBack = new TelsaRen.LoadUIData.LoadUIObj(LoadIcon);
+            item.LoadUICallBack = new TelsaRen.LoadUIData.LoadUIObj(LoadUICallBack);
             TelsaRen.BundleMgr.Instance.LoadUI(item);
         }
 	}
 	
-	private void LoadIcon(TelsaRen.LoadUIData data)
+	private void LoadUICallBack(TelsaRen.LoadUIData data)
 	{
         var go = Instantiate(data.ob) as GameObject;
         go.SetActive(false);
@@ -38,11 +38,11 @@ public class Shop : UIBass
         TelsaRen.LoadUIData item = new TelsaRen.LoadUIData();
         item.packName = "IconPrefab";
         item.name = "IconPrefab";
-        item.LoadUICallBack = new TelsaRen.LoadUIData.LoadUIObj(LoadUICallBack);
+        item.LoadUICallBack = new TelsaRen.LoadUIData.LoadUIObj(LoadIconPrefabCallBack);
         TelsaRen.BundleMgr.Instance.LoadUI(item);
 	}
 	
-	private void LoadUICallBack(TelsaRen.LoadUIData data)
+	private void LoadIconPrefabCallBack(TelsaRen.LoadUIData data)
 	{
 		GameObject go= data.ob as GameObject;
 		m_objList.Add(data.name,data.ob);

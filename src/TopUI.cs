@@ -45,7 +45,7 @@ public class TopUI : UIBass
             TelsaRen.LoadUIData data = new TelsaRen.LoadUIData();
             data.packName = "UITop";
             data.name = "TopUI";
-            data.LoadUICallBack = this.LoadIcon;
+            data.LoadUICallBack = this.LoadUICallBack;
 
             TelsaRen.BundleMgr.Instance.LoadUI(data);
         }
@@ -81,7 +81,7 @@ public class TopUI : UIBass
     /// loads the icon atlas bundle. Init runs only after that second callback, because the shop
     /// icons need iconAtlas.
     /// </summary>
-    void LoadIcon(TelsaRen.LoadUIData data)
+    void LoadUICallBack(TelsaRen.LoadUIData data)
     {
         base.LoadObjectCallBack(data.ob);
 
@@ -97,12 +97,12 @@ public class TopUI : UIBass
         TelsaRen.LoadUIData sceneItem = new TelsaRen.LoadUIData();
         sceneItem.packName = "IconPrefab";
         sceneItem.name = "IconPrefab";
-        sceneItem.LoadUICallBack = this.LoadUICallBack;
+        sceneItem.LoadUICallBack = this.LoadIconPrefabCallBack;
 
         TelsaRen.BundleMgr.Instance.LoadUI(sceneItem);
 
     }
-    public void LoadUICallBack(TelsaRen.LoadUIData data)
+    public void LoadIconPrefabCallBack(TelsaRen.LoadUIData data)
     {
         GameObject ob = data.ob as GameObject;
         // Only the atlas is taken from the icon prefab's "Sprite" child; the loaded object itself
@@ -168,7 +168,7 @@ public class TopUI : UIBass
         UIEventListener.Get(m_IShopListTrans.FindChild("Back").gameObject).onClick += OnButtonPlay;
         UIEventListener.Get(m_IShopListTrans.FindChild("Back").gameObject).onPlay += this.SetShopClose;
 
-        // SetIShopData needs iconAtlas, which LoadUICallBack sets before calling Init.
+        // SetIShopData needs iconAtlas, which LoadIconPrefabCallBack sets before calling Init.
         SetDiamon();
         SetIShopData();
         // A new user has an empty refill timestamp. They get 5 energy and a start time, and the
