@@ -162,11 +162,11 @@ public class MainUI : UIBass
                 }
             }
         }
-        LoadCreatureData item1Data = new LoadCreatureData();
-        item1Data.packName = "UIMain";
-        item1Data.name = "PetItem";
-        item1Data.fun = new LoadCreatureData.FinshLoadObjectCalkBack(LoadCharecterCallBack);
-        BundleMgr.Instance.LoadCharcter(item1Data);
+        LoadCreatureData petItemData = new LoadCreatureData();
+        petItemData.packName = "UIMain";
+        petItemData.name = "PetItem";
+        petItemData.fun = new LoadCreatureData.FinshLoadObjectCalkBack(LoadCharecterCallBack);
+        BundleMgr.Instance.LoadCharcter(petItemData);
     }
 
     /// <summary>
