@@ -345,13 +345,13 @@ public class MainUI : UIBass
     {
         for (int i = 0; i < 3; i++)
         {
-            Transform SkillPoint = m_PlayerPointTrans.parent.FindChild("Pet" + i.ToString());
+            Transform petSlot = m_PlayerPointTrans.parent.FindChild("Pet" + i.ToString());
             // The collider is added on every call. Only the first BoxCollider2D is then resized by
             // GetComponent.
-            SkillPoint.gameObject.AddComponent<BoxCollider2D>().center = new Vector2(0, 20);
-            SkillPoint.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(75, 75);
-            UIEventListener.Get(SkillPoint.gameObject).onPlay += ClickPetFight;
-            UIEventListener.Get(SkillPoint.gameObject).onClick += OnButtonPlay;
+            petSlot.gameObject.AddComponent<BoxCollider2D>().center = new Vector2(0, 20);
+            petSlot.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(75, 75);
+            UIEventListener.Get(petSlot.gameObject).onPlay += ClickPetFight;
+            UIEventListener.Get(petSlot.gameObject).onClick += OnButtonPlay;
         }
         // Shop page 5 must hold at least seven rows, one for each of the slots Item01 to Item07.
         for (int i = 0; i < 7; i++)
