@@ -501,7 +501,7 @@ public class MainUI : UIBass
             // addPoint is a fraction, so 0.15 shows "15%".
             go.transform.FindChild("AddScore").GetComponent<UILabel>().text = (petLevelDto.addPoint * 100).ToString() + "%";
             go.transform.FindChild("Attack").GetComponent<UILabel>().text = petLevelDto.attack.ToString();
-            if (go.transform.FindChild("Button/LFight").gameObject.gameObject.GetComponent<UIEventListener>() == null)
+            if (go.transform.FindChild("Button/LFight").gameObject.GetComponent<UIEventListener>() == null)
             {
                 UIEventListener.Get(go.transform.FindChild("Button/LFight").gameObject).onPlay += SetPetFight;
                 UIEventListener.Get(go.transform.FindChild("Button/LFight").gameObject).onClick += OnButtonPlay;
