@@ -94,12 +94,12 @@ public class TopUI : UIBass
 
         this.mUITrans = ob.transform;
 
-        TelsaRen.LoadUIData sceneItem = new TelsaRen.LoadUIData();
-        sceneItem.packName = "IconPrefab";
-        sceneItem.name = "IconPrefab";
-        sceneItem.LoadUICallBack = this.LoadIconPrefabCallBack;
+        TelsaRen.LoadUIData iconData = new TelsaRen.LoadUIData();
+        iconData.packName = "IconPrefab";
+        iconData.name = "IconPrefab";
+        iconData.LoadUICallBack = this.LoadIconPrefabCallBack;
 
-        TelsaRen.BundleMgr.Instance.LoadUI(sceneItem);
+        TelsaRen.BundleMgr.Instance.LoadUI(iconData);
 
     }
     public void LoadIconPrefabCallBack(TelsaRen.LoadUIData data)
