@@ -107,7 +107,7 @@ public class TopUI : UIBass
         GameObject ob = data.ob as GameObject;
         // Only the atlas is taken from the icon prefab's "Sprite" child; the loaded object itself
         // is not instantiated.
-        this.iconAtlas = (ob.transform.FindChild("Sprite") as Transform).GetComponent<UISprite>().atlas;
+        this.iconAtlas = ob.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
         this.Init();
     }
     public override void Init()
