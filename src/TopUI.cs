@@ -131,8 +131,8 @@ public class TopUI : UIBass
 
         // An override controller is built here and its clip pairs are read, but neither result is
         // used after this point.
-        var _temp1 = (new AnimatorOverrideController { runtimeAnimatorController = m_InfinityButtonAnim.runtimeAnimatorController });
-        AnimationClipPair[] cutParameter1 = _temp1.clips;
+        var overrideController = new AnimatorOverrideController { runtimeAnimatorController = m_InfinityButtonAnim.runtimeAnimatorController };
+        AnimationClipPair[] clipPairs = overrideController.clips;
 
         // Each button pairs onClick with OnButtonPlay and onPlay with its real handler. Every
         // handler that finishes must set isLock back to false on the listener, or the button stays
