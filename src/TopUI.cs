@@ -679,7 +679,7 @@ public class TopUI : UIBass
     {
         for (int i = 0; i < 3; i++)
         {
-            Transform data = null;
+            Transform buyButton = null;
             if (i == 0)
             {
                 m_IShopListTrans.FindChild("ShopList/Item01/Icon").GetComponent<UISprite>().atlas = iconAtlas;
@@ -697,7 +697,7 @@ public class TopUI : UIBass
 
 
 
-                data = m_IShopListTrans.FindChild("ShopList/Item01/5600010");
+                buyButton = m_IShopListTrans.FindChild("ShopList/Item01/5600010");
 
             }
             else if (i == 1)
@@ -716,7 +716,7 @@ public class TopUI : UIBass
                 m_IShopListTrans.FindChild("ShopList/Item02/Icon/Label").GetComponent<UILabel>().text = giditem2 == null ? "0" : giditem2.count.ToString();
 
 
-                data = m_IShopListTrans.FindChild("ShopList/Item02/5600020");
+                buyButton = m_IShopListTrans.FindChild("ShopList/Item02/5600020");
             }
             else
             {
@@ -732,14 +732,14 @@ public class TopUI : UIBass
                 m_IShopListTrans.FindChild("ShopList/Item03/Icon/Label").GetComponent<UILabel>().text = giditem3 == null ? "0" : giditem3.count.ToString();
 
 
-                data = m_IShopListTrans.FindChild("ShopList/Item03/5600030");
+                buyButton = m_IShopListTrans.FindChild("ShopList/Item03/5600030");
             }
             // Listeners are added only when none exists yet, so calling this again does not add
             // the handlers twice.
-            if (data.gameObject.GetComponent<UIEventListener>() == null)
+            if (buyButton.gameObject.GetComponent<UIEventListener>() == null)
             {
-                UIEventListener.Get(data.gameObject).onPlay += IShopBuy;
-                UIEventListener.Get(data.gameObject).onClick += OnButtonPlay;
+                UIEventListener.Get(buyButton.gameObject).onPlay += IShopBuy;
+                UIEventListener.Get(buyButton.gameObject).onClick += OnButtonPlay;
             }
 
         }
