@@ -24,7 +24,7 @@ public class TopUI : UIBass
     Animator m_MainButtonButtonAnim;
 
 
-    System.Action action;
+    System.Action backAction;
 
     bool isSetBotHide = false;
 
@@ -370,14 +370,14 @@ public class TopUI : UIBass
     {
         // With no custom back action, Back() is sent to the current UI. A custom action runs once
         // and is then cleared, so the next press falls back to the default.
-        if (action == null)
+        if (backAction == null)
         {
             AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(AppUtility.Singleton<GameUIMgr>.GetInstance().curUI).Back();
         }
         else
         {
-            action.Invoke();
-            action = null;
+            backAction.Invoke();
+            backAction = null;
             //重置中间指示
             Guide guideSys = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide;
             if (guideSys != null)
@@ -390,7 +390,7 @@ public class TopUI : UIBass
     }
     public void SetBackEvent(System.Action act)
     {
-        this.action = act;
+        this.backAction = act;
     }
 
     /// <summary>
@@ -398,9 +398,9 @@ public class TopUI : UIBass
     /// </summary>
     public void ActionBack()
     {
-        if (action != null)
+        if (backAction != null)
         {
-            this.action.Invoke();
+            this.backAction.Invoke();
         }
     }
 
