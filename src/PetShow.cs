@@ -343,7 +343,7 @@ public class PetShow : UIBass
         Model.PetLevelDto petlevel = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetPetLevelData(pet.id * 100  + curLevel);
         Model.SkillDto skill = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetSkillData(petlevel.skillID);
 
-        int diamondNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
+        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
 
         if (userpet == null)
         {
@@ -358,8 +358,8 @@ public class PetShow : UIBass
             playerDetailTrans.FindChild("Progress").gameObject.SetActive(true);
             // An unowned pet always shows a fixed target of 5 fragments. For example, holding 3
             // fragments gives a slider value of 0.6 and the label "3/5".
-            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = diamondNum / 5.0f;
-            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = diamondNum.ToString() + "/5";
+            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / 5.0f;
+            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/5";
         }
         else
         {
@@ -374,8 +374,8 @@ public class PetShow : UIBass
             // An owned pet needs level * 5 fragments to upgrade, which matches the amount Upgrade
             // deducts. For example, at level 2 the target is 10, so holding 4 fragments gives 0.4
             // and "4/10".
-            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = diamondNum / (userpet.level * 5.0f);
-            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = diamondNum.ToString() + "/" + (userpet.level * 5.0f).ToString();
+            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / (userpet.level * 5.0f);
+            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/" + (userpet.level * 5.0f).ToString();
         }
 
         // When no row exists for the next level, the pet is at its maximum level, so the upgrade
