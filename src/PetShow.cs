@@ -343,7 +343,7 @@ public class PetShow : UIBass
         Model.PetLevelDto petlevel = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetPetLevelData(pet.id * 100  + curLevel);
         Model.SkillDto skill = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetSkillData(petlevel.skillID);
 
-        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
+        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece).count;
 
         if (userpet == null)
         {
@@ -398,7 +398,7 @@ public class PetShow : UIBass
                 playerDetailTrans.FindChild("Progress/incon").GetComponent<UISprite>().spriteName = "ui_chongwujineng";
                 playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().atlas = globolAsset.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
             }
-            playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().spriteName = "s" + 5500010;
+            playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().spriteName = "s" + (int)ITEM_ID.ITEM_Piece;
         }
 
         playerShowTrans.FindChild("Descripe/Name").GetComponent<UILabel>().text = pet.name;
@@ -713,7 +713,7 @@ public class PetShow : UIBass
         {
             // The upgrade costs level * 5 fragments of item 5500010. For example, going from level
             // 2 to level 3 costs 10 fragments.
-            if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.CutItemCount(5500010, petData.level * 5))
+            if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.CutItemCount((int)ITEM_ID.ITEM_Piece, petData.level * 5))
             {
                 if (petData == null)
                 {
@@ -744,7 +744,7 @@ public class PetShow : UIBass
                     playerDetailTrans.FindChild("Progress").gameObject.SetActive(false);
                 }
 
-                int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
+                int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece).count;
                 playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / (petData.level * 5.0f);
                 playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/" + (petData.level * 5.0f).ToString();
 
@@ -759,7 +759,7 @@ public class PetShow : UIBass
                     // When there are not enough fragments, the gift panel is opened, and its close
                     // callback refreshes the progress bar and the top-bar currencies.
                     giftUI.SetActive(false, 10, () => {
-                        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
+                        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece).count;
                         playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / (petData.level * 5.0f);
                         playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/" + (petData.level * 5.0f).ToString();
 
