@@ -216,8 +216,8 @@ public class PetShow : UIBass
 
                 // Bullets already fired by the outgoing pet are cleared before it is hidden, so
                 // they do not stay on screen.
-                int bossBulletLists = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
-                for (int i = 0; i < bossBulletLists; i++)
+                int paoCount = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
+                for (int i = 0; i < paoCount; i++)
                 {
                     BaseEmitter[] emitters = playerList.GetChild(m_selectIndex).FindChild("root/pao0").GetChild(0).
                         GetComponentsInChildren<BaseEmitter>(true);
@@ -271,8 +271,8 @@ public class PetShow : UIBass
                 playerUpdateTrans.FindChild("now").GetChild(m_selectIndex).gameObject.SetActive(false);
                 playerUpdateTrans.FindChild("next").GetChild(m_selectIndex).gameObject.SetActive(false);
 
-                int bossBulletLists = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
-                for (int i = 0; i < bossBulletLists; i++)
+                int paoCount = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
+                for (int i = 0; i < paoCount; i++)
                 {
                     BaseEmitter[] emitters = playerList.GetChild(m_selectIndex).FindChild("root/pao0").GetChild(0).
                         GetComponentsInChildren<BaseEmitter>(true);
@@ -616,8 +616,8 @@ public class PetShow : UIBass
     {
         playerShowTrans.FindChild("Point").GetChild(mSelectIndex).gameObject.SetActive(false);
 
-        int bossBulletLists = playerShowTrans.FindChild("Point").GetChild(mSelectIndex).FindChild("root/pao0").childCount;
-        for (int i = 0; i < bossBulletLists; i++)
+        int paoCount = playerShowTrans.FindChild("Point").GetChild(mSelectIndex).FindChild("root/pao0").childCount;
+        for (int i = 0; i < paoCount; i++)
         {
             BaseEmitter[] emitters = playerShowTrans.FindChild("Point").GetChild(mSelectIndex).FindChild("root/pao0").GetChild(0).
                 GetComponentsInChildren<BaseEmitter>(true);
