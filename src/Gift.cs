@@ -57,13 +57,13 @@ public class Gift : UIBass
     //初始化ui
 	public override void Init()
 	{
-		GameObject go_Login = Instantiate(m_objList["GiftUI"]) as GameObject;
+		GameObject giftObject = Instantiate(m_objList["GiftUI"]) as GameObject;
 		// The instance is deactivated before it is parented into the UI layer, so it stays hidden
 		// until SetActive shows it.
-		go_Login.SetActive(false);
-		go_Login.name = "GiftUI";
-		go_Login.transform.parent = GameUICommon.UI_LAYER_5000;
-		mUITrans = go_Login.transform;
+		giftObject.SetActive(false);
+		giftObject.name = "GiftUI";
+		giftObject.transform.parent = GameUICommon.UI_LAYER_5000;
+		mUITrans = giftObject.transform;
 		m_GetList = m_UITrans.FindChild("GetUI/GetList");
 		GameObject go = m_objList["IconPrefab"] as GameObject;
 		// The atlas is taken from the icon prefab's sprite so that every slot icon and board uses
