@@ -21,18 +21,18 @@ public class Gift : UIBass
 		if(m_UITrans == null)
 		{
             //资源加载赋值
-			LoadIconData mLoad = new LoadIconData();
-			mLoad.packName = "UIGift";
-			mLoad.name = "GiftUI";
-			mLoad.LoadIconCallBack = LoadUICallBack;
-			BundleMgr.Instance.LoadUIIcon(mLoad);
+			LoadIconData giftData = new LoadIconData();
+			giftData.packName = "UIGift";
+			giftData.name = "GiftUI";
+			giftData.LoadIconCallBack = LoadUICallBack;
+			BundleMgr.Instance.LoadUIIcon(giftData);
 			m_loadObjectCount += 1;
 
-			LoadIconData mLoad1 = new LoadIconData();
-			mLoad1.packName = "IconPrefab";
-			mLoad1.name = "IconPrefab";
-			mLoad1.LoadIconCallBack = LoadUICallBack;
-			BundleMgr.Instance.LoadUIIcon(mLoad1);
+			LoadIconData iconData = new LoadIconData();
+			iconData.packName = "IconPrefab";
+			iconData.name = "IconPrefab";
+			iconData.LoadIconCallBack = LoadUICallBack;
+			BundleMgr.Instance.LoadUIIcon(iconData);
 			m_loadObjectCount += 1;
 		}
 	}
