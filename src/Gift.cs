@@ -116,8 +116,7 @@ public class Gift : UIBass
             page = GiftIDPage;//设置page
         }
 		// Only the first ShopDto of the page is used for contents and price.
-		List<ShopDto> m_ShopList = new List<ShopDto>();
-		m_ShopList = FileMgr.GetInstance().GetShopDataByPage(page);
+		List<ShopDto> m_ShopList = FileMgr.GetInstance().GetShopDataByPage(page);
 		// Pages up to 9 use the "big" layout with five item slots. Higher pages use "small" with
 		// three. Slot children are named "1", "2" and so on.
 		if(page <= 9)
