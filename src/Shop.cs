@@ -108,12 +108,12 @@ public class Shop : UIBass
                     }
                     if (i == 2)
                     {
-                        ItemDto ttt = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(tmpdata[j].gettype[0]);
+                        ItemDto itemDto = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(tmpdata[j].gettype[0]);
 
-                        tmptrans.FindChild("des").GetComponent<UILabel>().text = ttt.name;
+                        tmptrans.FindChild("des").GetComponent<UILabel>().text = itemDto.name;
 
                         tmptrans.FindChild("icon/Sprite").GetComponent<UISprite>().atlas = iconAtlas;
-                        tmptrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = "s" + ttt.id;
+                        tmptrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = "s" + itemDto.id;
                         
                         tmptrans.FindChild("count").GetComponent<UILabel>().text = "x" + tmpdata[j].getcount[0];
                     }
@@ -158,8 +158,8 @@ public class Shop : UIBass
                         }
                         else
                         {
-                            ItemDto iii = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(tmpdata[j].gettype[k]);
-                            name = iii.name;
+                            ItemDto itemDto = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(tmpdata[j].gettype[k]);
+                            name = itemDto.name;
                             count = "x" + tmpdata[j].getcount[k];
                             prefab.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" +  tmpdata[j].gettype[k].ToString();
                         }
