@@ -410,8 +410,8 @@ public class Shop : UIBass
             }
             else if (dto.gettype[i].ToString().Contains("57000"))
             {
-                string[] tsajs=dto.gettype[i].ToString().Split(new string[]{"57000"},System.StringSplitOptions.RemoveEmptyEntries);
-                string hero="10"+tsajs[0];
+                string[] ids=dto.gettype[i].ToString().Split(new string[]{"57000"},System.StringSplitOptions.RemoveEmptyEntries);
+                string hero="10"+ids[0];
                 if (AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.GetPlayerDataByMoudleId(int.Parse(hero)) == null)
                 {
                     PlayerData pp = new PlayerData();
@@ -422,8 +422,8 @@ public class Shop : UIBass
             }
             else if (dto.gettype[i].ToString().Contains("57001"))
             {
-                string[] tsajs = dto.gettype[i].ToString().Split(new string[] { "57001" }, System.StringSplitOptions.RemoveEmptyEntries);
-                string pet="20"+tsajs[0];
+                string[] ids = dto.gettype[i].ToString().Split(new string[] { "57001" }, System.StringSplitOptions.RemoveEmptyEntries);
+                string pet="20"+ids[0];
                 if (AppUtility.Singleton<GameDataCenter>.GetInstance().gUserData.GetPetInData(int.Parse(pet)) == null)
                 {
                     PetData pp= new PetData();
