@@ -203,25 +203,25 @@ public class LotteryUI : UIBass
         }
         //随机获取概率
 
-        int[] rats = new int[12];
+        int[] rateSums = new int[12];
         for (int i = 0; i < 12; i++)
         {
             for (int j = 0; j <= i; j++)
             {
                 if (j == 0)
                 {
-                    rats[i] = m_lotteryRates[j];
+                    rateSums[i] = m_lotteryRates[j];
                 }
                 else
                 {
-                    rats[i] += m_lotteryRates[j];
+                    rateSums[i] += m_lotteryRates[j];
                 }
             }
         }
-        int newitemid = Random.Range(0, rats[11]);
+        int roll = Random.Range(0, rateSums[11]);
         for (int i = 0; i < 12; i++)
         {
-            if (newitemid < rats[i])
+            if (roll < rateSums[i])
             {
                 m_LotteryBoxCout = i + 1 + 48;
                 m_GetItemIndex = i;
