@@ -264,12 +264,12 @@ public class LotteryUI : UIBass
             }
             else if (m_lotteryData[m_GetItemIndex].ItemID.ToString().Contains("57000"))
             {
-                string[] temp5 = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57000" }, System.StringSplitOptions.RemoveEmptyEntries);
-                string newid = "10" + temp5[0];
-                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPlayerDataByMoudleId(int.Parse(newid)) == null)
+                string[] ids = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57000" }, System.StringSplitOptions.RemoveEmptyEntries);
+                string moudleId = "10" + ids[0];
+                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPlayerDataByMoudleId(int.Parse(moudleId)) == null)
                 {
                     PlayerData data = new PlayerData();
-                    data.moudleID = int.Parse(newid);
+                    data.moudleID = int.Parse(moudleId);
                     data.level = 1;
                     Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Add(data);
                 }
@@ -277,12 +277,12 @@ public class LotteryUI : UIBass
             }
             else if (m_lotteryData[m_GetItemIndex].ItemID.ToString().Contains("57001"))
             {
-                string[] temp5 = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57001" }, System.StringSplitOptions.RemoveEmptyEntries);
-                string newid = "20" + temp5[0];
-                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPetInData(int.Parse(newid)) == null)
+                string[] ids = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57001" }, System.StringSplitOptions.RemoveEmptyEntries);
+                string moudleId = "20" + ids[0];
+                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPetInData(int.Parse(moudleId)) == null)
                 {
                     PetData data = new PetData();
-                    data.moudleID = int.Parse(newid);
+                    data.moudleID = int.Parse(moudleId);
                     data.level = 1;
                     Singleton<GameDataCenter>.GetInstance().gUserData.petList.Add(data);
                 }
