@@ -110,9 +110,9 @@ public class LotteryUI : UIBass
             }
             else
             {
-                ItemDto data1 = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[i].ItemID);
-                ResourceDto data2 = Singleton<FileMgr>.GetInstance().GetResourceData(data1.resId);
-                spname = data2.name;
+                ItemDto itemDto = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[i].ItemID);
+                ResourceDto resDto = Singleton<FileMgr>.GetInstance().GetResourceData(itemDto.resId);
+                spname = resDto.name;
                 if (spname == "none")
                 {
                     spname = "s" + m_lotteryData[i].ItemID.ToString();
@@ -290,9 +290,9 @@ public class LotteryUI : UIBass
             }
             else
             {
-                ItemDto data1 = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[m_GetItemIndex].ItemID);
-                ResourceDto data2 = Singleton<FileMgr>.GetInstance().GetResourceData(data1.resId);
-                spname = data2.name;
+                ItemDto itemDto = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[m_GetItemIndex].ItemID);
+                ResourceDto resDto = Singleton<FileMgr>.GetInstance().GetResourceData(itemDto.resId);
+                spname = resDto.name;
                 if (spname == "none")
                 {
                     spname = "s" + m_lotteryData[m_GetItemIndex].ItemID.ToString();
