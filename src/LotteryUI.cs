@@ -385,8 +385,7 @@ public class LotteryUI : UIBass
     int GetCost()
     {
         int count = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount > 9 ? 9 : Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount;
-        int cost = m_cost[count];
-        return cost;
+        return m_cost[count];
     }
     void SetUICost(int cost)
     {
