@@ -32,15 +32,15 @@ namespace Model
             }
             //初始化指向箭头的位置
             string str = dic["Transforms"] as string;
-            string[] str1 = str.Split(new string[]{"#"}, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] transformParts = str.Split(new string[]{"#"}, System.StringSplitOptions.RemoveEmptyEntries);
             // A short list is only logged; the indexing below still throws for fewer than four
             // parts.
-            if (str1.Length < 4) Debug.LogError("GuideCsv Transform Error");
-            Transforms = new Vector4(int.Parse(str1[0]), int.Parse(str1[1]), int.Parse(str1[2]), int.Parse(str1[3]));
+            if (transformParts.Length < 4) Debug.LogError("GuideCsv Transform Error");
+            Transforms = new Vector4(int.Parse(transformParts[0]), int.Parse(transformParts[1]), int.Parse(transformParts[2]), int.Parse(transformParts[3]));
             str = dic["arrow"] as string;
-            string[] str2 = str.Split(new string[] { "#" }, System.StringSplitOptions.RemoveEmptyEntries);
-            if (str2.Length < 4) Debug.LogError("GuideCsv arrow Error");
-            arrow = new Vector4(int.Parse(str2[0]), int.Parse(str2[1]), int.Parse(str2[2]), int.Parse(str2[3]));
+            string[] arrowParts = str.Split(new string[] { "#" }, System.StringSplitOptions.RemoveEmptyEntries);
+            if (arrowParts.Length < 4) Debug.LogError("GuideCsv arrow Error");
+            arrow = new Vector4(int.Parse(arrowParts[0]), int.Parse(arrowParts[1]), int.Parse(arrowParts[2]), int.Parse(arrowParts[3]));
         }
     }
 }
