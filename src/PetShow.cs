@@ -121,11 +121,11 @@ public class PetShow : UIBass
             // only when the count falls back to zero.
             m_loadObjectCount++;
 
-            LoadUIData data1 = new LoadUIData();
-            data1.packName = "IconPrefab";
-            data1.name = "IconPrefab";
-            data1.LoadUICallBack = LoadUICallBack;
-            TelsaRen.BundleMgr.Instance.LoadUI(data1);
+            LoadUIData iconData = new LoadUIData();
+            iconData.packName = "IconPrefab";
+            iconData.name = "IconPrefab";
+            iconData.LoadUICallBack = LoadUICallBack;
+            TelsaRen.BundleMgr.Instance.LoadUI(iconData);
             m_loadObjectCount++;
 
             Dictionary<int, Model.PetDto> allPet = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetAllPet();
@@ -145,25 +145,25 @@ public class PetShow : UIBass
                 for (int i = 0; i < item.bulletList.Count; i++)
                 {
                     resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(item.bulletList[i].emitterId);
-                    LoadUIData data3 = new LoadUIData();
-                    data3.packName = resource.packName;
+                    LoadUIData emitterData = new LoadUIData();
+                    emitterData.packName = resource.packName;
                     // Emitter prefabs are loaded by the resource name and stored under it plus '_'
                     // so they cannot collide with a bullet or pet asset of the same name in
                     // m_objList; LoadPetCallBack looks them up with the same suffix.
-                    data3.name = resource.name;
-                    data3.LoadUICallBack = d => { d.name += '_'; LoadUICallBack(d); };
-                    TelsaRen.BundleMgr.Instance.LoadUI(data3);
+                    emitterData.name = resource.name;
+                    emitterData.LoadUICallBack = d => { d.name += '_'; LoadUICallBack(d); };
+                    TelsaRen.BundleMgr.Instance.LoadUI(emitterData);
                     m_loadObjectCount++;
 
                     List<int> bullets = item.bulletList[i].bulletIds;
                     for (int j = 0; j < bullets.Count; j++)
                     {
                         resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(bullets[j]);
-                        LoadUIData data2 = new LoadUIData();
-                        data2.packName = resource.packName;
-                        data2.name = resource.name;
-                        data2.LoadUICallBack = LoadUICallBack;
-                        TelsaRen.BundleMgr.Instance.LoadUI(data2);
+                        LoadUIData bulletData = new LoadUIData();
+                        bulletData.packName = resource.packName;
+                        bulletData.name = resource.name;
+                        bulletData.LoadUICallBack = LoadUICallBack;
+                        TelsaRen.BundleMgr.Instance.LoadUI(bulletData);
                         m_loadObjectCount++;
                     }
                 }
@@ -495,22 +495,22 @@ public class PetShow : UIBass
         for (int i = 0; i < pet.bulletList.Count; i++)
         {
             resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(pet.bulletList[i].emitterId);
-            LoadUIData data3 = new LoadUIData();
-            data3.packName = resource.packName;
-            data3.name = resource.name;
-            data3.LoadUICallBack = d => { d.name += '_'; LoadPetCallBack(d); };
-            TelsaRen.BundleMgr.Instance.LoadUI(data3);
+            LoadUIData emitterData = new LoadUIData();
+            emitterData.packName = resource.packName;
+            emitterData.name = resource.name;
+            emitterData.LoadUICallBack = d => { d.name += '_'; LoadPetCallBack(d); };
+            TelsaRen.BundleMgr.Instance.LoadUI(emitterData);
             m_loadObjectCount++;
 
             List<int> bullets = pet.bulletList[i].bulletIds;
             for (int j = 0; j <bullets.Count; j++)
             {
                 resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(bullets[j]);
-                LoadUIData data2 = new LoadUIData();
-                data2.packName = resource.packName;
-                data2.name = resource.name;
-                data2.LoadUICallBack = LoadPetCallBack;
-                TelsaRen.BundleMgr.Instance.LoadUI(data2);
+                LoadUIData bulletData = new LoadUIData();
+                bulletData.packName = resource.packName;
+                bulletData.name = resource.name;
+                bulletData.LoadUICallBack = LoadPetCallBack;
+                TelsaRen.BundleMgr.Instance.LoadUI(bulletData);
                 m_loadObjectCount++;
             }
         }
