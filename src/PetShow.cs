@@ -389,14 +389,14 @@ public class PetShow : UIBass
 
         {
             //显示图片
-            GameObject globolAsset = m_objList["IconPrefab"] as GameObject;
+            GameObject iconPrefab = m_objList["IconPrefab"] as GameObject;
             // The atlas is assigned only once, and a null atlas on petcon marks that it has not
             // been set yet.
             if (playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().atlas == null)
             {
-                playerDetailTrans.FindChild("Progress/incon").GetComponent<UISprite>().atlas = globolAsset.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
+                playerDetailTrans.FindChild("Progress/incon").GetComponent<UISprite>().atlas = iconPrefab.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
                 playerDetailTrans.FindChild("Progress/incon").GetComponent<UISprite>().spriteName = "ui_chongwujineng";
-                playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().atlas = globolAsset.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
+                playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().atlas = iconPrefab.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
             }
             playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().spriteName = "s" + (int)ITEM_ID.ITEM_Piece;
         }
