@@ -533,12 +533,12 @@ public class PetShow : UIBass
             playerShowTrans.FindChild("PointList/" + mSelectIndex.ToString()).GetComponent<UIToggle>().value = true;
 
             //initpet
-            UnityEngine.Object playerasset = m_objList[petresource.name];
-            GameObject playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerList;
-            playergo.transform.localPosition = Vector3.zero;
+            UnityEngine.Object petAsset = m_objList[petresource.name];
+            GameObject petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerList;
+            petObject.transform.localPosition = Vector3.zero;
 
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
 
             // Only the first bullet list is attached to the preview, so a pet with an empty
             // bulletList cannot be shown.
@@ -549,7 +549,7 @@ public class PetShow : UIBass
             // instantiated just above only if exactly mSelectIndex children existed before it.
             emitter.transform.parent = playerList.GetChild(mSelectIndex).FindChild(EnitityCommon.CREATURE_PAO + "0");
             emitter.transform.localPosition = Vector3.zero;
-            emitter.transform.localScale = playergo.transform.localScale;
+            emitter.transform.localScale = petObject.transform.localScale;
             //记住，生成在炮口的要往前挪一点，否则会被光效遮挡住
             emitter.transform.position -= new Vector3(0, 0, 0.1f);
 
@@ -561,30 +561,30 @@ public class PetShow : UIBass
             emitterList.Add(emitters);
 
 
-            playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerShowTrans.FindChild("Point");
-            playergo.transform.localPosition = Vector3.zero;
+            petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerShowTrans.FindChild("Point");
+            petObject.transform.localPosition = Vector3.zero;
             // The large copy under "Point" is the draggable preview, and the box collider gives it
             // a drag area.
-            playergo.transform.localScale *= 3;
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject.transform.localScale *= 3;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
 
-            UIEventListener.Get(playergo).onDrag += ObjectDrage;
-            BoxCollider2D box = playergo.AddComponent<BoxCollider2D>();
+            UIEventListener.Get(petObject).onDrag += ObjectDrage;
+            BoxCollider2D box = petObject.AddComponent<BoxCollider2D>();
             box.size = new Vector3(400, 200);
 
-            playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerUpdateTrans.FindChild("now");
-            playergo.transform.localPosition = Vector3.zero;
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerUpdateTrans.FindChild("now");
+            petObject.transform.localPosition = Vector3.zero;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
             // The two copies in the upgrade panel get sort order 2 so they draw inside that panel.
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
 
-            playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerUpdateTrans.FindChild("next");
-            playergo.transform.localPosition = Vector3.zero;
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
+            petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerUpdateTrans.FindChild("next");
+            petObject.transform.localPosition = Vector3.zero;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
 
             SetDetail();
 
