@@ -76,51 +76,51 @@ public class Shop : UIBass
         {
             
             
-            List<ShopDto> tmpdata=AppUtility.Singleton<Model.FileMgr>.GetInstance().GetShopDataByPage(i+1);
-            for (int j = 0; j < tmpdata.Count; j++)
+            List<ShopDto> shopList=AppUtility.Singleton<Model.FileMgr>.GetInstance().GetShopDataByPage(i+1);
+            for (int j = 0; j < shopList.Count; j++)
             {
                 
 
                 Transform grid = m_ListTrans.FindChild("Page" + (i+1).ToString() + "/Item");
                 var go = Instantiate(grid.gameObject) as GameObject;
-                Transform tmptrans=go.transform;
-                tmptrans.parent = grid.parent;
-                tmptrans.localScale = grid.localScale;
-                tmptrans.localPosition = new Vector3(j * 250, 9, 0);
+                Transform itemTrans=go.transform;
+                itemTrans.parent = grid.parent;
+                itemTrans.localScale = grid.localScale;
+                itemTrans.localPosition = new Vector3(j * 250, 9, 0);
                 go.name = "Item0" + (j+1).ToString();
                 go.SetActive(true);
                 //price,extra,detail
-                tmptrans.FindChild("button/buy").GetComponent<UILabel>().text = (tmpdata[j].costcount/100.0f).ToString("0.#");
-                UIEventListener.Get(tmptrans.FindChild("button").gameObject).onPlay += this.BuyShop;
-                UIEventListener.Get(tmptrans.FindChild("button").gameObject).onClick += this.OnButtonPlay;
+                itemTrans.FindChild("button/buy").GetComponent<UILabel>().text = (shopList[j].costcount/100.0f).ToString("0.#");
+                UIEventListener.Get(itemTrans.FindChild("button").gameObject).onPlay += this.BuyShop;
+                UIEventListener.Get(itemTrans.FindChild("button").gameObject).onClick += this.OnButtonPlay;
 
 
                 if (i != 3)
                 {
                     
-                    if (tmpdata[j].externalcount != 0)
+                    if (shopList[j].externalcount != 0)
                     {
-                        tmptrans.FindChild("Ex").GetComponent<UILabel>().text="" + tmpdata[j].externalcount;
+                        itemTrans.FindChild("Ex").GetComponent<UILabel>().text="" + shopList[j].externalcount;
                     }
                     else
                     {
-                        tmptrans.FindChild("Ex").GetComponent<UILabel>().text = string.Empty;
+                        itemTrans.FindChild("Ex").GetComponent<UILabel>().text = string.Empty;
                     }
                     if (i == 2)
                     {
-                        ItemDto itemDto = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(tmpdata[j].gettype[0]);
+                        ItemDto itemDto = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(shopList[j].gettype[0]);
 
-                        tmptrans.FindChild("des").GetComponent<UILabel>().text = itemDto.name;
+                        itemTrans.FindChild("des").GetComponent<UILabel>().text = itemDto.name;
 
-                        tmptrans.FindChild("icon/Sprite").GetComponent<UISprite>().atlas = iconAtlas;
-                        tmptrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = "s" + itemDto.id;
+                        itemTrans.FindChild("icon/Sprite").GetComponent<UISprite>().atlas = iconAtlas;
+                        itemTrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = "s" + itemDto.id;
                         
-                        tmptrans.FindChild("count").GetComponent<UILabel>().text = "x" + tmpdata[j].getcount[0];
+                        itemTrans.FindChild("count").GetComponent<UILabel>().text = "x" + shopList[j].getcount[0];
                     }
                     else
                     {
-                        tmptrans.FindChild("count").GetComponent<UILabel>().text = ""+tmpdata[j].getcount[0];
-                        tmptrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = tmpdata[j].iconname;
+                        itemTrans.FindChild("count").GetComponent<UILabel>().text = ""+shopList[j].getcount[0];
+                        itemTrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = shopList[j].iconname;
                     }
                     
                     
@@ -128,52 +128,52 @@ public class Shop : UIBass
                 else //礼包
                 {
                    
-                    tmptrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = tmpdata[j].iconname;
-                    tmptrans.FindChild("have").gameObject.SetActive(IsHaveBuy(j));
-                    tmptrans.FindChild("button").gameObject.SetActive(!IsHaveBuy(j));
+                    itemTrans.FindChild("icon/Sprite").GetComponent<UISprite>().spriteName = shopList[j].iconname;
+                    itemTrans.FindChild("have").gameObject.SetActive(IsHaveBuy(j));
+                    itemTrans.FindChild("button").gameObject.SetActive(!IsHaveBuy(j));
 			
-                    for (int k = 0; k < tmpdata[j].gettype.Count; k++)
+                    for (int k = 0; k < shopList[j].gettype.Count; k++)
                     {
                         string name;
                         string count;
                         GameObject prefab = Instantiate(m_objList["IconPrefab"]) as GameObject;
                         prefab.transform.FindChild("Sprite").GetComponent<UISprite>().atlas = iconAtlas;
-                        if (tmpdata[j].gettype[k] == 2 || tmpdata[j].gettype[k] == 5200010)
+                        if (shopList[j].gettype[k] == 2 || shopList[j].gettype[k] == 5200010)
                         {
                             name = "钻石";
-                            count = "x" + tmpdata[j].getcount[k];
+                            count = "x" + shopList[j].getcount[k];
                             prefab.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s5200010";
                         }
-                        else if (tmpdata[j].gettype[k] == 3 || tmpdata[j].gettype[k] == 5100010)
+                        else if (shopList[j].gettype[k] == 3 || shopList[j].gettype[k] == 5100010)
                         {
                             name = "金币";
-                            count = "x" + tmpdata[j].getcount[k];
+                            count = "x" + shopList[j].getcount[k];
                             prefab.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s5100010";
                         }
-                        else if (tmpdata[j].gettype[k] == 5600050)
+                        else if (shopList[j].gettype[k] == 5600050)
                         {
                             name = "体力";
-                            count = "x" + tmpdata[j].getcount[k];
+                            count = "x" + shopList[j].getcount[k];
                             prefab.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s5600050";
                         }
                         else
                         {
-                            ItemDto itemDto = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(tmpdata[j].gettype[k]);
+                            ItemDto itemDto = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetItemData(shopList[j].gettype[k]);
                             name = itemDto.name;
-                            count = "x" + tmpdata[j].getcount[k];
-                            prefab.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" +  tmpdata[j].gettype[k].ToString();
+                            count = "x" + shopList[j].getcount[k];
+                            prefab.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "s" +  shopList[j].gettype[k].ToString();
                         }
                         prefab.transform.FindChild("board").GetComponent<UISprite>().atlas = iconAtlas;
                         prefab.transform.FindChild("board").GetComponent<UISprite>().spriteName = "ui_tydik02";
                         prefab.transform.FindChild("Label").GetComponent<UILabel>().text = "[ff69e8]" + name + "[00e020]" + count;
                         prefab.transform.FindChild("Label").localPosition = new Vector3(0f, -77f, 0f);
-                        prefab.transform.parent = tmptrans.FindChild("Point");
+                        prefab.transform.parent = itemTrans.FindChild("Point");
                         prefab.transform.localPosition = Vector3.zero;
                         prefab.transform.localScale = Vector3.one * 0.8f;
                         prefab.transform.parent.GetComponent<UIGrid>().Reposition();
                     }
                     
-                    tmptrans.FindChild("des").GetComponent<UILabel>().text = string.Empty;
+                    itemTrans.FindChild("des").GetComponent<UILabel>().text = string.Empty;
 			
                 }
                 
