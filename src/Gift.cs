@@ -21,18 +21,18 @@ public class Gift : UIBass
 		if(m_UITrans == null)
 		{
             //资源加载赋值
-			LoadIconData mLoad = new LoadIconData();
-			mLoad.packName = "UIGift";
-			mLoad.name = "GiftUI";
-			mLoad.LoadIconCallBack = LoadUICallBack;
-			BundleMgr.Instance.LoadUIIcon(mLoad);
+			LoadIconData giftData = new LoadIconData();
+			giftData.packName = "UIGift";
+			giftData.name = "GiftUI";
+			giftData.LoadIconCallBack = LoadUICallBack;
+			BundleMgr.Instance.LoadUIIcon(giftData);
 			m_loadObjectCount += 1;
 
-			LoadIconData mLoad1 = new LoadIconData();
-			mLoad1.packName = "IconPrefab";
-			mLoad1.name = "IconPrefab";
-			mLoad1.LoadIconCallBack = LoadUICallBack;
-			BundleMgr.Instance.LoadUIIcon(mLoad1);
+			LoadIconData iconData = new LoadIconData();
+			iconData.packName = "IconPrefab";
+			iconData.name = "IconPrefab";
+			iconData.LoadIconCallBack = LoadUICallBack;
+			BundleMgr.Instance.LoadUIIcon(iconData);
 			m_loadObjectCount += 1;
 		}
 	}
@@ -57,13 +57,13 @@ public class Gift : UIBass
     //初始化ui
 	public override void Init()
 	{
-		GameObject go_Login = Instantiate(m_objList["GiftUI"]) as GameObject;
+		GameObject giftObject = Instantiate(m_objList["GiftUI"]) as GameObject;
 		// The instance is deactivated before it is parented into the UI layer, so it stays hidden
 		// until SetActive shows it.
-		go_Login.SetActive(false);
-		go_Login.name = "GiftUI";
-		go_Login.transform.parent = GameUICommon.UI_LAYER_5000;
-		mUITrans = go_Login.transform;
+		giftObject.SetActive(false);
+		giftObject.name = "GiftUI";
+		giftObject.transform.parent = GameUICommon.UI_LAYER_5000;
+		mUITrans = giftObject.transform;
 		m_GetList = m_UITrans.FindChild("GetUI/GetList");
 		GameObject go = m_objList["IconPrefab"] as GameObject;
 		// The atlas is taken from the icon prefab's sprite so that every slot icon and board uses
@@ -116,8 +116,7 @@ public class Gift : UIBass
             page = GiftIDPage;//设置page
         }
 		// Only the first ShopDto of the page is used for contents and price.
-		List<ShopDto> m_ShopList = new List<ShopDto>();
-		m_ShopList = FileMgr.GetInstance().GetShopDataByPage(page);
+		List<ShopDto> m_ShopList = FileMgr.GetInstance().GetShopDataByPage(page);
 		// Pages up to 9 use the "big" layout with five item slots. Higher pages use "small" with
 		// three. Slot children are named "1", "2" and so on.
 		if(page <= 9)

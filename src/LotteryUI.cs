@@ -110,9 +110,9 @@ public class LotteryUI : UIBass
             }
             else
             {
-                ItemDto data1 = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[i].ItemID);
-                ResourceDto data2 = Singleton<FileMgr>.GetInstance().GetResourceData(data1.resId);
-                spname = data2.name;
+                ItemDto itemDto = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[i].ItemID);
+                ResourceDto resDto = Singleton<FileMgr>.GetInstance().GetResourceData(itemDto.resId);
+                spname = resDto.name;
                 if (spname == "none")
                 {
                     spname = "s" + m_lotteryData[i].ItemID.ToString();
@@ -203,25 +203,25 @@ public class LotteryUI : UIBass
         }
         //随机获取概率
 
-        int[] rats = new int[12];
+        int[] rateSums = new int[12];
         for (int i = 0; i < 12; i++)
         {
             for (int j = 0; j <= i; j++)
             {
                 if (j == 0)
                 {
-                    rats[i] = m_lotteryRates[j];
+                    rateSums[i] = m_lotteryRates[j];
                 }
                 else
                 {
-                    rats[i] += m_lotteryRates[j];
+                    rateSums[i] += m_lotteryRates[j];
                 }
             }
         }
-        int newitemid = Random.Range(0, rats[11]);
+        int roll = Random.Range(0, rateSums[11]);
         for (int i = 0; i < 12; i++)
         {
-            if (newitemid < rats[i])
+            if (roll < rateSums[i])
             {
                 m_LotteryBoxCout = i + 1 + 48;
                 m_GetItemIndex = i;
@@ -264,12 +264,12 @@ public class LotteryUI : UIBass
             }
             else if (m_lotteryData[m_GetItemIndex].ItemID.ToString().Contains("57000"))
             {
-                string[] temp5 = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57000" }, System.StringSplitOptions.RemoveEmptyEntries);
-                string newid = "10" + temp5[0];
-                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPlayerDataByMoudleId(int.Parse(newid)) == null)
+                string[] ids = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57000" }, System.StringSplitOptions.RemoveEmptyEntries);
+                string moudleId = "10" + ids[0];
+                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPlayerDataByMoudleId(int.Parse(moudleId)) == null)
                 {
                     PlayerData data = new PlayerData();
-                    data.moudleID = int.Parse(newid);
+                    data.moudleID = int.Parse(moudleId);
                     data.level = 1;
                     Singleton<GameDataCenter>.GetInstance().gUserData.playerList.Add(data);
                 }
@@ -277,12 +277,12 @@ public class LotteryUI : UIBass
             }
             else if (m_lotteryData[m_GetItemIndex].ItemID.ToString().Contains("57001"))
             {
-                string[] temp5 = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57001" }, System.StringSplitOptions.RemoveEmptyEntries);
-                string newid = "20" + temp5[0];
-                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPetInData(int.Parse(newid)) == null)
+                string[] ids = m_lotteryData[m_GetItemIndex].ItemID.ToString().Split(new string[] { "57001" }, System.StringSplitOptions.RemoveEmptyEntries);
+                string moudleId = "20" + ids[0];
+                if (Singleton<GameDataCenter>.GetInstance().gUserData.GetPetInData(int.Parse(moudleId)) == null)
                 {
                     PetData data = new PetData();
-                    data.moudleID = int.Parse(newid);
+                    data.moudleID = int.Parse(moudleId);
                     data.level = 1;
                     Singleton<GameDataCenter>.GetInstance().gUserData.petList.Add(data);
                 }
@@ -290,9 +290,9 @@ public class LotteryUI : UIBass
             }
             else
             {
-                ItemDto data1 = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[m_GetItemIndex].ItemID);
-                ResourceDto data2 = Singleton<FileMgr>.GetInstance().GetResourceData(data1.resId);
-                spname = data2.name;
+                ItemDto itemDto = Singleton<FileMgr>.GetInstance().GetItemData(m_lotteryData[m_GetItemIndex].ItemID);
+                ResourceDto resDto = Singleton<FileMgr>.GetInstance().GetResourceData(itemDto.resId);
+                spname = resDto.name;
                 if (spname == "none")
                 {
                     spname = "s" + m_lotteryData[m_GetItemIndex].ItemID.ToString();
@@ -385,8 +385,7 @@ public class LotteryUI : UIBass
     int GetCost()
     {
         int count = Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount > 9 ? 9 : Singleton<GameDataCenter>.GetInstance().gUserData.lotteryCount;
-        int cost = m_cost[count];
-        return cost;
+        return m_cost[count];
     }
     void SetUICost(int cost)
     {

@@ -34,14 +34,14 @@ public class MainUI : UIBass
             LoadUIData data = new LoadUIData();
             data.packName = "UIMain";
             data.name = "MainUI";
-            data.LoadUICallBack = new LoadUIData.LoadUIObj(LoadIcon);
+            data.LoadUICallBack = new LoadUIData.LoadUIObj(LoadUICallBack);
             BundleMgr.Instance.LoadUI(data);
         }
         emitterList = new List<BaseEmitter>();
         fightNum = 0;
     }
 
-    private void LoadIcon(LoadUIData data)
+    private void LoadUICallBack(LoadUIData data)
     {
         GameObject go = Instantiate(data.ob) as GameObject;
         go.SetActive(false);
@@ -59,11 +59,11 @@ public class MainUI : UIBass
         LoadUIData iconData = new LoadUIData();
         iconData.packName = "IconPrefab";
         iconData.name = "IconPrefab";
-        iconData.LoadUICallBack = new LoadUIData.LoadUIObj(LoadUICallBack);
+        iconData.LoadUICallBack = new LoadUIData.LoadUIObj(LoadIconPrefabCallBack);
         BundleMgr.Instance.LoadUI(iconData);
     }
 
-    private void LoadUICallBack(LoadUIData data)
+    private void LoadIconPrefabCallBack(LoadUIData data)
     {
         GameObject go = data.ob as GameObject;
         iconAtlas = go.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
@@ -162,11 +162,11 @@ public class MainUI : UIBass
                 }
             }
         }
-        LoadCreatureData item1Data = new LoadCreatureData();
-        item1Data.packName = "UIMain";
-        item1Data.name = "PetItem";
-        item1Data.fun = new LoadCreatureData.FinshLoadObjectCalkBack(LoadCharecterCallBack);
-        BundleMgr.Instance.LoadCharcter(item1Data);
+        LoadCreatureData petItemData = new LoadCreatureData();
+        petItemData.packName = "UIMain";
+        petItemData.name = "PetItem";
+        petItemData.fun = new LoadCreatureData.FinshLoadObjectCalkBack(LoadCharecterCallBack);
+        BundleMgr.Instance.LoadCharcter(petItemData);
     }
 
     /// <summary>
@@ -345,13 +345,13 @@ public class MainUI : UIBass
     {
         for (int i = 0; i < 3; i++)
         {
-            Transform SkillPoint = m_PlayerPointTrans.parent.FindChild("Pet" + i.ToString());
+            Transform petSlot = m_PlayerPointTrans.parent.FindChild("Pet" + i.ToString());
             // The collider is added on every call. Only the first BoxCollider2D is then resized by
             // GetComponent.
-            SkillPoint.gameObject.AddComponent<BoxCollider2D>().center = new Vector2(0, 20);
-            SkillPoint.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(75, 75);
-            UIEventListener.Get(SkillPoint.gameObject).onPlay += ClickPetFight;
-            UIEventListener.Get(SkillPoint.gameObject).onClick += OnButtonPlay;
+            petSlot.gameObject.AddComponent<BoxCollider2D>().center = new Vector2(0, 20);
+            petSlot.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(75, 75);
+            UIEventListener.Get(petSlot.gameObject).onPlay += ClickPetFight;
+            UIEventListener.Get(petSlot.gameObject).onClick += OnButtonPlay;
         }
         // Shop page 5 must hold at least seven rows, one for each of the slots Item01 to Item07.
         for (int i = 0; i < 7; i++)
@@ -501,7 +501,7 @@ public class MainUI : UIBass
             // addPoint is a fraction, so 0.15 shows "15%".
             go.transform.FindChild("AddScore").GetComponent<UILabel>().text = (petLevelDto.addPoint * 100).ToString() + "%";
             go.transform.FindChild("Attack").GetComponent<UILabel>().text = petLevelDto.attack.ToString();
-            if (go.transform.FindChild("Button/LFight").gameObject.gameObject.GetComponent<UIEventListener>() == null)
+            if (go.transform.FindChild("Button/LFight").gameObject.GetComponent<UIEventListener>() == null)
             {
                 UIEventListener.Get(go.transform.FindChild("Button/LFight").gameObject).onPlay += SetPetFight;
                 UIEventListener.Get(go.transform.FindChild("Button/LFight").gameObject).onClick += OnButtonPlay;

@@ -121,11 +121,11 @@ public class PetShow : UIBass
             // only when the count falls back to zero.
             m_loadObjectCount++;
 
-            LoadUIData data1 = new LoadUIData();
-            data1.packName = "IconPrefab";
-            data1.name = "IconPrefab";
-            data1.LoadUICallBack = LoadUICallBack;
-            TelsaRen.BundleMgr.Instance.LoadUI(data1);
+            LoadUIData iconData = new LoadUIData();
+            iconData.packName = "IconPrefab";
+            iconData.name = "IconPrefab";
+            iconData.LoadUICallBack = LoadUICallBack;
+            TelsaRen.BundleMgr.Instance.LoadUI(iconData);
             m_loadObjectCount++;
 
             Dictionary<int, Model.PetDto> allPet = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetAllPet();
@@ -145,25 +145,25 @@ public class PetShow : UIBass
                 for (int i = 0; i < item.bulletList.Count; i++)
                 {
                     resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(item.bulletList[i].emitterId);
-                    LoadUIData data3 = new LoadUIData();
-                    data3.packName = resource.packName;
+                    LoadUIData emitterData = new LoadUIData();
+                    emitterData.packName = resource.packName;
                     // Emitter prefabs are loaded by the resource name and stored under it plus '_'
                     // so they cannot collide with a bullet or pet asset of the same name in
                     // m_objList; LoadPetCallBack looks them up with the same suffix.
-                    data3.name = resource.name;
-                    data3.LoadUICallBack = d => { d.name += '_'; LoadUICallBack(d); };
-                    TelsaRen.BundleMgr.Instance.LoadUI(data3);
+                    emitterData.name = resource.name;
+                    emitterData.LoadUICallBack = d => { d.name += '_'; LoadUICallBack(d); };
+                    TelsaRen.BundleMgr.Instance.LoadUI(emitterData);
                     m_loadObjectCount++;
 
                     List<int> bullets = item.bulletList[i].bulletIds;
                     for (int j = 0; j < bullets.Count; j++)
                     {
                         resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(bullets[j]);
-                        LoadUIData data2 = new LoadUIData();
-                        data2.packName = resource.packName;
-                        data2.name = resource.name;
-                        data2.LoadUICallBack = LoadUICallBack;
-                        TelsaRen.BundleMgr.Instance.LoadUI(data2);
+                        LoadUIData bulletData = new LoadUIData();
+                        bulletData.packName = resource.packName;
+                        bulletData.name = resource.name;
+                        bulletData.LoadUICallBack = LoadUICallBack;
+                        TelsaRen.BundleMgr.Instance.LoadUI(bulletData);
                         m_loadObjectCount++;
                     }
                 }
@@ -216,8 +216,8 @@ public class PetShow : UIBass
 
                 // Bullets already fired by the outgoing pet are cleared before it is hidden, so
                 // they do not stay on screen.
-                int bossBulletLists = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
-                for (int i = 0; i < bossBulletLists; i++)
+                int paoCount = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
+                for (int i = 0; i < paoCount; i++)
                 {
                     BaseEmitter[] emitters = playerList.GetChild(m_selectIndex).FindChild("root/pao0").GetChild(0).
                         GetComponentsInChildren<BaseEmitter>(true);
@@ -271,8 +271,8 @@ public class PetShow : UIBass
                 playerUpdateTrans.FindChild("now").GetChild(m_selectIndex).gameObject.SetActive(false);
                 playerUpdateTrans.FindChild("next").GetChild(m_selectIndex).gameObject.SetActive(false);
 
-                int bossBulletLists = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
-                for (int i = 0; i < bossBulletLists; i++)
+                int paoCount = playerList.GetChild(m_selectIndex).FindChild("root/pao0").childCount;
+                for (int i = 0; i < paoCount; i++)
                 {
                     BaseEmitter[] emitters = playerList.GetChild(m_selectIndex).FindChild("root/pao0").GetChild(0).
                         GetComponentsInChildren<BaseEmitter>(true);
@@ -343,7 +343,7 @@ public class PetShow : UIBass
         Model.PetLevelDto petlevel = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetPetLevelData(pet.id * 100  + curLevel);
         Model.SkillDto skill = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetSkillData(petlevel.skillID);
 
-        int diamondNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
+        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece).count;
 
         if (userpet == null)
         {
@@ -358,8 +358,8 @@ public class PetShow : UIBass
             playerDetailTrans.FindChild("Progress").gameObject.SetActive(true);
             // An unowned pet always shows a fixed target of 5 fragments. For example, holding 3
             // fragments gives a slider value of 0.6 and the label "3/5".
-            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = diamondNum / 5.0f;
-            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = diamondNum.ToString() + "/5";
+            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / 5.0f;
+            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/5";
         }
         else
         {
@@ -374,8 +374,8 @@ public class PetShow : UIBass
             // An owned pet needs level * 5 fragments to upgrade, which matches the amount Upgrade
             // deducts. For example, at level 2 the target is 10, so holding 4 fragments gives 0.4
             // and "4/10".
-            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = diamondNum / (userpet.level * 5.0f);
-            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = diamondNum.ToString() + "/" + (userpet.level * 5.0f).ToString();
+            playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / (userpet.level * 5.0f);
+            playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/" + (userpet.level * 5.0f).ToString();
         }
 
         // When no row exists for the next level, the pet is at its maximum level, so the upgrade
@@ -389,16 +389,16 @@ public class PetShow : UIBass
 
         {
             //显示图片
-            GameObject globolAsset = m_objList["IconPrefab"] as GameObject;
+            GameObject iconPrefab = m_objList["IconPrefab"] as GameObject;
             // The atlas is assigned only once, and a null atlas on petcon marks that it has not
             // been set yet.
             if (playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().atlas == null)
             {
-                playerDetailTrans.FindChild("Progress/incon").GetComponent<UISprite>().atlas = globolAsset.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
+                playerDetailTrans.FindChild("Progress/incon").GetComponent<UISprite>().atlas = iconPrefab.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
                 playerDetailTrans.FindChild("Progress/incon").GetComponent<UISprite>().spriteName = "ui_chongwujineng";
-                playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().atlas = globolAsset.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
+                playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().atlas = iconPrefab.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
             }
-            playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().spriteName = "s" + 5500010;
+            playerDetailTrans.FindChild("Progress/petcon").GetComponent<UISprite>().spriteName = "s" + (int)ITEM_ID.ITEM_Piece;
         }
 
         playerShowTrans.FindChild("Descripe/Name").GetComponent<UILabel>().text = pet.name;
@@ -495,22 +495,22 @@ public class PetShow : UIBass
         for (int i = 0; i < pet.bulletList.Count; i++)
         {
             resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(pet.bulletList[i].emitterId);
-            LoadUIData data3 = new LoadUIData();
-            data3.packName = resource.packName;
-            data3.name = resource.name;
-            data3.LoadUICallBack = d => { d.name += '_'; LoadPetCallBack(d); };
-            TelsaRen.BundleMgr.Instance.LoadUI(data3);
+            LoadUIData emitterData = new LoadUIData();
+            emitterData.packName = resource.packName;
+            emitterData.name = resource.name;
+            emitterData.LoadUICallBack = d => { d.name += '_'; LoadPetCallBack(d); };
+            TelsaRen.BundleMgr.Instance.LoadUI(emitterData);
             m_loadObjectCount++;
 
             List<int> bullets = pet.bulletList[i].bulletIds;
             for (int j = 0; j <bullets.Count; j++)
             {
                 resource = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(bullets[j]);
-                LoadUIData data2 = new LoadUIData();
-                data2.packName = resource.packName;
-                data2.name = resource.name;
-                data2.LoadUICallBack = LoadPetCallBack;
-                TelsaRen.BundleMgr.Instance.LoadUI(data2);
+                LoadUIData bulletData = new LoadUIData();
+                bulletData.packName = resource.packName;
+                bulletData.name = resource.name;
+                bulletData.LoadUICallBack = LoadPetCallBack;
+                TelsaRen.BundleMgr.Instance.LoadUI(bulletData);
                 m_loadObjectCount++;
             }
         }
@@ -533,12 +533,12 @@ public class PetShow : UIBass
             playerShowTrans.FindChild("PointList/" + mSelectIndex.ToString()).GetComponent<UIToggle>().value = true;
 
             //initpet
-            UnityEngine.Object playerasset = m_objList[petresource.name];
-            GameObject playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerList;
-            playergo.transform.localPosition = Vector3.zero;
+            UnityEngine.Object petAsset = m_objList[petresource.name];
+            GameObject petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerList;
+            petObject.transform.localPosition = Vector3.zero;
 
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
 
             // Only the first bullet list is attached to the preview, so a pet with an empty
             // bulletList cannot be shown.
@@ -549,7 +549,7 @@ public class PetShow : UIBass
             // instantiated just above only if exactly mSelectIndex children existed before it.
             emitter.transform.parent = playerList.GetChild(mSelectIndex).FindChild(EnitityCommon.CREATURE_PAO + "0");
             emitter.transform.localPosition = Vector3.zero;
-            emitter.transform.localScale = playergo.transform.localScale;
+            emitter.transform.localScale = petObject.transform.localScale;
             //记住，生成在炮口的要往前挪一点，否则会被光效遮挡住
             emitter.transform.position -= new Vector3(0, 0, 0.1f);
 
@@ -561,30 +561,30 @@ public class PetShow : UIBass
             emitterList.Add(emitters);
 
 
-            playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerShowTrans.FindChild("Point");
-            playergo.transform.localPosition = Vector3.zero;
+            petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerShowTrans.FindChild("Point");
+            petObject.transform.localPosition = Vector3.zero;
             // The large copy under "Point" is the draggable preview, and the box collider gives it
             // a drag area.
-            playergo.transform.localScale *= 3;
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject.transform.localScale *= 3;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
 
-            UIEventListener.Get(playergo).onDrag += ObjectDrage;
-            BoxCollider2D box = playergo.AddComponent<BoxCollider2D>();
+            UIEventListener.Get(petObject).onDrag += ObjectDrage;
+            BoxCollider2D box = petObject.AddComponent<BoxCollider2D>();
             box.size = new Vector3(400, 200);
 
-            playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerUpdateTrans.FindChild("now");
-            playergo.transform.localPosition = Vector3.zero;
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerUpdateTrans.FindChild("now");
+            petObject.transform.localPosition = Vector3.zero;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
             // The two copies in the upgrade panel get sort order 2 so they draw inside that panel.
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
 
-            playergo = GameObject.Instantiate(playerasset) as GameObject;
-            playergo.transform.parent = playerUpdateTrans.FindChild("next");
-            playergo.transform.localPosition = Vector3.zero;
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
-            playergo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
+            petObject = GameObject.Instantiate(petAsset) as GameObject;
+            petObject.transform.parent = playerUpdateTrans.FindChild("next");
+            petObject.transform.localPosition = Vector3.zero;
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "stand", true);
+            petObject.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().mSortOrder = 2;
 
             SetDetail();
 
@@ -616,8 +616,8 @@ public class PetShow : UIBass
     {
         playerShowTrans.FindChild("Point").GetChild(mSelectIndex).gameObject.SetActive(false);
 
-        int bossBulletLists = playerShowTrans.FindChild("Point").GetChild(mSelectIndex).FindChild("root/pao0").childCount;
-        for (int i = 0; i < bossBulletLists; i++)
+        int paoCount = playerShowTrans.FindChild("Point").GetChild(mSelectIndex).FindChild("root/pao0").childCount;
+        for (int i = 0; i < paoCount; i++)
         {
             BaseEmitter[] emitters = playerShowTrans.FindChild("Point").GetChild(mSelectIndex).FindChild("root/pao0").GetChild(0).
                 GetComponentsInChildren<BaseEmitter>(true);
@@ -713,7 +713,7 @@ public class PetShow : UIBass
         {
             // The upgrade costs level * 5 fragments of item 5500010. For example, going from level
             // 2 to level 3 costs 10 fragments.
-            if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.CutItemCount(5500010, petData.level * 5))
+            if (AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.CutItemCount((int)ITEM_ID.ITEM_Piece, petData.level * 5))
             {
                 if (petData == null)
                 {
@@ -744,7 +744,7 @@ public class PetShow : UIBass
                     playerDetailTrans.FindChild("Progress").gameObject.SetActive(false);
                 }
 
-                int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
+                int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece).count;
                 playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / (petData.level * 5.0f);
                 playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/" + (petData.level * 5.0f).ToString();
 
@@ -759,7 +759,7 @@ public class PetShow : UIBass
                     // When there are not enough fragments, the gift panel is opened, and its close
                     // callback refreshes the progress bar and the top-bar currencies.
                     giftUI.SetActive(false, 10, () => {
-                        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId(5500010).count;
+                        int partNum = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece) == null ? 0 : AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetItemByItemId((int)ITEM_ID.ITEM_Piece).count;
                         playerDetailTrans.FindChild("Progress").GetComponent<UISlider>().value = partNum / (petData.level * 5.0f);
                         playerDetailTrans.FindChild("Progress/Label").GetComponent<UILabel>().text = partNum.ToString() + "/" + (petData.level * 5.0f).ToString();
 

@@ -162,16 +162,16 @@ public class PlayerShow : UIBass{
     /// and each load callback lowers it. The scene is built only when it reaches zero, so every
     /// request must be counted exactly once.
     /// </summary>
-    int num = 0;
+    int loadingCount = 0;
     void LoadUICallBack(LoadUIData data)
     {
-        num = 0;
-        GameObject ob_ = (GameObject)UnityEngine.Object.Instantiate(data.ob);
-        ob_.SetActive(false);
-        ob_.name = data.packName;
+        loadingCount = 0;
+        GameObject uiObject = (GameObject)UnityEngine.Object.Instantiate(data.ob);
+        uiObject.SetActive(false);
+        uiObject.name = data.packName;
 
-        ob_.transform.parent = GameUICommon.UI_LAYER_1000;
-        mUITrans = ob_.transform;
+        uiObject.transform.parent = GameUICommon.UI_LAYER_1000;
+        mUITrans = uiObject.transform;
 
         // These transforms are looked up before the level list is built, because the load
         // callbacks parent clones under them.
@@ -225,7 +225,7 @@ public class PlayerShow : UIBass{
 
         // This counts the character body itself. The loops below add one per emitter and one per
         // bullet across all 4 tiers of every listed level.
-        num++;
+        loadingCount++;
         //统计需要加载的资源数量
         for (int i = 0; i < levelList.Count; i++)
         {
@@ -237,10 +237,10 @@ public class PlayerShow : UIBass{
                 PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID2 * 100 + levelList[i]);
                 for (int k = 0; k < lvData.bulletdic[j].Count; k++)
                 {
-                    num++;
+                    loadingCount++;
                     for (int l = 0; l < lvData.bulletdic[j][k].bulletIds.Count; l++)
                     {
-                        num++;
+                        loadingCount++;
                     }
                 }
             }
@@ -248,7 +248,7 @@ public class PlayerShow : UIBass{
 
 
         // The body is requested after counting is finished. Even if a callback returns at once,
-        // num cannot reach zero early.
+        // loadingCount cannot reach zero early.
         LoadCreatureData dt = new LoadCreatureData();
         dt.packName = rd1.packName;
         dt.name = rd1.name;
@@ -305,14 +305,14 @@ public class PlayerShow : UIBass{
         // The data listener stays locked until LoadPlayerCallBack finishes building this
         // character.
         GameDataCenter.GetInstance().LockListener = true;
-        num = 0;
+        loadingCount = 0;
         int moudelID = FileMgr.GetInstance().GetPlayersMoudelIDs()[curPlayerIndex];
         ResourceDto rd1 = FileMgr.GetInstance().GetResourceData(moudelID);
         playerData = GameDataCenter.GetInstance().gUserData.GetPlayerDataByMoudleId(moudelID);
 
         int level = playerData == null ? 1 : playerData.level;
 
-        num++;
+        loadingCount++;
 
         List<int> levelList = new List<int>();
 
@@ -342,10 +342,10 @@ public class PlayerShow : UIBass{
                 PlayerLVDto lvData = FileMgr.GetInstance().GetPlayerLvDtoData(moudelID * 100 + levelList[i]);
                 for (int k = 0; k < lvData.bulletdic[j].Count; k++)
                 {
-                    num++;
+                    loadingCount++;
                     for (int l = 0; l < lvData.bulletdic[j][k].bulletIds.Count; l++)
                     {
-                        num++;
+                        loadingCount++;
                     }
                 }
             }
@@ -407,13 +407,13 @@ public class PlayerShow : UIBass{
     /// </summary>
     void LoadCharecterCallBack(UnityEngine.Object ob, LoadCreatureData data)
     {
-        num--;
+        loadingCount--;
 
         if (!m_objList.ContainsKey(data.name))
         {
             m_objList.Add(data.name, ob);
         }
-        if (num == 0)
+        if (loadingCount == 0)
         {
             Vector3 position = playerShowTrans.FindChild("Point").position;
 
@@ -432,7 +432,7 @@ public class PlayerShow : UIBass{
             playerGo.gameObject.SetActive(active);
             playerGo.name = curPlayerIndex.ToString();
             // The page-dot toggle with this index shows the active page.
-            playerShowTrans.FindChild("PointList/" + ((int)curPlayerIndex).ToString()).GetComponent<UIToggle>().value = active;
+            playerShowTrans.FindChild("PointList/" + curPlayerIndex.ToString()).GetComponent<UIToggle>().value = active;
 
             playerData = GameDataCenter.GetInstance().gUserData.GetPlayerDataByMoudleId(moudelID);
 
@@ -519,13 +519,13 @@ public class PlayerShow : UIBass{
     /// </summary>
     void LoadPlayerCallBack(UnityEngine.Object ob, LoadCreatureData data)
     {
-        num--;
+        loadingCount--;
 
         if (!m_objList.ContainsKey(data.name))
         {
             m_objList.Add(data.name, ob);
         }
-        if (num == 0)
+        if (loadingCount == 0)
         {
             Vector3 position = playerShowTrans.FindChild("Point").position;
 
@@ -542,7 +542,7 @@ public class PlayerShow : UIBass{
             playerGo.transform.FindChild("root/creature").GetComponent<SkeletonAnimation>().state.SetAnimation(0, "attack1", true);
             playerGo.gameObject.SetActive(true);
             playerGo.name = curPlayerIndex.ToString();
-            playerShowTrans.FindChild("PointList/" + ((int)curPlayerIndex).ToString()).GetComponent<UIToggle>().value = true;
+            playerShowTrans.FindChild("PointList/" + curPlayerIndex.ToString()).GetComponent<UIToggle>().value = true;
 
             playerData = GameDataCenter.GetInstance().gUserData.GetPlayerDataByMoudleId(moudelID);
 
@@ -711,8 +711,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int i = 0; i < paoCount; i++)
         {
-            BaseEmitter[] temp1 = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -724,8 +724,8 @@ public class PlayerShow : UIBass{
             int paoCount1 = playerUpdateTrans.FindChild("Board/now/" + mcurPlayerIndex.ToString() + "/root/pao1").childCount;
             for (int i = 0; i < paoCount1; i++)
             {
-                BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                foreach (BaseEmitter emitter in temp1)
+                BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                foreach (BaseEmitter emitter in emitters)
                 {
                     emitter.DestroyAllBullet();
                 }
@@ -739,8 +739,8 @@ public class PlayerShow : UIBass{
             int paoCount2 = playerUpdateTrans.FindChild("Board/next/" + mcurPlayerIndex.ToString() + "/root/pao1").childCount;
             for (int i = 0; i < paoCount2; i++)
             {
-                BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                foreach (BaseEmitter emitter in temp1)
+                BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                foreach (BaseEmitter emitter in emitters)
                 {
                     emitter.DestroyAllBullet();
                 }
@@ -929,7 +929,7 @@ public class PlayerShow : UIBass{
         // This is the next tier boundary. For example, level 25 gives (int)(1.25 + 1) * 20 = 40,
         // level 40 gives (int)(3.0) * 20 = 60, and level 60 gives 80, which is capped to 60 on the
         // next line.
-        UpgradeLv = (int)((float)(level / 20f) + 1f) * 20;
+        UpgradeLv = (int)(level / 20f + 1f) * 20;
         UpgradeLv = UpgradeLv >= 60 ? 60 : UpgradeLv;
         playerShowTrans.FindChild("UpgradeLv").GetComponent<UILabel>().text = UpgradeLv.ToString();
 
@@ -1002,8 +1002,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1078,8 +1078,8 @@ public class PlayerShow : UIBass{
         int paoCount1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1162,8 +1162,8 @@ public class PlayerShow : UIBass{
                 int paoCount = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").childCount;
                 for (int i = 0; i < paoCount; i++)
                 {
-                    BaseEmitter[] temp1 = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                    foreach (BaseEmitter emitter in temp1)
+                    BaseEmitter[] emitters = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                    foreach (BaseEmitter emitter in emitters)
                     {
                         emitter.DestroyAllBullet();
                     }
@@ -1184,7 +1184,7 @@ public class PlayerShow : UIBass{
                 else
                 {
                     playerList.FindChild(curPlayerIndex.ToString()).gameObject.SetActive(true);
-                    playerShowTrans.FindChild("Point/" + ((int)curPlayerIndex).ToString()).gameObject.SetActive(true);
+                    playerShowTrans.FindChild("Point/" + curPlayerIndex.ToString()).gameObject.SetActive(true);
                     playerShowTrans.FindChild("PointList/" + curPlayerIndex).GetComponent<UIToggle>().value = true;
                     playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString()).gameObject.SetActive(true);
                     playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString()).gameObject.SetActive(true);
@@ -1212,8 +1212,8 @@ public class PlayerShow : UIBass{
                 int paoCount = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").childCount;
                 for (int i = 0; i < paoCount; i++)
                 {
-                    BaseEmitter[] temp1 = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-                    foreach (BaseEmitter emitter in temp1)
+                    BaseEmitter[] emitters = playerList.FindChild(curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+                    foreach (BaseEmitter emitter in emitters)
                     {
                         emitter.DestroyAllBullet();
                     }
@@ -1286,8 +1286,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int i = 0; i < paoCount; i++)
         {
-            BaseEmitter[] temp1 = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerList.FindChild(mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1461,7 +1461,7 @@ public class PlayerShow : UIBass{
                
                 // This computes the next boundary from the new level with the same formula as
                 // SetDetail.
-                UpgradeLv = UpgradeLv >= 60 ? 60 : (int)((float)(playerdata.level / 20f) + 1f) * 20;
+                UpgradeLv = UpgradeLv >= 60 ? 60 : (int)(playerdata.level / 20f + 1f) * 20;
                 playerShowTrans.FindChild("UpgradeLv").GetComponent<UILabel>().text = UpgradeLv.ToString();
             }
         }
@@ -1546,8 +1546,8 @@ public class PlayerShow : UIBass{
         int paoCount = playerShowTrans.FindChild("Point/" + mcurPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int i = 0; i < paoCount; i++)
         {
-            BaseEmitter[] temp1 = playerShowTrans.FindChild("Point/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerShowTrans.FindChild("Point/" + mcurPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1640,8 +1640,8 @@ public class PlayerShow : UIBass{
         int paoCount1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1654,8 +1654,8 @@ public class PlayerShow : UIBass{
         paoCount1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1679,8 +1679,8 @@ public class PlayerShow : UIBass{
         int paoCount1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/next/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }
@@ -1693,8 +1693,8 @@ public class PlayerShow : UIBass{
         paoCount1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").childCount;
         for (int j = 0; j < paoCount1; j++)
         {
-            BaseEmitter[] temp1 = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
-            foreach (BaseEmitter emitter in temp1)
+            BaseEmitter[] emitters = playerUpdateTrans.FindChild("Board/now/" + curPlayerIndex.ToString() + "/root/pao1").GetChild(0).GetComponentsInChildren<BaseEmitter>(true);
+            foreach (BaseEmitter emitter in emitters)
             {
                 emitter.DestroyAllBullet();
             }

@@ -24,7 +24,7 @@ public class TopUI : UIBass
     Animator m_MainButtonButtonAnim;
 
 
-    System.Action action;
+    System.Action backAction;
 
     bool isSetBotHide = false;
 
@@ -45,7 +45,7 @@ public class TopUI : UIBass
             TelsaRen.LoadUIData data = new TelsaRen.LoadUIData();
             data.packName = "UITop";
             data.name = "TopUI";
-            data.LoadUICallBack = this.LoadIcon;
+            data.LoadUICallBack = this.LoadUICallBack;
 
             TelsaRen.BundleMgr.Instance.LoadUI(data);
         }
@@ -81,7 +81,7 @@ public class TopUI : UIBass
     /// loads the icon atlas bundle. Init runs only after that second callback, because the shop
     /// icons need iconAtlas.
     /// </summary>
-    void LoadIcon(TelsaRen.LoadUIData data)
+    void LoadUICallBack(TelsaRen.LoadUIData data)
     {
         base.LoadObjectCallBack(data.ob);
 
@@ -94,20 +94,20 @@ public class TopUI : UIBass
 
         this.mUITrans = ob.transform;
 
-        TelsaRen.LoadUIData sceneItem = new TelsaRen.LoadUIData();
-        sceneItem.packName = "IconPrefab";
-        sceneItem.name = "IconPrefab";
-        sceneItem.LoadUICallBack = this.LoadUICallBack;
+        TelsaRen.LoadUIData iconData = new TelsaRen.LoadUIData();
+        iconData.packName = "IconPrefab";
+        iconData.name = "IconPrefab";
+        iconData.LoadUICallBack = this.LoadIconPrefabCallBack;
 
-        TelsaRen.BundleMgr.Instance.LoadUI(sceneItem);
+        TelsaRen.BundleMgr.Instance.LoadUI(iconData);
 
     }
-    public void LoadUICallBack(TelsaRen.LoadUIData data)
+    public void LoadIconPrefabCallBack(TelsaRen.LoadUIData data)
     {
         GameObject ob = data.ob as GameObject;
         // Only the atlas is taken from the icon prefab's "Sprite" child; the loaded object itself
         // is not instantiated.
-        this.iconAtlas = (ob.transform.FindChild("Sprite") as Transform).GetComponent<UISprite>().atlas;
+        this.iconAtlas = ob.transform.FindChild("Sprite").GetComponent<UISprite>().atlas;
         this.Init();
     }
     public override void Init()
@@ -131,8 +131,8 @@ public class TopUI : UIBass
 
         // An override controller is built here and its clip pairs are read, but neither result is
         // used after this point.
-        var _temp1 = (new AnimatorOverrideController { runtimeAnimatorController = m_InfinityButtonAnim.runtimeAnimatorController });
-        AnimationClipPair[] cutParameter1 = _temp1.clips;
+        var overrideController = new AnimatorOverrideController { runtimeAnimatorController = m_InfinityButtonAnim.runtimeAnimatorController };
+        AnimationClipPair[] clipPairs = overrideController.clips;
 
         // Each button pairs onClick with OnButtonPlay and onPlay with its real handler. Every
         // handler that finishes must set isLock back to false on the listener, or the button stays
@@ -168,7 +168,7 @@ public class TopUI : UIBass
         UIEventListener.Get(m_IShopListTrans.FindChild("Back").gameObject).onClick += OnButtonPlay;
         UIEventListener.Get(m_IShopListTrans.FindChild("Back").gameObject).onPlay += this.SetShopClose;
 
-        // SetIShopData needs iconAtlas, which LoadUICallBack sets before calling Init.
+        // SetIShopData needs iconAtlas, which LoadIconPrefabCallBack sets before calling Init.
         SetDiamon();
         SetIShopData();
         // A new user has an empty refill timestamp. They get 5 energy and a start time, and the
@@ -370,19 +370,19 @@ public class TopUI : UIBass
     {
         // With no custom back action, Back() is sent to the current UI. A custom action runs once
         // and is then cleared, so the next press falls back to the default.
-        if (action == null)
+        if (backAction == null)
         {
             AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(AppUtility.Singleton<GameUIMgr>.GetInstance().curUI).Back();
         }
         else
         {
-            action.Invoke();
-            action = null;
+            backAction.Invoke();
+            backAction = null;
             //重置中间指示
             Guide guideSys = AppUtility.Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide;
             if (guideSys != null)
             {
-                guideSys.RestMidNArrow();
+                guideSys.ResetMidAndArrow();
             }
         }
         UIEventListener listener = m_BackTrans.GetComponent<UIEventListener>();
@@ -390,7 +390,7 @@ public class TopUI : UIBass
     }
     public void SetBackEvent(System.Action act)
     {
-        this.action = act;
+        this.backAction = act;
     }
 
     /// <summary>
@@ -398,9 +398,9 @@ public class TopUI : UIBass
     /// </summary>
     public void ActionBack()
     {
-        if (action != null)
+        if (backAction != null)
         {
-            this.action.Invoke();
+            this.backAction.Invoke();
         }
     }
 
@@ -679,7 +679,7 @@ public class TopUI : UIBass
     {
         for (int i = 0; i < 3; i++)
         {
-            Transform data = null;
+            Transform buyButton = null;
             if (i == 0)
             {
                 m_IShopListTrans.FindChild("ShopList/Item01/Icon").GetComponent<UISprite>().atlas = iconAtlas;
@@ -697,7 +697,7 @@ public class TopUI : UIBass
 
 
 
-                data = m_IShopListTrans.FindChild("ShopList/Item01/5600010");
+                buyButton = m_IShopListTrans.FindChild("ShopList/Item01/5600010");
 
             }
             else if (i == 1)
@@ -716,7 +716,7 @@ public class TopUI : UIBass
                 m_IShopListTrans.FindChild("ShopList/Item02/Icon/Label").GetComponent<UILabel>().text = giditem2 == null ? "0" : giditem2.count.ToString();
 
 
-                data = m_IShopListTrans.FindChild("ShopList/Item02/5600020");
+                buyButton = m_IShopListTrans.FindChild("ShopList/Item02/5600020");
             }
             else
             {
@@ -732,14 +732,14 @@ public class TopUI : UIBass
                 m_IShopListTrans.FindChild("ShopList/Item03/Icon/Label").GetComponent<UILabel>().text = giditem3 == null ? "0" : giditem3.count.ToString();
 
 
-                data = m_IShopListTrans.FindChild("ShopList/Item03/5600030");
+                buyButton = m_IShopListTrans.FindChild("ShopList/Item03/5600030");
             }
             // Listeners are added only when none exists yet, so calling this again does not add
             // the handlers twice.
-            if (data.gameObject.GetComponent<UIEventListener>() == null)
+            if (buyButton.gameObject.GetComponent<UIEventListener>() == null)
             {
-                UIEventListener.Get(data.gameObject).onPlay += IShopBuy;
-                UIEventListener.Get(data.gameObject).onClick += OnButtonPlay;
+                UIEventListener.Get(buyButton.gameObject).onPlay += IShopBuy;
+                UIEventListener.Get(buyButton.gameObject).onClick += OnButtonPlay;
             }
 
         }

@@ -90,7 +90,7 @@ internal class GlobolFun : Singleton<GlobolFun>
 
     public void SetTime(float t)
     {
-        ((UILabel)GameUICommon.UI_LAYER_4000.FindChild("Time/Lable").GetComponent<UILabel>()).text = ((int)t).ToString();
+        GameUICommon.UI_LAYER_4000.FindChild("Time/Lable").GetComponent<UILabel>().text = ((int)t).ToString();
     }
 	#endregion
 
@@ -316,7 +316,7 @@ internal class GlobolFun : Singleton<GlobolFun>
             UITips.FindChild("no").gameObject.SetActive(false);			
 		}
 		
-		((UILabel)UITips.FindChild("Text").GetComponent<UILabel>()).text = str;
+		UITips.FindChild("Text").GetComponent<UILabel>().text = str;
 		// Handlers are attached only once, when yes has no listener yet, so repeated calls do not
 		// stack them. The callback is read from actFun at click time.
 		if (UITips.FindChild("yes").GetComponent<UIEventListener>() == null)
@@ -367,28 +367,28 @@ internal class GlobolFun : Singleton<GlobolFun>
 		// Queues one line of the form name + "x" + count, e.g. count 3 gives "<name>x3". ShowText
 		// shows every queued line and then empties the list.
 		string timesStr = name + "x" + count.ToString();
-		ListSrt.Add(timesStr);
+		getTextList.Add(timesStr);
 	}
-    private List<string> ListSrt = new List<string>();
+    private List<string> getTextList = new List<string>();
     public void ShowText()
 	{
-		((UILabel)GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>()).text = string.Empty;
+		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>().text = string.Empty;
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().ResetToBeginning();
-		string Str = string.Empty;
-		for (int i=0;i<ListSrt.Count;i++)
+		string text = string.Empty;
+		for (int i=0;i<getTextList.Count;i++)
 		{
 			if (i==0)
 			{
-				Str = ListSrt[i];
+				text = getTextList[i];
 			}else
 			{
-				Str = Str+"\n"+ListSrt[i];
+				text = text+"\n"+getTextList[i];
 			}
 		}
-		((UILabel)GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>()).text = Str;
+		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<UILabel>().text = text;
 		// The tween's end height grows by 30 per line from 200, so 3 lines end at y = 290.
-		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().to.y = 200 + ListSrt.Count*30;
-		ListSrt.Clear();
+		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().to.y = 200 + getTextList.Count*30;
+		getTextList.Clear();
 		GameUICommon.UI_LAYER_6000.FindChild("ShowText/Label").GetComponent<TweenPosition>().PlayForward();
 	}
 	
@@ -452,15 +452,15 @@ internal class GlobolFun : Singleton<GlobolFun>
 		}
 
 		AudioSource audioSource = Camera.main.gameObject.GetComponent<AudioSource>(); 
-		Transform temp =Camera.main.transform.FindChild("Sound");
-		if(temp==null)
+		Transform soundRoot =Camera.main.transform.FindChild("Sound");
+		if(soundRoot==null)
 		{
 			GameObject sound = new GameObject("Sound");
 			sound.transform.parent = Camera.main.transform;
 			sound.transform.localPosition = Vector3.zero;
-			temp = sound.transform;
+			soundRoot = sound.transform;
 		}
-		AudioSource[] audioSourceList = temp.GetComponents<AudioSource>();		
+		AudioSource[] audioSourceList = soundRoot.GetComponents<AudioSource>();		
 		AudioClip clip = Resources.Load("Music/"+name) as AudioClip;
 		if(clip==null)
 		{
@@ -470,7 +470,7 @@ internal class GlobolFun : Singleton<GlobolFun>
 		if(audioSourceList.Length==0)
 		{
 			audioSourceList = new AudioSource[1];
-			audioSourceList[0] = temp.gameObject.AddComponent<AudioSource>();
+			audioSourceList[0] = soundRoot.gameObject.AddComponent<AudioSource>();
 			//数量为0直接使用
 			audioSourceList[0].clip = clip;
 			audioSourceList[0].loop = false;
@@ -504,11 +504,11 @@ internal class GlobolFun : Singleton<GlobolFun>
 					return;
 				}
 			}
-		AudioSource asc_ = temp.gameObject.AddComponent<AudioSource>();
-		asc_.clip = clip;
-		asc_.loop = false;
-		asc_.playOnAwake=false;
-		asc_.Play();
+		AudioSource newSource = soundRoot.gameObject.AddComponent<AudioSource>();
+		newSource.clip = clip;
+		newSource.loop = false;
+		newSource.playOnAwake=false;
+		newSource.Play();
 		return;
 	}
 	#endregion
