@@ -37,35 +37,35 @@ public class ItemMoveRandom : ItemStatBase
         Vector3 position = this.item.m_ItemData.m_GameObjectTran.position;
         // The next position is tested before moving, so the direction flips before the item leaves
         // the area.
-        Vector3 vector2 = position + ((Vector3) ((this.moveDir * t) * 200f));
+        Vector3 nextPosition = position + this.moveDir * t * 200f;
         if (this.item.m_ItemData != null)
         {
-            if (vector2.x < 10f)
+            if (nextPosition.x < 10f)
             {
                 // A zero x component becomes 1 so the item cannot slide along the edge without
                 // leaving it.
-                this.moveDir = new Vector3((Mathf.Abs(this.moveDir.x) == 0f) ? ((float) 1) : Mathf.Abs(this.moveDir.x), this.moveDir.y, this.moveDir.z);
+                this.moveDir = new Vector3((Mathf.Abs(this.moveDir.x) == 0f) ? 1f : Mathf.Abs(this.moveDir.x), this.moveDir.y, this.moveDir.z);
             }
-            else if (vector2.x > 950f)
+            else if (nextPosition.x > 950f)
             {
                 this.moveDir = new Vector3((-Mathf.Abs(this.moveDir.x) == 0f) ? -1f : -Mathf.Abs(this.moveDir.x), this.moveDir.y, this.moveDir.z);
             }
         }
         if (this.item.m_ItemData != null)
         {
-            if (vector2.y < 10f)
+            if (nextPosition.y < 10f)
             {
                 // Only the bottom edge clamps the position; the other edges just flip direction.
                 // This Vector3 has z set to 0.
                 this.item.m_ItemData.m_GameObjectTran.position = new Vector3(this.item.m_ItemData.m_GameObjectTran.position.x, 10f);
-                this.moveDir = new Vector3(this.moveDir.x, (this.moveDir.y == 0f) ? ((float) 1) : Mathf.Abs(this.moveDir.y), this.moveDir.z);
+                this.moveDir = new Vector3(this.moveDir.x, (this.moveDir.y == 0f) ? 1f : Mathf.Abs(this.moveDir.y), this.moveDir.z);
             }
-            else if (vector2.y > 630f)
+            else if (nextPosition.y > 630f)
             {
                 this.moveDir = new Vector3(this.moveDir.x, (this.moveDir.y == 0f) ? -1f : -Mathf.Abs(this.moveDir.y), this.moveDir.z);
             }
         }
-        this.item.m_ItemData.m_GameObjectTran.position += ((Vector3) ((this.moveDir * t) * 200f));
+        this.item.m_ItemData.m_GameObjectTran.position += this.moveDir * t * 200f;
         // Fires when the hundredths count is odd and new, e.g. time 0.03 gives 3, so Action runs
         // at most once per odd tick.
         if ((((int) (100f * this.time)) % 2) == 1)
@@ -82,10 +82,10 @@ public class ItemMoveRandom : ItemStatBase
     {
         base.Action(baseEnitity);
         Item item = (Item) baseEnitity;
-        float num = Vector3.Distance(item.m_ItemData.m_GameObjectTran.position, Singleton<EnitityMgr>.GetInstance().GetPlayer().mPlayerData.m_GameObjectTran.position);
+        float distance = Vector3.Distance(item.m_ItemData.m_GameObjectTran.position, Singleton<EnitityMgr>.GetInstance().GetPlayer().mPlayerData.m_GameObjectTran.position);
         // Pickup is blocked while the level is stopped for time or in the boss-kill state, even
         // within 70 units.
-        if (((num <= 70f) && (Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_STOP_TIME)) && (Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_KILL_BOSS))
+        if (((distance <= 70f) && (Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_STOP_TIME)) && (Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_KILL_BOSS))
         {
             item.GetBuff();
         }
