@@ -15,7 +15,7 @@ public class EnitityMessageBulletCollider : EventMessageBase
     public EnitityMessageBulletCollider()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 0;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_BULLET_COLLIDER;
     }
 }
 
@@ -27,7 +27,7 @@ public class EnitityMessageBulletExitCollider : EventMessageBase
     public EnitityMessageBulletExitCollider()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 1;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_BULLET_EXIT_COLLIDER;
     }
 }
 
@@ -38,7 +38,7 @@ public class EnitityMessageBulletColliderPlayer : EventMessageBase
     public EnitityMessageBulletColliderPlayer()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 2;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_BULLET_COLLIDER_PLAYER;
     }
 }
 
@@ -52,7 +52,7 @@ public class EnitityMessageEnemeyColliderPlayer : EventMessageBase
     public EnitityMessageEnemeyColliderPlayer()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 3;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_ENEMY_COLLIDER_PLAYER;
     }
 }
 
@@ -64,7 +64,7 @@ public class EnitityMessageEnemyShoot : EventMessageBase
     public EnitityMessageEnemyShoot()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 4;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_ENEMY_SHOOT;
     }
 }
 
@@ -73,8 +73,7 @@ public class EnitityMessageEnemyGoInEnd : EventMessageBase
     public EnitityMessageEnemyGoInEnd()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        // Action 14 is out of order relative to the others, but it is still unique.
-        eventMessageAction = 14;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_GO_IN_END;
     }
 }
 
@@ -86,7 +85,7 @@ public class EnitityMessageEnemySkill : EventMessageBase
     public EnitityMessageEnemySkill()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 5;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_ENEMY_SKILL;
     }
 }
 
@@ -96,7 +95,7 @@ public class EnitityMessageEnemyBeHit : EventMessageBase
     public EnitityMessageEnemyBeHit()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 6;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_ACT_ENEMY_BE_HIT;
     }
 }
 
@@ -109,7 +108,7 @@ public class EnitityMessageShootEnd : EventMessageBase
     public EnitityMessageShootEnd()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 13;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_SHOOT_END;
     }
 }
 
@@ -121,7 +120,7 @@ public class EnitityMessageEnemyDropItem : EventMessageBase
     public EnitityMessageEnemyDropItem()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 7;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_DROP_ITEM;
     }
 }
 
@@ -131,7 +130,7 @@ public class EnitityMessagePlayerGetCrystal : EventMessageBase
     public EnitityMessagePlayerGetCrystal()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 8;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_GET_CRYSTAL;
     }
 }
 
@@ -140,7 +139,7 @@ public class EnitityMessageSkillStart : EventMessageBase
     public EnitityMessageSkillStart()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 10;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_SKILL_START;
     }
 }
 
@@ -149,7 +148,7 @@ public class EnitityMessageSkillAttack : EventMessageBase
     public EnitityMessageSkillAttack()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 11;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_SKILL_ATTACK;
     }
 }
 
@@ -158,6 +157,6 @@ public class EnitityMessageSkillEnd : EventMessageBase
     public EnitityMessageSkillEnd()
     {
         eventMessageModel = EventMessageModel.eEventMessageModel_Enitity;
-        eventMessageAction = 12;
+        eventMessageAction = (int)EnitityMessageAction.ENITITY_MESSAGE_SKILL_END;
     }
 }
