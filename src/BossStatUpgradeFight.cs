@@ -65,11 +65,11 @@ public class BossStatUpgradeFight : AIStatBase
                     {
                         boss.mEnemyData.m_shootId = int.Parse(str[a]);
                     }
-                    if (ems.animName == EnitityCommon.AnimArr[5])
+                    if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK1])
                     {
                         boss.Play(EnitityAnim.ANIM_ATTACK1, false);
                     }
-                    else if (ems.animName == EnitityCommon.AnimArr[7])
+                    else if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01])
                     {
                         boss.Play(EnitityAnim.ANIM_SKILL01, false);
                         GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
@@ -80,7 +80,7 @@ public class BossStatUpgradeFight : AIStatBase
                         EffectEvent effectEvent = gem.GetComponent<EffectEvent>();
                         effectEvent.SetCloseEffectTime(10);
                     }
-                    else if (ems.animName == EnitityCommon.AnimArr[9])
+                    else if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02])
                     {
                         boss.Play(EnitityAnim.ANIM_SKILL02, false);
                         GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");

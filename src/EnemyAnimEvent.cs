@@ -51,20 +51,20 @@ public class EnemyAnimEvent : MonoBehaviour
     public void EnemyEndEvent(Spine.AnimationState state, int trackIndex)
     {
         SkeletonAnimation skeletonAnimation = GetComponent<SkeletonAnimation>();
-        if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[1]&&lastAnimationName!= EnitityCommon.AnimArr[1])
+        if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK]&&lastAnimationName!= EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK])
         {
-            lastAnimationName = EnitityCommon.AnimArr[1];
-            state.SetAnimation(0, EnitityCommon.AnimArr[0], true);
-            lastAnimationName = EnitityCommon.AnimArr[0];
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK];
+            state.SetAnimation(0, EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_RUN], true);
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_RUN];
             return;
         }
         // End of the go-in animation: return to the loop, start movement path "state1" and tell
         // the boss's current state that the entrance is over.
-        if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[11] && lastAnimationName != EnitityCommon.AnimArr[11])
+        if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_GO_IN] && lastAnimationName != EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_GO_IN])
         {
-            lastAnimationName = EnitityCommon.AnimArr[11];
-            state.SetAnimation(0, EnitityCommon.AnimArr[0], true);
-            lastAnimationName = EnitityCommon.AnimArr[0];
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_GO_IN];
+            state.SetAnimation(0, EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_RUN], true);
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_RUN];
             Animator animator = transform.parent.GetComponent<Animator>();
             animator.Play("state1");
             // int.Parse throws if the parent's parent is not named with a numeric id.
@@ -80,11 +80,11 @@ public class EnemyAnimEvent : MonoBehaviour
         }
         // End of a wind-up: loop the follow-up animation, fire once, and freeze the movement path
         // until ENITITY_MESSAGE_SHOOT_END resumes it.
-        if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[5] && lastAnimationName != EnitityCommon.AnimArr[5])
+        if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK1] && lastAnimationName != EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK1])
         {
-            lastAnimationName = EnitityCommon.AnimArr[5];
-            state.SetAnimation(0, EnitityCommon.AnimArr[6], true);
-            lastAnimationName = EnitityCommon.AnimArr[6];
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK1];
+            state.SetAnimation(0, EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK_STAY], true);
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK_STAY];
             skeletonAnimation.loop = true;
             int id = int.Parse(transform.parent.parent.name);
             GameEnitity.EnemyNormal enemy = AppUtility.Singleton<GameEnitity.EnitityMgr>.GetInstance().GetEnemy(id);
@@ -101,11 +101,11 @@ public class EnemyAnimEvent : MonoBehaviour
             Animator animator = transform.parent.GetComponent<Animator>();
             animator.speed = 0f;
         }
-        else if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[7] && lastAnimationName != EnitityCommon.AnimArr[7])
+        else if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01] && lastAnimationName != EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01])
         {
-            lastAnimationName = EnitityCommon.AnimArr[7];
-            state.SetAnimation(0, EnitityCommon.AnimArr[8], true);
-            lastAnimationName = EnitityCommon.AnimArr[8];
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01];
+            state.SetAnimation(0, EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01_STAY], true);
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01_STAY];
             int id = int.Parse(transform.parent.parent.name);
             GameEnitity.EnemyNormal enemy = AppUtility.Singleton<GameEnitity.EnitityMgr>.GetInstance().GetEnemy(id);
             GameEnitity.EnemyBoss boss = enemy as GameEnitity.EnemyBoss;
@@ -120,11 +120,11 @@ public class EnemyAnimEvent : MonoBehaviour
             Animator animator = transform.parent.GetComponent<Animator>();
             animator.speed = 0f;
         }
-        else if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[9] && lastAnimationName != EnitityCommon.AnimArr[9])
+        else if (skeletonAnimation.AnimationName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02] && lastAnimationName != EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02])
         {
-            lastAnimationName = EnitityCommon.AnimArr[9];
-            state.SetAnimation(0, EnitityCommon.AnimArr[10], true);
-            lastAnimationName = EnitityCommon.AnimArr[10];
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02];
+            state.SetAnimation(0, EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02_STAY], true);
+            lastAnimationName = EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02_STAY];
             int id = int.Parse(transform.parent.parent.name);
             GameEnitity.EnemyNormal enemy = AppUtility.Singleton<GameEnitity.EnitityMgr>.GetInstance().GetEnemy(id);
             GameEnitity.EnemyBoss boss = enemy as GameEnitity.EnemyBoss;

@@ -34,7 +34,7 @@ public class PlayerAnimEvent : MonoBehaviour
             Player player = Singleton<EnitityMgr>.GetInstance().GetPlayer();
             player.PlayAnim(PlayerAnim.ANIM_ATTACK_FORWARD, true);
         }
-        else if (e.ToString() == EnitityCommon.PlayerArr[4])
+        else if (e.ToString() == EnitityCommon.PlayerArr[(int)PlayerAnim.ANIM_SKILL])
         {
             EnitityMessageSkillAttack msg = new EnitityMessageSkillAttack();
             Singleton<EnitityMgr>.GetInstance().GetPlayer().Message(msg);
@@ -50,12 +50,12 @@ public class PlayerAnimEvent : MonoBehaviour
     public void PlayerEndEvent(Spine.AnimationState state, int trackIndex)
     {
         SkeletonAnimation anim = transform.GetComponent<SkeletonAnimation>();
-        if (anim.AnimationName == EnitityCommon.PlayerArr[4] && lastAnimationName != EnitityCommon.PlayerArr[4])
+        if (anim.AnimationName == EnitityCommon.PlayerArr[(int)PlayerAnim.ANIM_SKILL] && lastAnimationName != EnitityCommon.PlayerArr[(int)PlayerAnim.ANIM_SKILL])
         {
-            lastAnimationName = EnitityCommon.PlayerArr[4];
-            // After the skill animation ends, the animation at PlayerArr index 6 loops.
-            state.SetAnimation(0, EnitityCommon.PlayerArr[6], true);
-            lastAnimationName = EnitityCommon.PlayerArr[6];
+            lastAnimationName = EnitityCommon.PlayerArr[(int)PlayerAnim.ANIM_SKILL];
+            // After the skill animation ends, the forward attack animation loops.
+            state.SetAnimation(0, EnitityCommon.PlayerArr[(int)PlayerAnim.ANIM_ATTACK_FORWARD], true);
+            lastAnimationName = EnitityCommon.PlayerArr[(int)PlayerAnim.ANIM_ATTACK_FORWARD];
 
             EnitityMessageSkillEnd msg = new EnitityMessageSkillEnd();
             Singleton<EnitityMgr>.GetInstance().GetPlayer().Message(msg);
@@ -65,7 +65,7 @@ public class PlayerAnimEvent : MonoBehaviour
             lastAnimationName = "hited";
             Player player = Singleton<EnitityMgr>.GetInstance().GetPlayer();
             player.PlayAnim(PlayerAnim.ANIM_ATTACK_FORWARD, true);
-            lastAnimationName = EnitityCommon.PlayerArr[6];
+            lastAnimationName = EnitityCommon.PlayerArr[(int)PlayerAnim.ANIM_ATTACK_FORWARD];
         }
     }
 
