@@ -583,21 +583,21 @@ public class BulletTriggerEffectState : AIStatBase
         Bullet bullet = baseEnitity as Bullet;
         BulletDto boDto = Singleton<FileMgr>.GetInstance().GetBulletData(bullet.GetData().m_MoudleId);
         //无特效子弹击打到敌人后直接移除
-        if (boDto.type == 0)
+        if (boDto.type == (int)BulletType.BULLET_TYPE_NORMAL)
         {
             Singleton<EnitityMgr>.GetInstance().DestroyEnitity(EnitityType.ENITITY_BULLET, bullet.mBulletData.m_Id);
         }
-        else if (boDto.type == 2)//连锁子弹             
+        else if (boDto.type == (int)BulletType.BULLET_TYPE_CHAIN)//连锁子弹             
         {
             // A chain bullet hides its own sprite while the chain effect runs.
             bullet.GetData().m_GameObjectTran.active = false;
             bullet.mStateMachine.ChangeState(BulletChainEffectState.Instance,bullet);
         }
-        else if(boDto.type == 4)//弹墙子弹             
+        else if(boDto.type == (int)BulletType.BULLET_TYPE_CARRY_REFLECT)//弹墙子弹             
         {
             bullet.mStateMachine.ChangeState(BulletReflectEffectState.Instance, bullet);
         }
-        else if(boDto.type == 3)
+        else if(boDto.type == (int)BulletType.BULLET_TYPE_CARRAY_BOOM)
         {
             if (bullet.mBulletData.m_bulletType != BulletType.BULLET_TYPE_BOOM)
             {
