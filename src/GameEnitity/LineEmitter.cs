@@ -137,13 +137,13 @@ namespace GameEnitity
 							//设置子弹方向
 							Vector3 cross = Vector3.Cross (Vector3.right, bulletData.m_vec);
 							//得到角度
-							float hudu = Vector3.Angle (Vector3.right, bulletData.m_vec);
+							float angle = Vector3.Angle (Vector3.right, bulletData.m_vec);
 
 							if (cross.z < 0)
-								hudu = -hudu;
+								angle = -angle;
 
 							//设置方向
-							bullet.mBulletData.m_GameObjectTran.rotation = Quaternion.Euler (new Vector3 (0, 0, hudu));
+							bullet.mBulletData.m_GameObjectTran.rotation = Quaternion.Euler (new Vector3 (0, 0, angle));
 
 							bulletList.Add (bullet);
 						}
