@@ -154,7 +154,7 @@ public class MultLineEmitter : BaseEmitter {
 							GameObject obj = Instantiate (SimBullet) as GameObject;
 
 							if (GameObject.Find ("SpawnPool") == null) {
-								GameObject newObj = new GameObject ("SpawnPool");
+								new GameObject ("SpawnPool");
 							}
 							obj.transform.parent = GameObject.Find ("SpawnPool").transform;
 

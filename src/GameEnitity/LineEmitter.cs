@@ -123,7 +123,7 @@ namespace GameEnitity
 							// The pool root is created on demand; a second Find is needed because
 							// the new object is not kept.
 							if (GameObject.Find ("SpawnPool") == null) {
-								GameObject newObj = new GameObject ("SpawnPool");
+								new GameObject ("SpawnPool");
 							}
 							obj.transform.parent = GameObject.Find ("SpawnPool").transform;
 
