@@ -21,8 +21,8 @@ public class PlayerRootEvent : MonoBehaviour
         {
             GameEnitity.Player player = Singleton<EnitityMgr>.GetInstance().GetPlayer();
             GameEnitity.EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(id);
-            EnitityMessageEnemeyColliderPlayer msgToEnemy = new EnitityMessageEnemeyColliderPlayer();
             EnitityMessageEnemeyColliderPlayer msgToPlayer = new EnitityMessageEnemeyColliderPlayer();
+            EnitityMessageEnemeyColliderPlayer msgToEnemy = new EnitityMessageEnemeyColliderPlayer();
             // While the protect timer is running, contact is ignored completely.
             if (player.mPlayerData.m_beProtectTime > 0)
                 return;
@@ -30,16 +30,16 @@ public class PlayerRootEvent : MonoBehaviour
             {
                 // The enemy's blood and type go to the player, and the player's blood goes to the
                 // enemy, clamped at 0 when negative.
-                msgToEnemy.blood = enemy.mBlood;
-                msgToEnemy.type = enemy.mEnemyType;
+                msgToPlayer.blood = enemy.mBlood;
                 msgToPlayer.type = enemy.mEnemyType;
-                msgToPlayer.blood = player.mBlood;
+                msgToEnemy.type = enemy.mEnemyType;
+                msgToEnemy.blood = player.mBlood;
                 if (player.mBlood < 0.0f)
                 {
-                    msgToPlayer.blood = 0.0f;
+                    msgToEnemy.blood = 0.0f;
                 }
-                player.Message(msgToEnemy);
-                enemy.Message(msgToPlayer);
+                player.Message(msgToPlayer);
+                enemy.Message(msgToEnemy);
             }
         }
     }
