@@ -71,30 +71,30 @@ namespace GameEnitity
 				{
 					LevelDto levelDto = AppUtility.Singleton<FileMgr>.GetInstance().GetLevelDtoData(AppUtility.Singleton<LevelMgr>.GetInstance().leveldata.id);
 					// Positive when the player's power exceeds the level's recommended power.
-					int temp = AppUtility.Singleton<GameDataCenter>.GetInstance().gfinghtNum - levelDto.fightNum;
-					if(temp > -2000 && temp < 2000){
-						if(temp > 0)
+					int powerGap = AppUtility.Singleton<GameDataCenter>.GetInstance().gfinghtNum - levelDto.fightNum;
+					if(powerGap > -2000 && powerGap < 2000){
+						if(powerGap > 0)
 						{
 							// Integer division drops the remainder: a gap of 350 gives 3 steps, so
 							// attack times 1.6; a gap under 100 leaves attack unchanged.
-							int random = temp / 100;
-							float ltemp = 1.0f + random*0.2f;
-							mPetData.attack *= ltemp;
+							int steps = powerGap / 100;
+							float factor = 1.0f + steps*0.2f;
+							mPetData.attack *= factor;
 						}
 						else
 						{
 							// A deficit of 350 gives 3 steps, so attack is divided by 2.5; a
 							// deficit under 100 leaves it unchanged.
-							int random = -temp / 100;
-							float ltemp = 1.0f / (1.0f + random*0.5f);
-							mPetData.attack *= ltemp;
+							int steps = -powerGap / 100;
+							float factor = 1.0f / (1.0f + steps*0.5f);
+							mPetData.attack *= factor;
 						}
 					}
 					else
 					{
 						// Gaps of 2000 or more either way are clamped to fixed factors, 3.0 or
 						// 0.3, rather than continuing the linear steps.
-						if(temp > 0)
+						if(powerGap > 0)
 						{
 							mPetData.attack *= 3.0f;
 						}
@@ -124,12 +124,12 @@ namespace GameEnitity
 		
 		public void FinshLoadObjectCalkBack(UnityEngine.Object ob,LoadCreatureData data)
 		{	
-			UnityEngine.GameObject player = UnityEngine.Object.Instantiate(ob) as UnityEngine.GameObject;
-			mPetData.m_GameObjectTran = player.transform;
+			UnityEngine.GameObject petObject = UnityEngine.Object.Instantiate(ob) as UnityEngine.GameObject;
+			mPetData.m_GameObjectTran = petObject.transform;
 			// The object is named with the pet id because PetAnimEvent parses this name to find
 			// the pet again.
-			player.name = mPetData.m_Id.ToString();
-			mPetData.m_GameObjectTran = player.transform;
+			petObject.name = mPetData.m_Id.ToString();
+			mPetData.m_GameObjectTran = petObject.transform;
 			mPetData.m_GameObjectTran.localPosition = data.pos;
 			mPetData.m_AnimTran = mPetData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_CREATURE);
 			mPetData.m_SkeletonAnim = mPetData.m_AnimTran.GetComponent<SkeletonAnimation>();
@@ -142,15 +142,14 @@ namespace GameEnitity
 			for(int i = 0;i < pet.bulletList.Count;i++)
 			{
 				ResourceDto resourceDto = AppUtility.Singleton<FileMgr>.GetInstance().GetResourceData(pet.bulletList[i].emitterId);
-				player = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject(resourceDto.name);
-				player.transform.parent = mPetData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO+i.ToString());
-				player.transform.localPosition = UnityEngine.Vector3.zero;
-				player.transform.localRotation = UnityEngine.Quaternion.identity;
-				List<BaseEmitter> emtiter = new List<BaseEmitter>();
-				BaseEmitter basemitter = player.GetComponent<BaseEmitter>();
+				UnityEngine.GameObject emitterObject = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject(resourceDto.name);
+				emitterObject.transform.parent = mPetData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO+i.ToString());
+				emitterObject.transform.localPosition = UnityEngine.Vector3.zero;
+				emitterObject.transform.localRotation = UnityEngine.Quaternion.identity;
+				List<BaseEmitter> emitterList = new List<BaseEmitter>();
 				
-				EnitityCommon.SettingBullet(player,pet.bulletList[i],ref emtiter,null,mPetData,0,0 );
-				mPetData.emitter.Add(emtiter);
+				EnitityCommon.SettingBullet(emitterObject,pet.bulletList[i],ref emitterList,null,mPetData,0,0 );
+				mPetData.emitter.Add(emitterList);
 			}
 			
 			
@@ -173,8 +172,8 @@ namespace GameEnitity
 		{
 			for(int i = 0;i < m_PetData.emitter.Count;i++)
 			{
-				List<BaseEmitter> emtiters = m_PetData.emitter[i];
-				foreach(BaseEmitter emitter in emtiters)
+				List<BaseEmitter> emitters = m_PetData.emitter[i];
+				foreach(BaseEmitter emitter in emitters)
 				{
 					emitter.Stop();
 				}
@@ -185,8 +184,8 @@ namespace GameEnitity
 		{
 			for(int i = 0;i < m_PetData.emitter.Count;i++)
 			{
-				List<BaseEmitter> emtiters = m_PetData.emitter[i];
-				foreach(BaseEmitter emitter in emtiters)
+				List<BaseEmitter> emitters = m_PetData.emitter[i];
+				foreach(BaseEmitter emitter in emitters)
 				{
 					emitter.Shoot();
 				}
