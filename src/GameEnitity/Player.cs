@@ -156,14 +156,14 @@ namespace GameEnitity
         {
             if (ob != null)
             {
-                GameObject player = Object.Instantiate(ob) as GameObject;
-                mPlayerData.m_GameObjectTran = player.transform;
-                player.name = mPlayerData.m_Id.ToString();
+                GameObject playerObject = Object.Instantiate(ob) as GameObject;
+                mPlayerData.m_GameObjectTran = playerObject.transform;
+                playerObject.name = mPlayerData.m_Id.ToString();
                 // The blood present at load time becomes the maximum, so m_blood must already hold
                 // full health here.
                 mPlayerData.m_maxBlood = mPlayerData.m_blood;
 
-                mPlayerData.m_GameObjectTran = player.transform;
+                mPlayerData.m_GameObjectTran = playerObject.transform;
                 mPlayerData.m_GameObjectTran.localPosition = data.pos;
                 mPlayerData.m_AnimTran = mPlayerData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_CREATURE);
 
@@ -175,21 +175,19 @@ namespace GameEnitity
                     Model.EmitterBulletDto dto = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetCurPlayerEmitterIds()[0][i];
                     Model.ResourceDto resData = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(dto.emitterId);
 
-                     // This reuses the variable 'player'; from here on it refers to the gun
-                     // object, not the character.
-                     player = Pool.GetInstance().GetPoolObject(resData.name);
+                     GameObject gun = Pool.GetInstance().GetPoolObject(resData.name);
 
                      // Slot i goes to the child named CREATURE_PAO plus i+1, so the model needs
                      // one such mount per emitter in the set.
-                     player.transform.parent = mPlayerData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + (i + 1).ToString());
-                     player.transform.localPosition = Vector3.zero;
+                     gun.transform.parent = mPlayerData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + (i + 1).ToString());
+                     gun.transform.localPosition = Vector3.zero;
                      // Moves the gun 0.1 toward the camera on z after it is parented.
-                     player.transform.position -= new Vector3(0, 0, 0.1f);
+                     gun.transform.position -= new Vector3(0, 0, 0.1f);
 
                     // set the bullet data
                      List<BaseEmitter> list = new List<BaseEmitter>();
 
-                     EnitityCommon.SettingBullet(player, dto, ref list, null, mPlayerData, mAttack, 0);
+                     EnitityCommon.SettingBullet(gun, dto, ref list, null, mPlayerData, mAttack, 0);
 
 
                     mPlayerData.emitter.Add(list);
@@ -372,13 +370,13 @@ namespace GameEnitity
             {
                 Model.PlayerDto playerData = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetPlayerDtoData(mPlayerData.m_MoudleId);
                  Model.ResourceDto res = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(playerData.rampageId);
-                 GameObject tool = Singleton<Pool>.GetInstance().GetPoolObject(res.name);
-                tool.transform.parent = Singleton<EnitityMgr>.GetInstance().GetPlayer().GetData().m_GameObjectTran;
-                tool.transform.localPosition = new Vector3(0,0,1.0f);
-                tool.transform.localScale = Vector3.one;
-                tool.name = "Rampage";
-                tool.transform.FindChild("start").gameObject.SetActive(true);
-                tool.transform.FindChild("end").gameObject.SetActive(false);
+                 GameObject rampageEffect = Singleton<Pool>.GetInstance().GetPoolObject(res.name);
+                rampageEffect.transform.parent = Singleton<EnitityMgr>.GetInstance().GetPlayer().GetData().m_GameObjectTran;
+                rampageEffect.transform.localPosition = new Vector3(0,0,1.0f);
+                rampageEffect.transform.localScale = Vector3.one;
+                rampageEffect.name = "Rampage";
+                rampageEffect.transform.FindChild("start").gameObject.SetActive(true);
+                rampageEffect.transform.FindChild("end").gameObject.SetActive(false);
             }
         }
 
@@ -428,15 +426,14 @@ namespace GameEnitity
                 Model.EmitterBulletDto dto = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetCurPlayerEmitterIds()[mPlayerData.m_curLevel][i];
                 Model.ResourceDto resData = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(dto.emitterId);
 
-                GameObject player = Pool.GetInstance().GetPoolObject(resData.name);
+                GameObject gun = Pool.GetInstance().GetPoolObject(resData.name);
                
-                player.transform.parent = mPlayerData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + (i + 1).ToString());
-                player.transform.localPosition = Vector3.zero;
+                gun.transform.parent = mPlayerData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + (i + 1).ToString());
+                gun.transform.localPosition = Vector3.zero;
 
                 List<BaseEmitter> list = new List<BaseEmitter>();
-                BaseEmitter emitter = player.GetComponent<BaseEmitter>();
 
-                EnitityCommon.SettingBullet(player, dto, ref list, null, mPlayerData, mAttack, 0);
+                EnitityCommon.SettingBullet(gun, dto, ref list, null, mPlayerData, mAttack, 0);
 
                  mPlayerData.emitter.Add(list);
 
@@ -490,15 +487,14 @@ namespace GameEnitity
                 Model.EmitterBulletDto dto = AppUtility.Singleton<Model.GameDataCenter>.GetInstance().gUserData.GetCurPlayerEmitterIds()[playerData.m_curLevel][i];
                 Model.ResourceDto resData = AppUtility.Singleton<Model.FileMgr>.GetInstance().GetResourceData(dto.emitterId);
 
-                GameObject player = Pool.GetInstance().GetPoolObject(resData.name);
+                GameObject gun = Pool.GetInstance().GetPoolObject(resData.name);
 
-                player.transform.parent = playerData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + (i + 1).ToString());
-                player.transform.localPosition = Vector3.zero;
+                gun.transform.parent = playerData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + (i + 1).ToString());
+                gun.transform.localPosition = Vector3.zero;
 
                 List<BaseEmitter> list = new List<BaseEmitter>();
-                BaseEmitter emitter = player.GetComponent<BaseEmitter>();
 
-                EnitityCommon.SettingBullet(player,dto,ref list,null, playerData, mAttack, 0);
+                EnitityCommon.SettingBullet(gun,dto,ref list,null, playerData, mAttack, 0);
             
                 playerData.emitter.Add(list);
 
