@@ -233,7 +233,7 @@ namespace GameEnitity
                 }
 
 
-                ResourceDto tupoData = FileMgr.GetInstance().GetResourceData(mEnemyData.m_animId);
+                ResourceDto animData = FileMgr.GetInstance().GetResourceData(mEnemyData.m_animId);
                 Transform animTransform = mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
                 Animator animator = animTransform.GetComponent<Animator>();
                 if (animator == null)
@@ -246,7 +246,7 @@ namespace GameEnitity
                 animator.enabled = true;
                 // The controller is looked up by resource name in the level's preloaded list, so
                 // the name must be present or the indexer throws.
-                animator.runtimeAnimatorController = Singleton<LevelMgr>.GetInstance().mAnimatorResList[tupoData.name];
+                animator.runtimeAnimatorController = Singleton<LevelMgr>.GetInstance().mAnimatorResList[animData.name];
                 animator.Play(0);
                 // The animator's speed carries the global enemy move-speed effect. Enemy code
                 // elsewhere treats a speed of 0 as a paused state.

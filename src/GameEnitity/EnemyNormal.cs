@@ -103,8 +103,7 @@ namespace GameEnitity
                 parentGameObject.name = mEnemyData.m_Id.ToString();
 
 
-                GameObject tempObj = parentGameObject;
-                mEnemyData.m_GameObjectTran = tempObj.transform;
+                mEnemyData.m_GameObjectTran = parentGameObject.transform;
                 mEnemyData.m_GameObjectTran.localPosition = mEnemyData.m_position;                
                 mEnemyData.m_AnimTran = mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_CREATURE);
                 mEnemyData.m_SkeletonAnim = mEnemyData.m_AnimTran.GetComponent<SkeletonAnimation>();
@@ -146,7 +145,7 @@ namespace GameEnitity
                 }
 
 
-                ResourceDto tupoData = FileMgr.GetInstance().GetResourceData(mEnemyData.m_animId);
+                ResourceDto animData = FileMgr.GetInstance().GetResourceData(mEnemyData.m_animId);
                 Transform animTransform = mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
                 Animator animator = animTransform.GetComponent<Animator>();
                 if (animator == null)
@@ -155,7 +154,7 @@ namespace GameEnitity
                 }
                 animTransform.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
                 animator.enabled = true;
-                animator.runtimeAnimatorController = Singleton<LevelMgr>.GetInstance().mAnimatorResList[tupoData.name];
+                animator.runtimeAnimatorController = Singleton<LevelMgr>.GetInstance().mAnimatorResList[animData.name];
                 animator.Play(0);
                 animator.speed = Singleton<EnitityMgr>.GetInstance().mEffectData.enemyMoveSpeedPer;
 
@@ -268,10 +267,10 @@ namespace GameEnitity
                     break;
                 case EnitityMessageAction.ENITITY_MESSAGE_ACT_ENEMY_BE_HIT:
                     {
-                        EnitityMessageEnemyBeHit bullet = message as EnitityMessageEnemyBeHit;
+                        EnitityMessageEnemyBeHit beHit = message as EnitityMessageEnemyBeHit;
                         // Assigning through the property runs the death check, and in EnemyBoss
                         // the overridden per-hit effects.
-                        mBlood -= bullet.bullet.mAttack;
+                        mBlood -= beHit.bullet.mAttack;
                     }
                     break;
                 case EnitityMessageAction.ENITITY_MESSAGE_ACT_ENEMY_COLLIDER_PLAYER:
