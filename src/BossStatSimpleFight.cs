@@ -46,15 +46,15 @@ public class BossStatSimpleFight : AIStatBase
                 {
                      EnitityMessageEnemySkill ems = message as EnitityMessageEnemySkill;
                     // parameter is "animName#id#id..."; one id after the name is picked at random.
-                    // Random.Range with ints excludes the max, so for "x#11#12" a is 1 or 2. With
+                    // Random.Range with ints excludes the max, so for "x#11#12" index is 1 or 2. With
                     // no "#" the range is (1,1), which returns 1; the shoot id is then kept.
                     string[] str = ems.parameter.Split('#');
                     ems.animName = str[0];
-                    int a = UnityEngine.Random.Range(1, str.Length);
+                    int index = UnityEngine.Random.Range(1, str.Length);
                     // int.Parse throws if the chosen entry is not a whole number.
-                    if (a < str.Length)
+                    if (index < str.Length)
                     {
-                        boss.mEnemyData.m_shootId = int.Parse(str[a]);
+                        boss.mEnemyData.m_shootId = int.Parse(str[index]);
                     }
                     if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK1])
                     {
@@ -63,22 +63,22 @@ public class BossStatSimpleFight : AIStatBase
                     else if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01])
                     {
                         boss.Play(EnitityAnim.ANIM_SKILL01, false);
-                        GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
+                        GameObject effectObject = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
                         // The effect is attached under the muzzle child whose name ends with the
-                        // chosen index a.
-                        gem.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + a);
-                        gem.transform.localPosition = Vector3.zero;
-                        EffectEvent effectEvent = gem.GetComponent<EffectEvent>();
+                        // chosen index.
+                        effectObject.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + index);
+                        effectObject.transform.localPosition = Vector3.zero;
+                        EffectEvent effectEvent = effectObject.GetComponent<EffectEvent>();
                         effectEvent.SetCloseEffectTime(10);
                        
                     }
                     else if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02])
                     {
                         boss.Play(EnitityAnim.ANIM_SKILL02, false);
-                        GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
-                        gem.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + a);
-                        gem.transform.localPosition = Vector3.zero;
-                        EffectEvent effectEvent = gem.GetComponent<EffectEvent>();
+                        GameObject effectObject = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
+                        effectObject.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + index);
+                        effectObject.transform.localPosition = Vector3.zero;
+                        EffectEvent effectEvent = effectObject.GetComponent<EffectEvent>();
                         effectEvent.SetCloseEffectTime(10);
                     }
                 }

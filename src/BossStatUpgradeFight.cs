@@ -60,10 +60,10 @@ public class BossStatUpgradeFight : AIStatBase
                     // the name is used, and a parameter without "#" keeps the shoot id.
                     string[] str = ems.parameter.Split('#');
                     ems.animName = str[0];
-                    int a = UnityEngine.Random.Range(1, str.Length);
-                    if (a < str.Length)
+                    int index = UnityEngine.Random.Range(1, str.Length);
+                    if (index < str.Length)
                     {
-                        boss.mEnemyData.m_shootId = int.Parse(str[a]);
+                        boss.mEnemyData.m_shootId = int.Parse(str[index]);
                     }
                     if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_ATTACK1])
                     {
@@ -72,21 +72,21 @@ public class BossStatUpgradeFight : AIStatBase
                     else if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL01])
                     {
                         boss.Play(EnitityAnim.ANIM_SKILL01, false);
-                        GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
+                        GameObject effectObject = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
                         // The effect is attached under the muzzle child whose name ends with the
-                        // chosen index a.
-                        gem.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + a);
-                        gem.transform.localPosition = Vector3.zero;
-                        EffectEvent effectEvent = gem.GetComponent<EffectEvent>();
+                        // chosen index.
+                        effectObject.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + index);
+                        effectObject.transform.localPosition = Vector3.zero;
+                        EffectEvent effectEvent = effectObject.GetComponent<EffectEvent>();
                         effectEvent.SetCloseEffectTime(10);
                     }
                     else if (ems.animName == EnitityCommon.AnimArr[(int)EnitityAnim.ANIM_SKILL02])
                     {
                         boss.Play(EnitityAnim.ANIM_SKILL02, false);
-                        GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
-                        gem.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + a);
-                        gem.transform.localPosition = Vector3.zero;
-                        EffectEvent effectEvent = gem.GetComponent<EffectEvent>();
+                        GameObject effectObject = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240120");
+                        effectObject.transform.parent = boss.mEnemyData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_PAO + index);
+                        effectObject.transform.localPosition = Vector3.zero;
+                        EffectEvent effectEvent = effectObject.GetComponent<EffectEvent>();
                         effectEvent.SetCloseEffectTime(10);
                     }
                 }

@@ -52,8 +52,8 @@ public class BossStateGoIn : AIStatBase
         GameObject goin = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240110");
         // Fixed world position for the entrance effect, closed after 10 by its own timer.
         goin.transform.position = new Vector3(800, 50, 0);
-        EffectEvent effectEvent11 = goin.transform.GetComponent<EffectEvent>();
-        effectEvent11.SetCloseEffectTime(10);
+        EffectEvent effectEvent = goin.transform.GetComponent<EffectEvent>();
+        effectEvent.SetCloseEffectTime(10);
     }
 
     public override void Exit(BaseEnitity enitity)

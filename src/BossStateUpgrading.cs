@@ -67,11 +67,11 @@ public class BossStateUpgrading : AIStatBase
              EnemyBoss boss = enitity as EnemyBoss;
              boss.Play(EnitityAnim.ANIM_CRAZY, true);
 
-             GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240040_01");
+             GameObject effectObject = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240040_01");
              // Named so phase 1 can find it under the creature root and return it to the pool.
-             gem.name = "UpgradeEffectStart";
-             gem.transform.parent = boss.GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
-             gem.transform.localPosition = Vector3.zero;
+             effectObject.name = "UpgradeEffectStart";
+             effectObject.transform.parent = boss.GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
+             effectObject.transform.localPosition = Vector3.zero;
              // Both are set together to start the camera shake; the meaning of -1 lies in Common.
              Common.common.instance.totalTime = -1;
              Common.common.instance.sharkCamera = true;
@@ -88,11 +88,11 @@ public class BossStateUpgrading : AIStatBase
                 boss.Play(EnitityAnim.ANIM_RUN, true);
                 boss.mBossStatMachine.ChangeState(BossStatUpgradeFight.instance,boss);
 
-                GameObject gem = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240040_02");
+                GameObject effectObject = AppUtility.Singleton<Pool>.GetInstance().GetPoolObject("Effect_Boss_240040_02");
                 // Named so BossStatUpgradeFight.Exit can find and close this effect.
-                gem.name = "UpgradeEffecting";
-                gem.transform.parent = boss.GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
-                gem.transform.localPosition = Vector3.zero;
+                effectObject.name = "UpgradeEffecting";
+                effectObject.transform.parent = boss.GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
+                effectObject.transform.localPosition = Vector3.zero;
             }
         }
     }
