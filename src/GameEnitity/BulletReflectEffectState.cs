@@ -30,7 +30,7 @@ namespace GameEnitity
         /// Shared across all bullets, so the up/down alternation carries over between calls instead
         /// of restarting at up each time.
         /// </summary>
-        static float randomVec = 1;
+        static float ySign = 1;
 
         public override void Enter (BaseEnitity baseEnitity) {
             Bullet bullet = baseEnitity as Bullet;
@@ -60,8 +60,8 @@ namespace GameEnitity
                 // The vertical part, 1.5 to 2.5, is flipped in sign on each copy, so copies
                 // alternate between climbing and diving. With x = 1 and y = 2 after normalising,
                 // the heading is about (0.45, 0.89).
-                bulletData.m_vec.y = UnityEngine.Random.Range (1.5f, 2.5f) * randomVec;
-                randomVec = -randomVec;
+                bulletData.m_vec.y = UnityEngine.Random.Range (1.5f, 2.5f) * ySign;
+                ySign = -ySign;
                 bulletData.m_vec.Normalize ();
                 bulletData.m_velocityVec = bullet.mBulletData.m_velocityVec;
                 bulletData.m_velocityDelta = bullet.mBulletData.m_velocityDelta;
