@@ -23,20 +23,20 @@ namespace GameSkill
                     BaseEnitityData data = enemyList[i].GetData();
                     if (data.m_Type == EnitityType.ENITITY_ENEMY)
                     {
-                        EnemyNormal enemy001 = enemyList[i] as EnemyNormal;
-                        enemy001.mBlood -= int.Parse(array[0]);
+                        EnemyNormal enemy = enemyList[i] as EnemyNormal;
+                        enemy.mBlood -= int.Parse(array[0]);
                     }
                 }
             }
             //攻速增加
             
-            int attackt = int.Parse(array[1]);
+            int attackPer = int.Parse(array[1]);
            //跟有关的一律是百分比 比如攻速
-            float temp = attackt * 0.01f;
+            float bonus = attackPer * 0.01f;
             GameEnitity.Player player = EnitityMgr.GetInstance().GetPlayer();
             // 25 in field 1 adds 0.25. EffectAttackFunEnd subtracts the same value, so both calls
             // need the same parameter string for the bonus to cancel out.
-            player.mPlayerData.m_effectAttackPercent += temp;
+            player.mPlayerData.m_effectAttackPercent += bonus;
             player.RestEmitter();
             return false;
         }
@@ -44,11 +44,11 @@ namespace GameSkill
         {
             
 			string[] array = parameter.Split(new char[]{'#'});
-            int attackt = int.Parse(array[1]);
+            int attackPer = int.Parse(array[1]);
 
-            float temp = attackt * 0.01f;
+            float bonus = attackPer * 0.01f;
             GameEnitity.Player player = EnitityMgr.GetInstance().GetPlayer();
-            player.mPlayerData.m_effectAttackPercent -= temp;
+            player.mPlayerData.m_effectAttackPercent -= bonus;
             player.RestEmitter();
 
             return false;
@@ -70,8 +70,8 @@ namespace GameSkill
                     BaseEnitityData data = enemyList[i].GetData();
                     if (data.m_Type == EnitityType.ENITITY_ENEMY)
                     {
-                        EnemyNormal enemy001 = enemyList[i] as EnemyNormal;
-                        enemy001.mBlood -= int.Parse(array[0]);
+                        EnemyNormal enemy = enemyList[i] as EnemyNormal;
+                        enemy.mBlood -= int.Parse(array[0]);
                     }
                 }
             }

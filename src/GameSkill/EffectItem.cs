@@ -21,8 +21,8 @@ namespace GameSkill
                     BaseEnitityData data = enemyList[i].GetData();
 					if(data.m_Type == EnitityType.ENITITY_ENEMY)
 					{
-                        EnemyNormal enemy001 = enemyList[i] as EnemyNormal;
-                    	enemy001.mBlood -= int.Parse(array[0]);
+                        EnemyNormal enemy = enemyList[i] as EnemyNormal;
+                    	enemy.mBlood -= int.Parse(array[0]);
 					}
                 }
             }

@@ -14,10 +14,10 @@ namespace GameSkill
 			if(targets != null && targets.Count > 0){
 				for (int i = targets.Count - 1; i >= 0; i--)
 		        {
-		            BaseEnitityData genitity = targets[i].GetData();
+		            BaseEnitityData data = targets[i].GetData();
 					// Only enemies are hit; the cast assumes every enemy-typed entity is an
 					// EnemyNormal.
-					if(genitity.m_Type == EnitityType.ENITITY_ENEMY){
+					if(data.m_Type == EnitityType.ENITITY_ENEMY){
 						EnemyNormal enemy = targets[i] as EnemyNormal;
 						enemy.mBlood -= int.Parse(parStrs[0]);
 					}
@@ -27,7 +27,7 @@ namespace GameSkill
 			// sets bullet speed to 0.5. Fewer than two parts or non-numbers throw here or at the
 			// damage parse.
 			int speedPer = int.Parse(parStrs[1]);
-			float realSpeedPer = (float)speedPer * 0.01f;
+			float realSpeedPer = speedPer * 0.01f;
 			EnitityMgr.GetInstance().mEffectData.enemyBulletSpeedPer = realSpeedPer;
 			return false;
         }
