@@ -19,8 +19,8 @@ public class ShootEvent : MonoBehaviour {
 		}
 		EnitityMessageEnemyShoot message = new EnitityMessageEnemyShoot();
 		message.shootId = id;
-		int num = int.Parse(transform.parent.name);
-		EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(num);
+		int enemyId = int.Parse(transform.parent.name);
+		EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(enemyId);
 		if (enemy != null)
 		{
 			enemy.Message(message);
@@ -35,8 +35,8 @@ public class ShootEvent : MonoBehaviour {
 		}
 		EnitityMessageEnemySkill message = new EnitityMessageEnemySkill();
 		message.parameter = parameter;
-		int num = int.Parse(transform.parent.name);
-		EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(num);
+		int enemyId = int.Parse(transform.parent.name);
+		EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(enemyId);
 		if (enemy != null)
 		{
 			enemy.Message(message);
@@ -63,8 +63,8 @@ public class ShootEvent : MonoBehaviour {
 	
 	void In()
 	{
-		int num = int.Parse(transform.parent.name);
-		EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(num);
+		int enemyId = int.Parse(transform.parent.name);
+		EnemyNormal enemy = Singleton<EnitityMgr>.GetInstance().GetEnemy(enemyId);
 		// Only bosses are told that their entry has ended; other enemies just get rebased.
 		if(enemy != null && enemy.GetData().m_Type == EnitityType.ENITITY_BOSS)
 		{
