@@ -228,8 +228,8 @@ namespace GameEnitity
                         }
                         // Collision damage comes from the message's blood value, not from a
                         // bullet's attack.
-                        EnitityMessageEnemeyColliderPlayer delay = message as EnitityMessageEnemeyColliderPlayer;
-                        player.mBlood -= delay.blood;
+                        EnitityMessageEnemeyColliderPlayer collision = message as EnitityMessageEnemeyColliderPlayer;
+                        player.mBlood -= collision.blood;
                         AppUtility.GlobolFun.GetInstance().SetSound("hurt");
                         Guide guide = GameUIMgr.GetInstance().GetUI(UINameID.UI_NAME_GUIDE) as Guide;
                         if (player.mBlood <= 0 && guide != null && guide.m_UITrans != null && GameDataCenter.GetInstance().gUserData.guideStep <= 9)
@@ -238,7 +238,7 @@ namespace GameEnitity
                         }
                         // Missile collisions report an extra task message in addition to the
                         // general hit-enemy one.
-                        if (delay.type == EnemyType.ENEMY_BULLET)
+                        if (collision.type == EnemyType.ENEMY_BULLET)
                         {
                             TaskMessageBehitMissile taskMssage = new TaskMessageBehitMissile();
                             TaskMgr.GetInstance().OnMessage(taskMssage);
