@@ -75,10 +75,10 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
             mEffectData.enemyMoveSpeedPer--;
             for (int i = 0; i < m_EnemyArr.Count; i++)
             {
-                Transform _CREATURE_ROOT = m_EnemyArr[i].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
+                Transform root = m_EnemyArr[i].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
                 // Enemy animators are frozen separately, because Update's scaled delta does not
                 // reach them.
-                _CREATURE_ROOT.GetComponent<Animator>().speed = 0;
+                root.GetComponent<Animator>().speed = 0;
             }
             mEffectData.partnerCanShoot = false;
             EnitityMgr.GetInstance().GetPlayer().PlayerStop();
@@ -96,9 +96,9 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
             mEffectData.enemyMoveSpeedPer++;
             for (int i = 0; i < m_EnemyArr.Count; i++)
             {
-                Transform _CREATURE_ROOT = m_EnemyArr[i].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
+                Transform root = m_EnemyArr[i].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT);
                 // On resume, animators take the restored multiplier instead of a fixed 1.
-                _CREATURE_ROOT.GetComponent<Animator>().speed = mEffectData.enemyMoveSpeedPer;
+                root.GetComponent<Animator>().speed = mEffectData.enemyMoveSpeedPer;
             }
             mEffectData.partnerCanShoot = true;
             EnitityMgr.GetInstance().GetPlayer().PlayerShoot();
@@ -417,7 +417,7 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
     //销毁实体
     public void DestroyEnitity(EnitityType type, int id)
     {
-        int destroyId = -1;
+        int destroyIndex = -1;
     	switch (type)
     	{
             case EnitityType.ENITITY_PLAYER:
@@ -431,14 +431,14 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
     					{
     						_enitity.DestroyEnitity();
     						_enitity = null;
-    						destroyId = i;
+    						destroyIndex = i;
     						break;
     					}
     				}
     			}	
-                if (destroyId != -1)
+                if (destroyIndex != -1)
                 {
-                    m_PlayerArr.RemoveAt(destroyId);
+                    m_PlayerArr.RemoveAt(destroyIndex);
                 }
                 break;
             case EnitityType.ENITITY_PET:
@@ -451,14 +451,14 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
     					{
     						_enitity.DestroyEnitity();
     						_enitity = null;
-    						destroyId = i;
+    						destroyIndex = i;
     						break;
     					}
     				}
     			}	
-                if (destroyId != -1)
+                if (destroyIndex != -1)
                 {
-                    m_PetArr.RemoveAt(destroyId);
+                    m_PetArr.RemoveAt(destroyIndex);
                 }
                 break;
     			
@@ -472,7 +472,7 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
     					{
                             // An enemy holding the level's boss id is handed to the boss branch.
                             // That branch removes it and may start the next wave. The break leaves
-                            // destroyId at -1, so nothing is removed here.
+                            // destroyIndex at -1, so nothing is removed here.
                             if (_enitity.mEnemyData.m_Id == LevelMgr.GetInstance().BossId)
                             {
                                 DestroyEnitity(EnitityType.ENITITY_BOSS, _enitity.mEnemyData.m_Id);
@@ -480,14 +480,14 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
                             }
     						_enitity.DestroyEnitity();
     						_enitity = null;
-    						destroyId =i; 
+    						destroyIndex =i; 
     						break;
     					}   
     				}
     			}	     
-                if (destroyId != -1)
+                if (destroyIndex != -1)
                 {
-                    m_EnemyArr.RemoveAt(destroyId);                   
+                    m_EnemyArr.RemoveAt(destroyIndex);                   
                 }
                 // Starts the next wave once the list is empty and the level reports that every
                 // entity of the wave has spawned. This also fires when the id was not found but
@@ -515,14 +515,14 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
                         {
                             _enitity.DestroyEnitity();
                             _enitity = null;
-                            destroyId = i;
+                            destroyIndex = i;
                             break;
                         }
                     }
                 }
-                if (destroyId != -1)
+                if (destroyIndex != -1)
                 {
-                    m_EnemyArr.RemoveAt(destroyId);
+                    m_EnemyArr.RemoveAt(destroyIndex);
                 }
                 if (m_EnemyArr.Count == 0 && LevelMgr.GetInstance().thisWaveAllEnitity)
                 {
@@ -539,16 +539,16 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
     					{
     						_enitity.DestroyEnitity();
     						_enitity = null;
-    						destroyId = i;
+    						destroyIndex = i;
     						break;
     					}
     				}
     			}
                 // Player-side bullets are searched first; the return keeps a match from also
                 // scanning the enemy-bullet list.
-                if (destroyId != -1)
+                if (destroyIndex != -1)
                 {
-                    m_BulletArr.RemoveAt(destroyId);
+                    m_BulletArr.RemoveAt(destroyIndex);
                     return;
                 }
                 for (int i = m_EnemyBulletArr.Count - 1; i >= 0; --i)
@@ -558,13 +558,13 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
                     {
                         _enitity.DestroyEnitity();
                         _enitity = null;
-                        destroyId = i;
+                        destroyIndex = i;
                         break;
                     }
                 }
-                if (destroyId != -1)
+                if (destroyIndex != -1)
                 {
-                    m_EnemyBulletArr.RemoveAt(destroyId);
+                    m_EnemyBulletArr.RemoveAt(destroyIndex);
                     return;
                 }
                 break;
@@ -578,14 +578,14 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
     					{
     						_enitity.DestroyEnitity();
     						_enitity = null;
-    						destroyId = i;
+    						destroyIndex = i;
     						break;
     					}
     				}
     			}	
-                if (destroyId != -1)
+                if (destroyIndex != -1)
                 {
-                    m_ItemArr.RemoveAt(destroyId);
+                    m_ItemArr.RemoveAt(destroyIndex);
                 }
                 break;
             default:
