@@ -57,9 +57,9 @@ public class EnitityCommon
 
             ResourceDto bulletResData = FileMgr.GetInstance().GetResourceData(bulletId);
             // This fetches the component list a second time, with the same result as arr[index].
-            BaseEmitter tmp = EmitterObject.GetComponentsInChildren<BaseEmitter>(true)[index];
-            tmp.m_modelPath = bulletResData.name;
-            tmp.m_bulletId = bulletId;
+            BaseEmitter emitter = EmitterObject.GetComponentsInChildren<BaseEmitter>(true)[index];
+            emitter.m_modelPath = bulletResData.name;
+            emitter.m_bulletId = bulletId;
 			if (data != null) {
                 if (data.m_Type == EnitityType.ENITITY_BOSS)
                 {
@@ -67,38 +67,38 @@ public class EnitityCommon
                     {
                         // In infinite levels the attack scales with the loop count. For example,
                         // base 10 with loopcount 2 gives 10 + 10*2 = 30.
-                        tmp.m_attack = ((EnemyEnitityData)data).m_attack + ( ((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount ;
+                        emitter.m_attack = ((EnemyEnitityData)data).m_attack + ( ((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount ;
                     }
                     else
                     {
-                        tmp.m_attack = ((BossEnitityData)data).m_attack;
+                        emitter.m_attack = ((BossEnitityData)data).m_attack;
                     }
                     
-                    tmp.m_ownnerId = ((BossEnitityData)data).m_Id;
+                    emitter.m_ownnerId = ((BossEnitityData)data).m_Id;
                 }
                 else if (data.m_Type == EnitityType.ENITITY_ENEMY)
                 {
                     if (LevelMgr.GetInstance().curLevelType == LevelType.LEVEL_INFINITE )
                     {
-                        tmp.m_attack = ((EnemyEnitityData)data).m_attack + (((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount;
+                        emitter.m_attack = ((EnemyEnitityData)data).m_attack + (((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount;
                     }
                     else
                     {
-                        tmp.m_attack = ((EnemyEnitityData)data).m_attack;
+                        emitter.m_attack = ((EnemyEnitityData)data).m_attack;
                     }
-					tmp.m_ownnerId = ((EnemyEnitityData)data).m_Id;
+					emitter.m_ownnerId = ((EnemyEnitityData)data).m_Id;
                     
 				}else if(data.m_Type == EnitityType.ENITITY_PET){
-					tmp.m_attack = ((PetEnitityData)data).attack;
-					tmp.m_ownnerId = ((PetEnitityData)data).m_Id;
+					emitter.m_attack = ((PetEnitityData)data).attack;
+					emitter.m_ownnerId = ((PetEnitityData)data).m_Id;
 					// Pet emitters always loop.
-					tmp.m_isLoop = true;
+					emitter.m_isLoop = true;
 				}else if(data.m_Type == EnitityType.ENITITY_PLAYER){
-					tmp.m_attack = attack;
-					tmp.m_ownnerId = ((PlayerEnitityData)data).m_Id;
+					emitter.m_attack = attack;
+					emitter.m_ownnerId = ((PlayerEnitityData)data).m_Id;
 				}else{
 					// For other entity types attack is 1 and the owner id is left unchanged.
-					tmp.m_attack = 1;
+					emitter.m_attack = 1;
 				}
 			
 			}
@@ -130,13 +130,13 @@ public class EnitityCommon
 
                 // A non-null SimBullet puts the emitter into preview mode, so it instantiates
                 // bullets itself instead of going through the entity manager.
-                tmp.SimBullet = prefab;
+                emitter.SimBullet = prefab;
             }
             else
             {
-                tmp.SimBullet = null;
+                emitter.SimBullet = null;
             }
-            emitterList.Add(tmp);
+            emitterList.Add(emitter);
         }
       
     }
