@@ -170,30 +170,30 @@ public class EnitityMgrEffectData
     {
         get
         {
-            return m_enemyMoveSeepdPer;
+            return m_enemyMoveSpeedPer;
         }
         set
         {
             // Applies the new speed to every current enemy's Animator and skeleton only when the
             // value changes. Enemies spawned later are not updated here.
-            if (m_enemyMoveSeepdPer != value)
+            if (m_enemyMoveSpeedPer != value)
             {
-                m_enemyMoveSeepdPer = value;
+                m_enemyMoveSpeedPer = value;
                 List<BaseEnitity> enemyList = EnitityMgr.GetInstance().GetEnemyList();
                 for (int index = 0; index < enemyList.Count; index++)
                 {
                     // Each enemy needs both a root Animator and a creature SkeletonAnimation, or
                     // this throws.
                     Animator animator = enemyList[index].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT).GetComponent<Animator>();
-                    animator.speed = m_enemyMoveSeepdPer;
+                    animator.speed = m_enemyMoveSpeedPer;
 
                     SkeletonAnimation skeletonAnim = enemyList[index].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_CREATURE).GetComponent<SkeletonAnimation>();
-                    skeletonAnim.timeScale = m_enemyMoveSeepdPer;
+                    skeletonAnim.timeScale = m_enemyMoveSpeedPer;
                 }
             }
         }
     }
-    private float m_enemyMoveSeepdPer;
+    private float m_enemyMoveSpeedPer;
     public EnitityMgrEffectData()
     {
         enemyBulletSpeedPer = 1.0f;
