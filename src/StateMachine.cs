@@ -12,22 +12,22 @@ public class StateMachine
     /// Set by ChangeState to whatever state was current before the switch; may be null if the
     /// machine had no state then.
     /// </summary>
-    private AIStatBase m_perState;//前一状态
+    private AIStatBase m_prevState;//前一状态
     private AIStatBase m_state;//当前状态
 
     public StateMachine()
     {
     }
 
-    public AIStatBase mPerState
+    public AIStatBase mPrevState
     {
         get
         {
-            return m_perState;
+            return m_prevState;
         }
         set
         {
-            m_perState = value;
+            m_prevState = value;
         }
     }
 
@@ -72,7 +72,7 @@ public class StateMachine
         }
 
         //更新状态数据
-        mPerState = mState;
+        mPrevState = mState;
         // A null newState is allowed: the machine then goes idle and Update does nothing.
         mState = newState;
 
