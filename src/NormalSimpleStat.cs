@@ -178,14 +178,14 @@ public class NormalCrashStat : AIStatBase
         Transform parent = enemyNormal.mEnemyData.m_GameObjectTran;
         // The animator must be disabled first, or it would overwrite the reset root on the next
         // frame.
-        if (parent.FindChild("root").GetComponent<Animator>() != null)
+        if (parent.FindChild(EnitityCommon.CREATURE_ROOT).GetComponent<Animator>() != null)
         {
-            parent.FindChild("root").GetComponent<Animator>().enabled = false;            
+            parent.FindChild(EnitityCommon.CREATURE_ROOT).GetComponent<Animator>().enabled = false;            
         }
-        Vector3 v = parent.FindChild("root").position;
-        Quaternion q = parent.FindChild("root").localRotation;
-        parent.FindChild("root").localPosition = Vector3.zero;
-        parent.FindChild("root").localRotation = Quaternion.identity;
+        Vector3 v = parent.FindChild(EnitityCommon.CREATURE_ROOT).position;
+        Quaternion q = parent.FindChild(EnitityCommon.CREATURE_ROOT).localRotation;
+        parent.FindChild(EnitityCommon.CREATURE_ROOT).localPosition = Vector3.zero;
+        parent.FindChild(EnitityCommon.CREATURE_ROOT).localRotation = Quaternion.identity;
         parent.position = v;
         parent.localRotation *= q;
 
