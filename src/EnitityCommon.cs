@@ -109,10 +109,10 @@ public class EnitityCommon
                 // needs that many ancestors.
                 prefab.transform.localScale = EmitterObject.transform.parent.parent.parent.localScale;
 
-                if (prefab.transform.FindChild("root/creature") != null)
+                if (prefab.transform.FindChild(CREATURE_CREATURE) != null)
                 {
                     // Sprite bullets use death as their sort order.
-                    prefab.transform.FindChild("root/creature").GetComponent<ElvaLia.StaticSprite>().mSortOrder = death;
+                    prefab.transform.FindChild(CREATURE_CREATURE).GetComponent<ElvaLia.StaticSprite>().mSortOrder = death;
                 }
                 else if (prefab.transform.FindChild("root/GameObject") != null)
                 {
@@ -121,10 +121,10 @@ public class EnitityCommon
                     {
                         p.sortingOrder = 2;
                     }
-                    Vector3 tempPos = prefab.transform.FindChild("root").localPosition;
+                    Vector3 tempPos = prefab.transform.FindChild(CREATURE_ROOT).localPosition;
                     // Beam-style prefabs are pushed back in z and drawn at sorting order 2.
                     tempPos.z = 100;
-                    prefab.transform.FindChild("root").localPosition = tempPos;
+                    prefab.transform.FindChild(CREATURE_ROOT).localPosition = tempPos;
                     prefab.transform.FindChild("root/GameObject/240030 /jiguang").GetComponent<ParticleSystemRenderer>().lengthScale = -1.5f;
                 }
 
