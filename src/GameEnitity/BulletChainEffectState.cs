@@ -37,7 +37,7 @@ namespace GameEnitity
             bullet.mBulletData.m_skillAttackCount = int.Parse (parameter [0]);
 
             //寻找下一个敌人
-            BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearPoinEnemy (bullet.GetData ().m_GameObjectTran.position, bullet.mBulletData.m_curAttackTargetId);
+            BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearestEnemy (bullet.GetData ().m_GameObjectTran.position, bullet.mBulletData.m_curAttackTargetId);
             // The current target id is passed as the one to skip, so the first hop never picks the
             // enemy already struck. With no other enemy the bullet is destroyed at once.
             if (enemy != null) {
@@ -96,7 +96,7 @@ namespace GameEnitity
                     // With a count of 3, the bullet hits three enemies and is destroyed after the
                     // third. Searching from the struck enemy's position keeps the chain local.
                     if (bullet.mBulletData.m_skillAttackCount > 0) {
-                        BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearPoinEnemy (position, curAttackTargetId);
+                        BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearestEnemy (position, curAttackTargetId);
                         if (enemy != null) {
                             bullet.mBulletData.m_curAttackTargetId = enemy.GetData ().m_Id;
                         } else {

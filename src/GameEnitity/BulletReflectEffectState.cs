@@ -43,7 +43,7 @@ namespace GameEnitity
             bullet.mBulletData.m_skillAttackCount = int.Parse (parameter [1]);
 
             //寻找下一个敌人
-            BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearPoinEnemy (bullet.GetData ().m_GameObjectTran.position, bullet.mBulletData.m_curAttackTargetId);
+            BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearestEnemy (bullet.GetData ().m_GameObjectTran.position, bullet.mBulletData.m_curAttackTargetId);
             if (enemy != null) {
                 bullet.mBulletData.m_curAttackTargetId = enemy.GetData ().m_Id;
                 bullet.mBulletData.aiDeltaTime = 0;

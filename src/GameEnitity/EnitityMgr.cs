@@ -695,7 +695,7 @@ public class EnitityMgr : Singleton<EnitityMgr>, IEvent {
     /// Skips the enemy whose id is given, and any enemy whose creature position is not strictly
     /// inside 0..1140 × 0..720. The score is |dx| + |dy|. Returns null when no enemy qualifies.
     /// </summary>
-    public BaseEnitity GetNearPoinEnemy(Vector3 pos, int id = -1)
+    public BaseEnitity GetNearestEnemy(Vector3 pos, int id = -1)
     {
         BaseEnitity findEnemy = null;
         float minlength = float.MaxValue;

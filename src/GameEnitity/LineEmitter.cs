@@ -89,7 +89,7 @@ namespace GameEnitity
 							} else {//如果是玩家或者宠物的话则是跟随最近的敌人
 								// -1 means no enemy is excluded. Player-side bullets home on a
 								// target's collider centre rather than using a fixed direction.
-								BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearPoinEnemy (transform.position, -1);
+								BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearestEnemy (transform.position, -1);
 								if (enemy != null) {
 									//添加跟随目标
 									bulletData.m_followTarget = enemy.GetData ().m_GameObjectTran.FindChild (EnitityCommon.CREATURE_ROOT);
