@@ -48,7 +48,7 @@ namespace GameEnitity
 				// Setting the timer to float.MinValue keeps it from passing 0.5 again, so the
 				// cleanup below runs only once per Enter.
 				enitity.GetData().aiDeltaTime = float.MinValue;
-				Player player = (Player)Singleton<EnitityMgr>.GetInstance().GetPlayer();
+				Player player = Singleton<EnitityMgr>.GetInstance().GetPlayer();
 				player.PlayerStop();
 				List<BaseEnitity> ePetList = Singleton<EnitityMgr>.GetInstance().GetPetList();
 				for (int i = 0; i < ePetList.Count; ++i)
