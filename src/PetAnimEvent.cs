@@ -23,11 +23,11 @@ public class PetAnimEvent : MonoBehaviour
 		try
 		{
 			//转换
-			int transid = 0;
+			int petId = 0;
 			// The pet id comes from the grandparent object's name, which Pet sets to its id; a
 			// failed parse leaves id 0.
-			int.TryParse(this.transform.parent.parent.name,out transid);
-			GameEnitity.Pet pet = AppUtility.Singleton<GameEnitity.EnitityMgr>.GetInstance().GetPet(transid);
+			int.TryParse(this.transform.parent.parent.name,out petId);
+			GameEnitity.Pet pet = AppUtility.Singleton<GameEnitity.EnitityMgr>.GetInstance().GetPet(petId);
 			
 			if(e.ToString() == "skillstart")
 			{
