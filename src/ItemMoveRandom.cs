@@ -85,7 +85,7 @@ public class ItemMoveRandom : ItemStatBase
         float distance = Vector3.Distance(item.m_ItemData.m_GameObjectTran.position, Singleton<EnitityMgr>.GetInstance().GetPlayer().mPlayerData.m_GameObjectTran.position);
         // Pickup is blocked while the level is stopped for time or in the boss-kill state, even
         // within 70 units.
-        if (((distance <= 70f) && (Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_STOP_TIME)) && (Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_KILL_BOSS))
+        if (distance <= 70f && Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_STOP_TIME && Singleton<LevelMgr>.GetInstance().mLevelMachine.GetState() != LevelStateType.LEVEL_KILL_BOSS)
         {
             item.GetBuff();
         }
