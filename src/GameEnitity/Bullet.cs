@@ -201,10 +201,10 @@ namespace GameEnitity
 
             // The sign of the cross product's z tells whether the motion turns counterclockwise
             // from +x; Angle alone is unsigned, 0 to 180.
-            Vector3 CrossValue = Vector3.Cross(Vector3.right, vec);
+            Vector3 cross = Vector3.Cross(Vector3.right, vec);
             float angle = Vector3.Angle(Vector3.right, vec);
 
-            if (CrossValue.z < 0)
+            if (cross.z < 0)
             {
                 angle = -angle;
             }

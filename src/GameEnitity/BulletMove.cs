@@ -61,10 +61,10 @@ public class BulletNormalMoveState : AIStatBase// //子弹正常移动状态
         Vector3 vec = bullet.mBulletData.m_velocityVec + bullet.mBulletData.m_vec;
         // Z is cleared so the heading angle and movement stay in the 2D plane.
         vec.z = 0;
-        Vector3 CrossValue = Vector3.Cross(Vector3.right, vec);
+        Vector3 cross = Vector3.Cross(Vector3.right, vec);
         float angle = Vector3.Angle(Vector3.right, vec);
 
-        if (CrossValue.z < 0)
+        if (cross.z < 0)
         {
             angle = -angle;
         }
@@ -210,10 +210,10 @@ public class BulletReflectMoveState : AIStatBase// //弹墙移动状态
         bullet.mBulletData.m_velocityVec += bullet.mBulletData.m_velocityDelta * t;
         Vector3 vec = bullet.mBulletData.m_velocityVec + bullet.mBulletData.m_vec;
         
-        Vector3 CrossValue = Vector3.Cross(Vector3.right, vec);
+        Vector3 cross = Vector3.Cross(Vector3.right, vec);
         float angle = Vector3.Angle(Vector3.right, vec);
 
-        if (CrossValue.z < 0)
+        if (cross.z < 0)
         {
             angle = -angle;
         }
@@ -529,10 +529,10 @@ public class BulletUIMoveState : AIStatBase// // UI移动状态
         bullet.mBulletData.m_velocityVec += bullet.mBulletData.m_velocityDelta * t;
         Vector3 vec = bullet.mBulletData.m_velocityVec + bullet.mBulletData.m_vec;
 
-        Vector3 CrossValue = Vector3.Cross(Vector3.right, vec);
+        Vector3 cross = Vector3.Cross(Vector3.right, vec);
         float angle = Vector3.Angle(Vector3.right, vec);
 
-        if (CrossValue.z < 0)
+        if (cross.z < 0)
         {
             angle = -angle;
         }
