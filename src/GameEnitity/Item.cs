@@ -47,10 +47,10 @@ namespace GameEnitity
                 ItemDto _itemData = FileMgr.GetInstance().GetItemData(mItemData.m_MoudleId);
                 ResourceDto resData = FileMgr.GetInstance().GetResourceData(_itemData.resId);                  
 
-                GameObject _GameObject = Pool.GetInstance().GetPoolObject(resData.name);
-                _GameObject.name = mItemData.m_Id.ToString();
-                _GameObject.transform.position = mItemData.m_position;
-                mItemData.m_GameObjectTran = _GameObject.transform;
+                GameObject itemObject = Pool.GetInstance().GetPoolObject(resData.name);
+                itemObject.name = mItemData.m_Id.ToString();
+                itemObject.transform.position = mItemData.m_position;
+                mItemData.m_GameObjectTran = itemObject.transform;
                 mItemData.m_AnimTran = mItemData.m_GameObjectTran.FindChild(EnitityCommon.CREATURE_CREATURE);
                 mItemData.m_SkeletonAnim = mItemData.m_AnimTran.GetComponent<SkeletonAnimation>();
                 if (mItemData.m_SkeletonAnim != null)
@@ -107,9 +107,9 @@ namespace GameEnitity
         /// </summary>
         public override void Play(EnitityAnim type, bool isLoop = true)
         {
-            string str = EnitityCommon.AnimArr[(int)type];
+            string animName = EnitityCommon.AnimArr[(int)type];
             mItemData.m_SkeletonAnim.loop = true;
-            mItemData.m_SkeletonAnim.AnimationName = str;
+            mItemData.m_SkeletonAnim.AnimationName = animName;
             
         }
         public override BaseEnitityData GetData()
