@@ -32,13 +32,13 @@ namespace GameSkill
 		
 		public virtual void DoSkill(BaseEnitity scr, List<BaseEnitity> targets){
             //Effect
-            SkillDto tdata = FileMgr.GetInstance().GetSkillData(m_skillData.moudleId);           
+            SkillDto skillDto = FileMgr.GetInstance().GetSkillData(m_skillData.moudleId);           
             //Buff时间，人的技能
-            if (tdata != null && tdata.lastTime != 0 && scr.GetData().m_Type == EnitityType.ENITITY_PLAYER)
+            if (skillDto != null && skillDto.lastTime != 0 && scr.GetData().m_Type == EnitityType.ENITITY_PLAYER)
             {
                 FightBuffData buffdata = new FightBuffData();
                 buffdata.skillID = m_skillData.moudleId;
-                buffdata.lastTime = tdata.lastTime;
+                buffdata.lastTime = skillDto.lastTime;
                 // Elapsed time starts at zero so the buff runs its full lastTime.
                 buffdata.deltaTime = 0f;
                 EnitityMgr.GetInstance().GetPlayer().mBuffList.Add(buffdata);
@@ -46,14 +46,14 @@ namespace GameSkill
                 // The fight UI may not be open or built yet; the buff is still recorded without an
                 // icon.
                 if(ui != null && ui.mUITrans != null){
-                    ui.SetBuff(buffdata.skillID, tdata.lastTime);
+                    ui.SetBuff(buffdata.skillID, skillDto.lastTime);
                 }
             }
 
-            if (tdata != null)
+            if (skillDto != null)
             {
                 //Logic
-                EffectMgr.GetInstance().ExecuteEffect(scr, targets, tdata.effectFun,tdata.parameter);
+                EffectMgr.GetInstance().ExecuteEffect(scr, targets, skillDto.effectFun,skillDto.parameter);
             }
 		}
     }
