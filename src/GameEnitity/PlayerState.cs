@@ -54,18 +54,18 @@ namespace GameEnitity
 
             // 将人物位置暂定并相机越来越远直到lp动画播放完毕
             ResourceDto resData = Singleton<FileMgr>.GetInstance().GetResourceData(250031);
-            GameObject tools = Pool.GetInstance().GetPoolObject(resData.name);
-            tools.transform.parent = player.mPlayerData.m_GameObjectTran;
-            tools.transform.localPosition = Vector3.zero;
-            tools.transform.localScale = Vector3.one;
-            tools.name = "ComeInEffect";
+            GameObject effect = Pool.GetInstance().GetPoolObject(resData.name);
+            effect.transform.parent = player.mPlayerData.m_GameObjectTran;
+            effect.transform.localPosition = Vector3.zero;
+            effect.transform.localScale = Vector3.one;
+            effect.name = "ComeInEffect";
 
             // 特效
-            tools = Pool.GetInstance().GetPoolObject("Effect_200020_beijingsuduxian");
-            tools.transform.parent = player.mPlayerData.m_GameObjectTran;
-            tools.transform.localPosition = Vector3.zero;
-            tools.transform.localScale = Vector3.one;
-            tools.name = "ComeInEffectScene";
+            effect = Pool.GetInstance().GetPoolObject("Effect_200020_beijingsuduxian");
+            effect.transform.parent = player.mPlayerData.m_GameObjectTran;
+            effect.transform.localPosition = Vector3.zero;
+            effect.transform.localScale = Vector3.one;
+            effect.name = "ComeInEffectScene";
 
             player.mPlayerData.m_SkeletonAnim = player.mPlayerData.m_AnimTran.GetComponent<SkeletonAnimation>();
             // Fire level is reset to 0 of 3, so emitter set 0 matches the level.
@@ -74,12 +74,12 @@ namespace GameEnitity
 
             player.PlayAnim(PlayerAnim.ANIM_RUN);
 
-            Transform temp = GameObject.Find("GameMain").GetComponent<Common.common>().mainCamera.transform;
-            camera = temp.GetComponent<Camera>();
+            Transform cameraTrans = GameObject.Find("GameMain").GetComponent<Common.common>().mainCamera.transform;
+            camera = cameraTrans.GetComponent<Camera>();
             // Zooms in to 200 first; Execute grows the size to 320 at 150 per second, about 0.8 s.
             camera.orthographicSize = 200;
 
-            temp.position = new Vector3(300.0f, 320.0f, -300.0F);
+            cameraTrans.position = new Vector3(300.0f, 320.0f, -300.0F);
             FightUI fightui = Singleton<GameUIMgr>.GetInstance().GetUI(UINameID.UI_NAME_FIGHT) as FightUI;
             fightui.enabled = true;
             fightui.SetScreen(FightUIScreenType.FIGHT_UI_SCREEN_START);
@@ -163,11 +163,11 @@ namespace GameEnitity
 
             // 将人物位置暂定并相机越来越远直到lp动画播放完毕
             ResourceDto resData = Singleton<FileMgr>.GetInstance().GetResourceData(250031);
-            GameObject tools = Pool.GetInstance().GetPoolObject(resData.name);
-            tools.transform.parent = player.mPlayerData.m_GameObjectTran;
-            tools.transform.localPosition = Vector3.zero;
-            tools.transform.localScale = Vector3.one;
-            tools.name = "ComeInEffect";
+            GameObject effect = Pool.GetInstance().GetPoolObject(resData.name);
+            effect.transform.parent = player.mPlayerData.m_GameObjectTran;
+            effect.transform.localPosition = Vector3.zero;
+            effect.transform.localScale = Vector3.one;
+            effect.name = "ComeInEffect";
 
             GlobolFun.GetInstance().SetSound("GO");
 
