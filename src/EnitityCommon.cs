@@ -57,9 +57,9 @@ public class EnitityCommon
 
             ResourceDto bulletResData = FileMgr.GetInstance().GetResourceData(bulletId);
             // This fetches the component list a second time, with the same result as arr[index].
-            BaseEmitter tmp = EmitterObject.GetComponentsInChildren<BaseEmitter>(true)[index];
-            tmp.m_modelPath = bulletResData.name;
-            tmp.m_bulletId = bulletId;
+            BaseEmitter emitter = EmitterObject.GetComponentsInChildren<BaseEmitter>(true)[index];
+            emitter.m_modelPath = bulletResData.name;
+            emitter.m_bulletId = bulletId;
 			if (data != null) {
                 if (data.m_Type == EnitityType.ENITITY_BOSS)
                 {
@@ -67,38 +67,38 @@ public class EnitityCommon
                     {
                         // In infinite levels the attack scales with the loop count. For example,
                         // base 10 with loopcount 2 gives 10 + 10*2 = 30.
-                        tmp.m_attack = ((EnemyEnitityData)data).m_attack + ( ((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount ;
+                        emitter.m_attack = ((EnemyEnitityData)data).m_attack + ( ((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount ;
                     }
                     else
                     {
-                        tmp.m_attack = ((BossEnitityData)data).m_attack;
+                        emitter.m_attack = ((BossEnitityData)data).m_attack;
                     }
                     
-                    tmp.m_ownnerId = ((BossEnitityData)data).m_Id;
+                    emitter.m_ownnerId = ((BossEnitityData)data).m_Id;
                 }
                 else if (data.m_Type == EnitityType.ENITITY_ENEMY)
                 {
                     if (LevelMgr.GetInstance().curLevelType == LevelType.LEVEL_INFINITE )
                     {
-                        tmp.m_attack = ((EnemyEnitityData)data).m_attack + (((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount;
+                        emitter.m_attack = ((EnemyEnitityData)data).m_attack + (((EnemyEnitityData)data).m_attack) * LevelMgr.GetInstance().infinityLoopcount;
                     }
                     else
                     {
-                        tmp.m_attack = ((EnemyEnitityData)data).m_attack;
+                        emitter.m_attack = ((EnemyEnitityData)data).m_attack;
                     }
-					tmp.m_ownnerId = ((EnemyEnitityData)data).m_Id;
+					emitter.m_ownnerId = ((EnemyEnitityData)data).m_Id;
                     
 				}else if(data.m_Type == EnitityType.ENITITY_PET){
-					tmp.m_attack = ((PetEnitityData)data).attack;
-					tmp.m_ownnerId = ((PetEnitityData)data).m_Id;
+					emitter.m_attack = ((PetEnitityData)data).attack;
+					emitter.m_ownnerId = ((PetEnitityData)data).m_Id;
 					// Pet emitters always loop.
-					tmp.m_isLoop = true;
+					emitter.m_isLoop = true;
 				}else if(data.m_Type == EnitityType.ENITITY_PLAYER){
-					tmp.m_attack = attack;
-					tmp.m_ownnerId = ((PlayerEnitityData)data).m_Id;
+					emitter.m_attack = attack;
+					emitter.m_ownnerId = ((PlayerEnitityData)data).m_Id;
 				}else{
 					// For other entity types attack is 1 and the owner id is left unchanged.
-					tmp.m_attack = 1;
+					emitter.m_attack = 1;
 				}
 			
 			}
@@ -109,10 +109,10 @@ public class EnitityCommon
                 // needs that many ancestors.
                 prefab.transform.localScale = EmitterObject.transform.parent.parent.parent.localScale;
 
-                if (prefab.transform.FindChild("root/creature") != null)
+                if (prefab.transform.FindChild(CREATURE_CREATURE) != null)
                 {
                     // Sprite bullets use death as their sort order.
-                    prefab.transform.FindChild("root/creature").GetComponent<ElvaLia.StaticSprite>().mSortOrder = death;
+                    prefab.transform.FindChild(CREATURE_CREATURE).GetComponent<ElvaLia.StaticSprite>().mSortOrder = death;
                 }
                 else if (prefab.transform.FindChild("root/GameObject") != null)
                 {
@@ -121,22 +121,22 @@ public class EnitityCommon
                     {
                         p.sortingOrder = 2;
                     }
-                    Vector3 tempPos = prefab.transform.FindChild("root").localPosition;
+                    Vector3 tempPos = prefab.transform.FindChild(CREATURE_ROOT).localPosition;
                     // Beam-style prefabs are pushed back in z and drawn at sorting order 2.
                     tempPos.z = 100;
-                    prefab.transform.FindChild("root").localPosition = tempPos;
+                    prefab.transform.FindChild(CREATURE_ROOT).localPosition = tempPos;
                     prefab.transform.FindChild("root/GameObject/240030 /jiguang").GetComponent<ParticleSystemRenderer>().lengthScale = -1.5f;
                 }
 
                 // A non-null SimBullet puts the emitter into preview mode, so it instantiates
                 // bullets itself instead of going through the entity manager.
-                tmp.SimBullet = prefab;
+                emitter.SimBullet = prefab;
             }
             else
             {
-                tmp.SimBullet = null;
+                emitter.SimBullet = null;
             }
-            emitterList.Add(tmp);
+            emitterList.Add(emitter);
         }
       
     }
@@ -170,30 +170,30 @@ public class EnitityMgrEffectData
     {
         get
         {
-            return m_enemyMoveSeepdPer;
+            return m_enemyMoveSpeedPer;
         }
         set
         {
             // Applies the new speed to every current enemy's Animator and skeleton only when the
             // value changes. Enemies spawned later are not updated here.
-            if (m_enemyMoveSeepdPer != value)
+            if (m_enemyMoveSpeedPer != value)
             {
-                m_enemyMoveSeepdPer = value;
+                m_enemyMoveSpeedPer = value;
                 List<BaseEnitity> enemyList = EnitityMgr.GetInstance().GetEnemyList();
                 for (int index = 0; index < enemyList.Count; index++)
                 {
                     // Each enemy needs both a root Animator and a creature SkeletonAnimation, or
                     // this throws.
                     Animator animator = enemyList[index].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_ROOT).GetComponent<Animator>();
-                    animator.speed = m_enemyMoveSeepdPer;
+                    animator.speed = m_enemyMoveSpeedPer;
 
                     SkeletonAnimation skeletonAnim = enemyList[index].GetData().m_GameObjectTran.FindChild(EnitityCommon.CREATURE_CREATURE).GetComponent<SkeletonAnimation>();
-                    skeletonAnim.timeScale = m_enemyMoveSeepdPer;
+                    skeletonAnim.timeScale = m_enemyMoveSpeedPer;
                 }
             }
         }
     }
-    private float m_enemyMoveSeepdPer;
+    private float m_enemyMoveSpeedPer;
     public EnitityMgrEffectData()
     {
         enemyBulletSpeedPer = 1.0f;

@@ -30,7 +30,7 @@ namespace GameEnitity
         /// Shared across all bullets, so the up/down alternation carries over between calls instead
         /// of restarting at up each time.
         /// </summary>
-        static float randomVec = 1;
+        static float ySign = 1;
 
         public override void Enter (BaseEnitity baseEnitity) {
             Bullet bullet = baseEnitity as Bullet;
@@ -43,7 +43,7 @@ namespace GameEnitity
             bullet.mBulletData.m_skillAttackCount = int.Parse (parameter [1]);
 
             //寻找下一个敌人
-            BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearPoinEnemy (bullet.GetData ().m_GameObjectTran.position, bullet.mBulletData.m_curAttackTargetId);
+            BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearestEnemy (bullet.GetData ().m_GameObjectTran.position, bullet.mBulletData.m_curAttackTargetId);
             if (enemy != null) {
                 bullet.mBulletData.m_curAttackTargetId = enemy.GetData ().m_Id;
                 bullet.mBulletData.aiDeltaTime = 0;
@@ -60,8 +60,8 @@ namespace GameEnitity
                 // The vertical part, 1.5 to 2.5, is flipped in sign on each copy, so copies
                 // alternate between climbing and diving. With x = 1 and y = 2 after normalising,
                 // the heading is about (0.45, 0.89).
-                bulletData.m_vec.y = UnityEngine.Random.Range (1.5f, 2.5f) * randomVec;
-                randomVec = -randomVec;
+                bulletData.m_vec.y = UnityEngine.Random.Range (1.5f, 2.5f) * ySign;
+                ySign = -ySign;
                 bulletData.m_vec.Normalize ();
                 bulletData.m_velocityVec = bullet.mBulletData.m_velocityVec;
                 bulletData.m_velocityDelta = bullet.mBulletData.m_velocityDelta;

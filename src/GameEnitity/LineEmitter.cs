@@ -89,7 +89,7 @@ namespace GameEnitity
 							} else {//如果是玩家或者宠物的话则是跟随最近的敌人
 								// -1 means no enemy is excluded. Player-side bullets home on a
 								// target's collider centre rather than using a fixed direction.
-								BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearPoinEnemy (transform.position, -1);
+								BaseEnitity enemy = AppUtility.Singleton<EnitityMgr>.GetInstance ().GetNearestEnemy (transform.position, -1);
 								if (enemy != null) {
 									//添加跟随目标
 									bulletData.m_followTarget = enemy.GetData ().m_GameObjectTran.FindChild (EnitityCommon.CREATURE_ROOT);
@@ -123,7 +123,7 @@ namespace GameEnitity
 							// The pool root is created on demand; a second Find is needed because
 							// the new object is not kept.
 							if (GameObject.Find ("SpawnPool") == null) {
-								GameObject newObj = new GameObject ("SpawnPool");
+								new GameObject ("SpawnPool");
 							}
 							obj.transform.parent = GameObject.Find ("SpawnPool").transform;
 
@@ -137,13 +137,13 @@ namespace GameEnitity
 							//设置子弹方向
 							Vector3 cross = Vector3.Cross (Vector3.right, bulletData.m_vec);
 							//得到角度
-							float hudu = Vector3.Angle (Vector3.right, bulletData.m_vec);
+							float angle = Vector3.Angle (Vector3.right, bulletData.m_vec);
 
 							if (cross.z < 0)
-								hudu = -hudu;
+								angle = -angle;
 
 							//设置方向
-							bullet.mBulletData.m_GameObjectTran.rotation = Quaternion.Euler (new Vector3 (0, 0, hudu));
+							bullet.mBulletData.m_GameObjectTran.rotation = Quaternion.Euler (new Vector3 (0, 0, angle));
 
 							bulletList.Add (bullet);
 						}
